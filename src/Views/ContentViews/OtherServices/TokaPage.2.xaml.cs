@@ -1,0 +1,6 @@
+namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
+{
+    public partial class TokaPage
+    {
+    }
+}
