@@ -10,7 +10,6 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using XamarinTordaRioApp.AppCode;
-using XamarinTordaRioApp.Helpers;
 using XamarinTordaRioApp.Interfaces;
 using XamarinTordaRioApp.Views;
 using XamarinTordaRioApp.Views.ContentViews;

@@ -19,9 +19,7 @@ using XamarinTordaRioApp.Interfaces;
 using XamarinTordaRioApp.Models;
 using XamarinTordaRioApp.Services;
 using Xamarin.Essentials;
-using XamarinTordaRioApp.Resx;
 using Newtonsoft.Json;
-using XamarinTordaRioApp.Views.ExtendedViews;
 using System.IO;
 
 namespace XamarinTordaRioApp.Views.ContentViews

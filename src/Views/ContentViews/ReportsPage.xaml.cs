@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 using XamarinTordaRioApp.AppCode;
 using XamarinTordaRioApp.Models;
-using XamarinTordaRioApp.Models.User;
 using XamarinTordaRioApp.Services;
 
 namespace XamarinTordaRioApp.Views.ContentViews

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace XamarinTordaRioApp.Views.Popups
 {
-    [XamlFilePath("Views\\Popups\\AlertDialog.xaml")]
     public partial class AlertDialog : PopupPage
     {
         public AlertDialog(String strTitle, String strMenssage, String strType, String strBtnOK)

@@ -14,12 +14,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
-using XamarinTordaRioApp.Constants;
-using XamarinTordaRioApp.Entities;
 using XamarinTordaRioApp.Renderers;
-using XamarinTordaRioApp.Views.Search;
 using ZXing.Net.Mobile.Forms;
-using XamarinTordaRioApp.Components;
 
 namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 {

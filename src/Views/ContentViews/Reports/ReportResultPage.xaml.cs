@@ -19,6 +19,17 @@ using XamarinTordaRioApp.Models;
 using XamarinTordaRioApp.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Xamarin.Forms.DataGrid;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Essentials;
+using XamarinTordaRioApp.Models.Services;
+using ZXing.Net.Mobile.Forms;
+using Xamarin.Forms.DataGrid.Converters;
+using System.Collections.ObjectModel;
+using System.Security.Cryptography;
+using Rg.Plugins.Popup.Services;
+using System.Net.Http;
+using Rg.Plugins.Popup.Pages;
 
 namespace XamarinTordaRioApp.Views.ContentViews.Reports
 {
@@ -413,5 +424,1015 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 lblNoDatos.IsVisible = true;
             }
         }
+
+        /*
+        * Builds and pages the report lists shown on this page, and opens a popup with a deposit's details
+        * and charges. showDataGridPayments parses the JSON in strData into payments, adds each folio not
+        * already present to paymentsReport, and sums the added values into the total label. It also sets
+        * the first slice, the page count and the pager buttons. The four button handlers share intPage,
+        * skip and totalPages. Each one pages the first non-empty report collection, checked in the order
+        * transactions, transfers, sales, payments. SelectDepositDetail uses the static
+        * Constants.OPEN_PAGE flag so that only one deposit lookup runs at a time.
+        */
+        private void showDataGridPayments()
+        {
+            // Only values of payments actually added to paymentsReport are summed, so folios
+            // skipped as duplicates do not count toward the total.
+            decimal dcmTotal = 0;
+
+            List<Payments> payments = JsonConvert.DeserializeObject<List<Payments>>(strData);
+
+            foreach (Payments payment in payments)
+            {
+                // Counts entries already in paymentsReport with the same folio. This covers
+                // duplicates within this JSON and any entries the field already held, since the
+                // collection is not cleared here.
+                int intIndex = paymentsReport.ToList().Where(x => x.Folio.Equals(payment.Folio)).Count();
+
+                if (intIndex == 0)
+                {
+                    // Values are parsed with Constants.cultureInfo, the same culture used to print
+                    // them as currency, so the total and each row's text agree.
+                    dcmTotal += Convert.ToDecimal(payment.Value, Constants.cultureInfo);
+
+                    paymentsReport.Add(new PaymentsReport()
+                    {
+                        Name = payment.Name,
+                        Folio = payment.Folio,
+                        Product = payment.Product,
+                        Value = Convert.ToDecimal(payment.Value, Constants.cultureInfo).ToString("c", Constants.cultureInfo),
+                        T_Date = Convert.ToDateTime(payment.T_Date, new System.Globalization.CultureInfo("en-US")).ToString("dd/MM/yyyy"),
+                        T_Hour = Convert.ToDateTime(payment.T_Date, new System.Globalization.CultureInfo("en-US")).ToString("hh:mm tt"),
+                        Deposit_ID = payment.Deposit_ID,
+                        Deposito = payment,
+                        Deposit_Header = "Ver Detalles",
+                    });
+                }
+            }
+
+
+            if (paymentsReport.Count > 0)
+            {
+                // The page count rounds up so a partial last page still counts. For example, 23
+                // rows with TakeItemsCount 10 give Math.Ceiling(2.3) = 3 pages.
+                totalPages = Convert.ToInt32(Math.Ceiling(paymentsReport.Count / Convert.ToDouble(TakeItemsCount)));
+
+                lblPages.Text = "1-" + TakeItemsCount.ToString();
+
+                // Starts at the current skip offset and takes at most one page of rows. Both grids
+                // below are bound to this same slice.
+                var paymentsTaken = paymentsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListPayments.ItemsSource = paymentsTaken;
+                fListPaymentsApplied.ItemsSource = paymentsTaken;
+
+                // The pager only appears when there is more than one page. It starts on page one,
+                // so back and home are disabled and next and final use the active images.
+                if (paymentsReport.Count > TakeItemsCount)
+                {
+                    btnsPaggination.IsVisible = true;
+
+                    btnBack.Source = "anterior_desactivado.png";
+                    btnBack.IsEnabled = false;
+
+                    btnHome.Source = "inicio_desactivado.png";
+                    btnHome.IsEnabled = false;
+
+                    btnNext.Source = "siguiente_activado.png";
+
+                    btnFinal.Source = "final_activado.png";
+                }
+                else
+                {
+                    btnsPaggination.IsVisible = false;
+                }
+
+                // Status "1" shows the gPayments grid; any other status shows gPaymentsApplied.
+                // Both grids share the same data.
+                if (strStatus.Equals("1"))
+                {
+                    gPayments.IsVisible = true;
+                }
+                else
+                {
+                    gPaymentsApplied.IsVisible = true;
+                }   
+                
+                lblTrans.Text = paymentsReport.Count.ToString();
+                lblTotal.Text = dcmTotal.ToString("c", Constants.cultureInfo);
+
+                lblNoDatos.IsVisible = false;
+
+                // Returns early so the no-data state below is only reached when no rows were
+                // collected.
+                return;
+            }
+
+            gPayments.IsVisible = false;
+            gPaymentsApplied.IsVisible = false;
+            lblNoDatos.IsVisible = true;
+        }
+
+        /// <summary>
+        /// Steps back one page. Next and final are re-enabled first because moving back always
+        /// leaves at least one page after the current one.
+        /// </summary>
+        private void btnBack_Clicked(object sender, EventArgs e)
+        {
+            btnNext.Source = "siguiente_activado.png";
+            btnNext.IsEnabled = true;
+
+            btnFinal.Source = "final_activado.png";
+            btnFinal.IsEnabled = true;
+
+            intPage--;
+
+            // On page one there is nothing before, so back and home are disabled; otherwise both
+            // stay active.
+            if (intPage.Equals(1))
+            {
+                btnBack.Source = "anterior_desactivado.png";
+                btnBack.IsEnabled = false;
+
+                btnHome.Source = "inicio_desactivado.png";
+                btnHome.IsEnabled = false;
+            }
+            else
+            {
+                btnBack.Source = "anterior_activado.png";
+                btnBack.IsEnabled = true;
+
+                btnHome.Source = "inicio_activado.png";
+                btnHome.IsEnabled = true;
+            }
+
+            // The offset is only reduced while it is above zero, which keeps a back press on the
+            // first offset from moving further.
+            if (skip > 0)
+            {
+                skip -= SkipItemsCount;
+            }
+
+            // Shows the nominal range of the new page. For example, with TakeItemsCount 10 on page
+            // 2 this reads "11-20".
+            lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + (intPage * TakeItemsCount).ToString();
+
+            // Only the first non-empty report collection is re-sliced, in the same order used by
+            // the other pager handlers.
+            if (transactionsReport.Count > 0)
+            {
+                var transactionsTaken = transactionsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransactions.ItemsSource = transactionsTaken;
+                fListTransactionsServices.ItemsSource = transactionsTaken;
+            }
+            else if (transfersReport.Count > 0)
+            {
+                var transfersTaken = transfersReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransfers.ItemsSource = transfersTaken;
+                fListTransfersReceived.ItemsSource = transfersTaken;
+            }
+            else if (salesReport.Count > 0)
+            {
+                var salesTaken = salesReport.Skip(skip).Take(TakeItemsCount);
+
+                fListSales.ItemsSource = salesTaken;
+            }
+            else if (paymentsReport.Count > 0)
+            {
+                var paymentsTaken = paymentsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListPayments.ItemsSource = paymentsTaken;
+                fListPaymentsApplied.ItemsSource = paymentsTaken;
+            }
+        }
+
+        /// <summary>
+        /// Steps forward one page. The range label, button states and offset are updated before the
+        /// new slice is bound.
+        /// </summary>
+        private void btnNext_Clicked(object sender, EventArgs e)
+        {
+            btnBack.Source = "anterior_activado.png";
+            btnBack.IsEnabled = true;
+
+            btnHome.Source = "inicio_activado.png";
+            btnHome.IsEnabled = true;
+
+            intPage++;
+
+            // Pages before the last show the full nominal range. The last page instead ends the
+            // range at the report's row count, and strTitle picks which report that is.
+            if (intPage < totalPages)
+            {
+                lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + (intPage * TakeItemsCount).ToString();
+            }
+            else
+            {
+                if (strTitle.Equals(Dictionary.LABEL_TRANSACTIONS_VALUE))
+                {
+                    // For example, 23 transactions with TakeItemsCount 10 on page 3 read "21-23".
+                    lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + transactionsReport.Count.ToString();
+                }
+                else if (strTitle.Equals(Dictionary.LABEL_TRANSFER_VALUE) || strTitle.Equals(Dictionary.LABEL_TRANSFER_RECEIVED_VALUE))
+                {
+                    lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + transfersReport.Count.ToString();
+                }
+                else if (strTitle.Equals(Dictionary.LABEL_SALES_VALUE))
+                {
+                    lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + salesReport.Count.ToString();
+                }
+                else if (strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_PENDINGS_VALUE) ||
+                    strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_APPLIED_VALUE))
+                {
+                    lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + paymentsReport.Count.ToString();
+                }
+            }
+
+            // Reaching totalPages disables next and final; any earlier page keeps them active.
+            if (intPage.Equals(totalPages))
+            {
+                btnNext.Source = "siguiente_desactivado.png";
+                btnNext.IsEnabled = false;
+
+                btnFinal.Source = "final_desactivado.png";
+                btnFinal.IsEnabled = false;
+            }
+            else
+            {
+                btnNext.Source = "siguiente_activado.png";
+                btnNext.IsEnabled = true;
+
+                btnFinal.Source = "final_activado.png";
+                btnFinal.IsEnabled = true;
+            }
+
+            // The offset advances only while it is still below the row count of the report that
+            // matches strTitle.
+            if (strTitle.Equals(Dictionary.LABEL_TRANSACTIONS_VALUE))
+            {
+                if (skip < transactionsReport.Count)
+                {
+                    skip += SkipItemsCount;
+                }
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_TRANSFER_VALUE) || strTitle.Equals(Dictionary.LABEL_TRANSFER_RECEIVED_VALUE))
+            {
+                if (skip < transfersReport.Count)
+                {
+                    skip += SkipItemsCount;
+                }
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_SALES_VALUE))
+            {
+                if (skip < salesReport.Count)
+                {
+                    skip += SkipItemsCount;
+                }
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_PENDINGS_VALUE) ||
+                strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_APPLIED_VALUE))
+            {
+                if (skip < paymentsReport.Count)
+                {
+                    skip += SkipItemsCount;
+                }
+            }
+
+            // Binds the slice at the updated offset, taking the first non-empty report in the
+            // fixed order, as in the other handlers.
+            if (transactionsReport.Count > 0)
+            {
+                var transactionsTaken = transactionsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransactions.ItemsSource = transactionsTaken;
+                fListTransactionsServices.ItemsSource = transactionsTaken;
+            }
+            else if (transfersReport.Count > 0)
+            {
+                var transfersTaken = transfersReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransfers.ItemsSource = transfersTaken;
+                fListTransfersReceived.ItemsSource = transfersTaken;
+            }
+            else if (salesReport.Count > 0)
+            {
+                var salesTaken = salesReport.Skip(skip).Take(TakeItemsCount);
+
+                fListSales.ItemsSource = salesTaken;
+            }
+            else if (paymentsReport.Count > 0)
+            {
+                var paymentsTaken = paymentsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListPayments.ItemsSource = paymentsTaken;
+                fListPaymentsApplied.ItemsSource = paymentsTaken;
+            }
+        }
+
+        /// <summary>
+        /// Jumps back to the first page by resetting both the page number and the offset before the
+        /// slice is taken.
+        /// </summary>
+        private void btnHome_Clicked(object sender, EventArgs e)
+        {
+            intPage = 1;
+            skip = 0;
+
+            btnNext.Source = "siguiente_activado.png";
+            btnNext.IsEnabled = true;
+
+            btnFinal.Source = "final_activado.png";
+            btnFinal.IsEnabled = true;
+
+            btnBack.Source = "anterior_desactivado.png";
+            btnBack.IsEnabled = false;
+
+            btnHome.Source = "inicio_desactivado.png";
+            btnHome.IsEnabled = false;
+
+            // Shows the nominal first-page range, the same text set when the payments list is
+            // first built.
+            lblPages.Text = "1-" + TakeItemsCount.ToString();
+
+            if (transactionsReport.Count > 0)
+            {
+                var transactionsTaken = transactionsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransactions.ItemsSource = transactionsTaken;
+                fListTransactionsServices.ItemsSource = transactionsTaken;
+            }
+            else if (transfersReport.Count > 0)
+            {
+                var transfersTaken = transfersReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransfers.ItemsSource = transfersTaken;
+                fListTransfersReceived.ItemsSource = transfersTaken;
+            }
+            else if (salesReport.Count > 0)
+            {
+                var salesTaken = salesReport.Skip(skip).Take(TakeItemsCount);
+
+                fListSales.ItemsSource = salesTaken;
+            }
+            else if (paymentsReport.Count > 0)
+            {
+                var paymentsTaken = paymentsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListPayments.ItemsSource = paymentsTaken;
+                fListPaymentsApplied.ItemsSource = paymentsTaken;
+            }
+        }
+
+        /// <summary>
+        /// Jumps to the last page. With SkipItemsCount and TakeItemsCount both 10 and 3 pages, skip
+        /// becomes 30 - 10 = 20, so the slice starts at row 21.
+        /// </summary>
+        private void btnFinal_Clicked(object sender, EventArgs e)
+        {
+            intPage = totalPages;
+            skip = SkipItemsCount * totalPages - TakeItemsCount;
+
+            btnNext.Source = "siguiente_desactivado.png";
+            btnNext.IsEnabled = false;
+
+            btnFinal.Source = "final_desactivado.png";
+            btnFinal.IsEnabled = false;
+
+            btnBack.Source = "anterior_activado.png";
+            btnBack.IsEnabled = true;
+
+            btnHome.Source = "inicio_activado.png";
+            btnHome.IsEnabled = true;
+
+            // The last page's range ends at the row count of the report that matches strTitle,
+            // like the last-page branch of btnNext_Clicked.
+            if (strTitle.Equals(Dictionary.LABEL_TRANSACTIONS_VALUE))
+            {
+                lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + transactionsReport.Count.ToString();
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_TRANSFER_VALUE) || strTitle.Equals(Dictionary.LABEL_TRANSFER_RECEIVED_VALUE))
+            {
+                lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + transfersReport.Count.ToString();
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_SALES_VALUE))
+            {
+                lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + salesReport.Count.ToString();
+            }
+            else if (strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_PENDINGS_VALUE) ||
+                strTitle.Equals(Dictionary.LABEL_PAYMENTS_VALUE + " " + Dictionary.LABEL_APPLIED_VALUE))
+            {
+                lblPages.Text = (((intPage - 1) * TakeItemsCount) + 1).ToString() + "-" + paymentsReport.Count.ToString();
+            }
+
+            // Re-slices the first non-empty report at the last-page offset.
+            if (transactionsReport.Count > 0)
+            {
+                var transactionsTaken = transactionsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransactions.ItemsSource = transactionsTaken;
+                fListTransactionsServices.ItemsSource = transactionsTaken;
+            }
+            else if (transfersReport.Count > 0)
+            {
+                var transfersTaken = transfersReport.Skip(skip).Take(TakeItemsCount);
+
+                fListTransfers.ItemsSource = transfersTaken;
+                fListTransfersReceived.ItemsSource = transfersTaken;
+            }
+            else if (salesReport.Count > 0)
+            {
+                var salesTaken = salesReport.Skip(skip).Take(TakeItemsCount);
+
+                fListSales.ItemsSource = salesTaken;
+            }
+            else if (paymentsReport.Count > 0)
+            {
+                var paymentsTaken = paymentsReport.Skip(skip).Take(TakeItemsCount);
+
+                fListPayments.ItemsSource = paymentsTaken;
+                fListPaymentsApplied.ItemsSource = paymentsTaken;
+            }
+        }
+
+        /// <summary>
+        /// Opens the deposit details popup for a tapped payment row. It makes two API calls on a
+        /// worker thread, splits the charge into net amount and tax, and passes the results to the
+        /// popup.
+        /// </summary>
+        private async void SelectDepositDetail(object sender, EventArgs e)
+        {
+            // Taps arriving while a lookup is in progress are ignored. The flag is static, so it
+            // also blocks any other code that checks Constants.OPEN_PAGE.
+            if (!Constants.OPEN_PAGE)
+            {
+                Constants.OPEN_PAGE = true;
+
+                try
+                {
+                    IsBusy = true;
+
+                    // The tapped item's parameter must be a Payments object; a different type
+                    // throws and ends in the error alert.
+                    Payments payment = (Payments)((TappedEventArgs)e).Parameter;
+
+                    // The deposit itself. A null result skips the popup entirely, with no alert
+                    // shown.
+                    List<Deposits> deposits = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "05", 2, Convert.ToDateTime(payment.T_Date).ToString("yyyy-MM-dd")));
+
+                    if (deposits != null)
+                    {
+                        decimal dcmChargeTotal = 0;
+                        decimal dcmChargeSales = 0;
+                        decimal dcmChargeIVA = 0;
+                        decimal dcmChargeTrx = 0;
+
+                        // The charges for the same deposit and date, using a second request code.
+                        // A null result leaves all charge amounts at zero.
+                        List<Deposits> depositsCharge = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "09", 4, Convert.ToDateTime(payment.T_Date).ToString("yyyy-MM-dd")));
+
+                        if (depositsCharge != null)
+                        {
+                            // The loop overwrites the amounts rather than adding them. The last
+                            // item whose description contains "CT." sets the transaction charge,
+                            // and the last other item sets the total charge.
+                            foreach (Deposits item in depositsCharge)
+                            {
+                                if (item.Transaction_Description.Contains("CT."))
+                                {
+                                    dcmChargeTrx = item.Transaction_Sale_Amount;
+                                }
+                                else
+                                {
+                                    dcmChargeTotal = item.Transaction_Sale_Amount;
+                                }
+                            }
+                        }
+
+                        // The total charge includes tax, so dividing by 1.16 gives the net part
+                        // and the remainder is the tax. For example, a total of 116 gives a net
+                        // charge of 100 and tax of 16.
+                        dcmChargeSales = dcmChargeTotal / Convert.ToDecimal(1.16);
+                        dcmChargeIVA = dcmChargeTotal - dcmChargeSales;
+
+                        // Header fields come from the first deposit returned. An empty list makes
+                        // FirstOrDefault return null, and the member access throws into the catch
+                        // below.
+                        await dialogService.ShowDepositDetailsPopup(payment.Product, payment.Reference, deposits.FirstOrDefault().Transaction_Date, deposits.FirstOrDefault().Payment_Date, deposits.FirstOrDefault().Client_Bank_Reference, deposits.FirstOrDefault().Deposit_Folio, deposits.FirstOrDefault().Deposit_Import_Amount, dcmChargeSales, dcmChargeIVA, dcmChargeTrx);
+                    }
+                }
+                catch (Exception)
+                {
+                    // Any failure in the lookups, casts, date conversions or popup shows one
+                    // generic alert.
+                    await dialogService.ShowAlertPopup("No se pudo obtener la informacion del deposito", Dictionary.LABEL_ERROR_VALUE, "Error");
+                }
+                finally
+                {
+                    // Runs on every path, so the guard flag and busy indicator are always released
+                    // and later taps can open the popup again.
+                    Constants.OPEN_PAGE = false;
+                    IsBusy = false;
+                }
+            }
+        }
+    
+
+        /*
+        * Builds the sales-list row template and looks up named resources for it. Each row is a grid with
+        * a flexible brand column and a fixed amount column, whose labels bind by name to the row's item.
+        * Its font comes from GetStaticResource, which searches page resources before application ones.
+        */
+        private DataTemplate CreateSalesItemTemplate()
+        {
+            // The factory runs for each cell the list creates, so every row gets its own grid and
+            // labels.
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                // The brand column takes whatever width the fixed 75-unit amount column leaves; a
+                // 300-wide row gives it 225.
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(75) });
+
+                var brandLabel = new Label
+                {
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    FontFamily = GetStaticResource("FontRegular") as string,
+                    FontSize = 11,
+                    Padding = new Thickness(2, 0, 2, 0)
+                };
+                brandLabel.SetBinding(Label.TextProperty, "Brand_Name");
+                Grid.SetColumn(brandLabel, 0);
+                grid.Children.Add(brandLabel);
+
+                var amountLabel = new Label
+                {
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    FontFamily = GetStaticResource("FontRegular") as string,
+                    FontSize = 11,
+                    Padding = new Thickness(0, 0, 2, 0)
+                };
+                amountLabel.SetBinding(Label.TextProperty, "amount");
+                Grid.SetColumn(amountLabel, 1);
+                grid.Children.Add(amountLabel);
+
+                var layout = new StackLayout
+                {
+                    Padding = new Thickness(0, 6, 0, 6)
+                };
+                layout.Children.Add(grid);
+
+                return new ViewCell { View = layout };
+            });
+        }
+
+        private object GetStaticResource(string key)
+        {
+            object value;
+            // The page dictionary is checked first, so a page key shadows an application key of
+            // the same name.
+            if (Resources != null && Resources.TryGetValue(key, out value))
+                return value;
+            if (Application.Current != null && Application.Current.Resources != null
+                && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+            // Reached when neither dictionary holds the key.
+            return null;
+        }
+    
+
+        /*
+        * Builds the row template for a list of report results, where each row is a grid of small labels
+        * bound to the item's Phone, Brand, Folio, Value and T_Date properties. LoadDataTemplate lays out
+        * the grid and calls CreateCellLabel once per column. Each label takes its font family from
+        * GetRegularFont, which looks in the page's resources before the application's.
+        */
+        DataTemplate LoadDataTemplate()
+        {
+            // The factory runs for each cell the list creates, so every row gets its own grid and
+            // labels instead of sharing views.
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                // Four columns are fixed at 72, 44, 55 and 62 units, 233 in total, and the star
+                // column for the brand gets whatever width is left after those and the grid's
+                // column spacing.
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(72) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(44) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(55) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(62) });
+
+                // Only the phone label has left padding, as it sits at the row's edge; the others
+                // pad on the right alone to keep a gap before the next column.
+                var phoneLabel = CreateCellLabel("Phone", new Thickness(2, 0, 2, 0));
+                Grid.SetColumn(phoneLabel, 0);
+                grid.Children.Add(phoneLabel);
+
+                var brandLabel = CreateCellLabel("Brand", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(brandLabel, 1);
+                grid.Children.Add(brandLabel);
+
+                var folioLabel = CreateCellLabel("Folio", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(folioLabel, 2);
+                grid.Children.Add(folioLabel);
+
+                var valueLabel = CreateCellLabel("Value", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(valueLabel, 3);
+                grid.Children.Add(valueLabel);
+
+                var dateLabel = CreateCellLabel("T_Date", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(dateLabel, 4);
+                grid.Children.Add(dateLabel);
+
+                var stack = new StackLayout { Padding = new Thickness(0, 6, 0, 6) };
+                stack.Children.Add(grid);
+
+                return new ViewCell { View = stack };
+            });
+        }
+
+        Label CreateCellLabel(string path, Thickness padding)
+        {
+            var label = new Label
+            {
+                HorizontalTextAlignment = TextAlignment.Start,
+                FontFamily = GetRegularFont(),
+                FontSize = 11,
+                Padding = padding
+            };
+            // The path is resolved against the cell's BindingContext, so an item without that
+            // property leaves the label empty.
+            label.SetBinding(Label.TextProperty, path);
+            return label;
+        }
+
+        string GetRegularFont()
+        {
+            object font;
+            // A page-level FontRegular wins; if it exists but is not a string, null is returned
+            // without checking the application's resources.
+            if (Resources != null && Resources.TryGetValue("FontRegular", out font))
+                return font as string;
+            if (Application.Current != null && Application.Current.Resources != null
+                && Application.Current.Resources.TryGetValue("FontRegular", out font))
+                return font as string;
+            // Null leaves Label.FontFamily at its default, so the platform's system font is used.
+            return null;
+        }
+    
+
+    
+
+        /*
+        * Shows report results in a list whose row template binds each item's Reference, Product, Folio,
+        * Value and T_Date into five columns; the constructor supplies the items.
+        */
+        public ReportResultPage(ObservableCollection<ReportResultModel> lista)
+        {
+            // Must run first, since it builds the XAML controls; dtgResult is null before it.
+            InitializeComponent();
+
+            // Being an ObservableCollection, later additions or removals in lista update the shown
+            // rows.
+            dtgResult.ItemsSource = lista;
+
+        }
+    
+
+        /*
+        * Builds one result row as a ViewCell: a four-column grid of small labels, each bound to a
+        * property of the row's item, wrapped in a stack with vertical padding. The date, folio and value
+        * columns have fixed widths, so the product column takes whatever width is left.
+        */
+		private sealed partial class ik
+		{
+			internal object LoadDataTemplate()
+			{
+				var grid = new Grid
+				{
+					VerticalOptions = LayoutOptions.FillAndExpand,
+					HorizontalOptions = LayoutOptions.FillAndExpand
+				};
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(67) });
+				// Only this column is star-sized, so a narrower screen shrinks the product column
+				// while the other columns keep their widths.
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(72) });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(68) });
+
+				// The date label alone gets left padding; every label keeps 2 units on its right.
+				grid.Children.Add(CreateColumnLabel("T_Date", 0, new Thickness(2.0, 0.0, 2.0, 0.0)));
+				grid.Children.Add(CreateColumnLabel("Product", 1, new Thickness(0.0, 0.0, 2.0, 0.0)));
+				grid.Children.Add(CreateColumnLabel("Folio", 2, new Thickness(0.0, 0.0, 2.0, 0.0)));
+				grid.Children.Add(CreateColumnLabel("Value", 3, new Thickness(0.0, 0.0, 2.0, 0.0)));
+
+				var stackLayout = new StackLayout
+				{
+					Padding = new Thickness(0.0, 6.0, 0.0, 6.0)
+				};
+				stackLayout.Children.Add(grid);
+
+				var viewCell = new ViewCell
+				{
+					View = stackLayout
+				};
+				return viewCell;
+			}
+
+			private static Label CreateColumnLabel(string bindingPath, int column, Thickness padding)
+			{
+				var label = new Label
+				{
+					HorizontalTextAlignment = TextAlignment.Start,
+					FontSize = 11,
+					Padding = padding
+				};
+				// The path resolves against the cell's binding context, so each row shows its own
+				// item's value.
+				label.SetBinding(Label.TextProperty, bindingPath);
+				// As a dynamic resource, the font follows whatever "FontRegular" currently
+				// resolves to.
+				label.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+				Grid.SetColumn(label, column);
+				return label;
+			}
+		}
+	
+
+    
+
+        /*
+        * Builds, in code, the row template for a list of report results. Each row is a five-column grid
+        * of labels bound to properties of the row's item, and the last label is tappable. The constructor
+        * first loads the XAML so the named list control LoadData exists, then gives it a factory that the
+        * list calls to create each cell. A tap on a row's deposit label goes to SelectDepositDetail,
+        * declared elsewhere in this partial class, and the row's bound deposit value travels with the
+        * tap.
+        */
+        public ReportResultPage()
+        {
+            // Must run before LoadData is used, because the named element is only assigned during
+            // component initialization.
+            InitializeComponent();
+
+            // The lambda runs once for each cell the list creates, so every row gets its own grid,
+            // labels and tap recognizer, and its bindings resolve against the item set as that
+            // cell's binding context.
+            LoadData.ItemTemplate = new DataTemplate(() =>
+            {
+                Grid det = new Grid();
+
+                det.VerticalOptions = LayoutOptions.FillAndExpand;
+                det.HorizontalOptions = LayoutOptions.FillAndExpand;
+                // The star column takes whatever the four fixed columns leave. They total
+                // 71+67+55+53 = 246 units, so on a 360-unit-wide row the product column gets about
+                // 114, less any column spacing.
+                det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
+                det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("71") });
+                det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("67") });
+                det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("55") });
+                det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("53") });
+
+
+                Label date = new Label();
+                // Despite the variable name, this label shows the item's Product value.
+                date.SetBinding(Label.TextProperty, "Product");
+                date.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                // As a dynamic resource, the font follows the "FontRegular" resource and updates
+                // if that resource is replaced.
+                date.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                date.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
+                date.SetValue(Grid.ColumnProperty, 0);
+                // Only this first column has left padding of 2, which keeps its text off the row
+                // edge; the other columns pad only on the right.
+                date.SetValue(Label.PaddingProperty, new Thickness(2, 0, 2, 0));
+                det.Children.Add(date);
+                Label Folio = new Label();
+                Folio.SetBinding(Label.TextProperty, "Folio");
+                Folio.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                Folio.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                Folio.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
+                Folio.SetValue(Grid.ColumnProperty, 1);
+                Folio.SetValue(Label.PaddingProperty, new Thickness(0, 0, 2, 0));
+                det.Children.Add(Folio);
+                Label Value = new Label();
+                Value.SetBinding(Label.TextProperty, "Value");
+                Value.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                Value.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                Value.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
+                Value.SetValue(Grid.ColumnProperty, 2);
+                Value.SetValue(Label.PaddingProperty, new Thickness(0, 0, 2, 0));
+                det.Children.Add(Value);
+                Label Hour = new Label();
+                Hour.SetBinding(Label.TextProperty, "T_Hour");
+                Hour.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                Hour.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                Hour.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
+                Hour.SetValue(Grid.ColumnProperty, 3);
+                Hour.SetValue(Label.PaddingProperty, new Thickness(0, 0, 2, 0));
+                det.Children.Add(Hour);
+
+
+                Label Deposit = new Label();
+                Deposit.SetBinding(Label.TextProperty, "Deposit_Header");
+                Deposit.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                Deposit.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                // Size 10 is one below the other columns' 11 and sits in the narrowest fixed
+                // column, 53 units wide.
+                Deposit.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("10");
+                Deposit.SetValue(Grid.ColumnProperty, 4);
+                Deposit.SetValue(Label.PaddingProperty, new Thickness(0, 0, 2, 0));
+                // The fully opaque colour (alpha 255) sets this label apart from the plain columns
+                // as the tappable one.
+                Deposit.SetValue(Label.TextColorProperty, Color.FromRgba(70, 158, 222, 255));
+                TapGestureRecognizer ViewDeposit = new TapGestureRecognizer();
+                ViewDeposit.Tapped += SelectDepositDetail;
+                // The Tapped event's arguments carry this CommandParameter, so the handler gets
+                // the row item's Deposito value. This is a different property from the
+                // Deposit_Header text the label shows.
+                ViewDeposit.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Deposito");
+                Deposit.GestureRecognizers.Add(ViewDeposit);
+                det.Children.Add(Deposit);
+
+                // Wrapping the grid lets the 6-unit top and bottom padding space rows apart
+                // without changing column widths.
+                StackLayout mainstk = new StackLayout();
+                mainstk.Children.Add(det);
+                mainstk.Padding = new Thickness(0, 6, 0, 6);
+
+                // The template must return a Cell, and a ViewCell can host this custom layout.
+                return new ViewCell
+                {
+                    View = mainstk
+                };
+            });
+        }
+    
+
+        /*
+        * Builds the row template for report results in code: each row is a three-column grid of small
+        * labels bound to an item's Name, T_Date and T_Amount, wrapped in a vertically padded stack inside
+        * a ViewCell. The label font is found by a resource lookup that checks the page's own resources
+        * before the application's.
+        */
+        private DataTemplate CreateResultItemTemplate()
+        {
+            // The factory runs for each cell created, so every row gets its own grid and labels
+            // instead of sharing views.
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                // The star column takes whatever width is left after the two fixed 75-unit
+                // columns; on a 360-wide row the name column gets 210.
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(75) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(75) });
+
+                // Only the name label has padding on its left side; every label keeps 2 units on
+                // its right to separate the columns.
+                var nameLabel = CreateResultLabel("Name", new Thickness(2, 0, 2, 0));
+                Grid.SetColumn(nameLabel, 0);
+                grid.Children.Add(nameLabel);
+
+                var dateLabel = CreateResultLabel("T_Date", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(dateLabel, 1);
+                grid.Children.Add(dateLabel);
+
+                var amountLabel = CreateResultLabel("T_Amount", new Thickness(0, 0, 2, 0));
+                Grid.SetColumn(amountLabel, 2);
+                grid.Children.Add(amountLabel);
+
+                var stack = new StackLayout { Padding = new Thickness(0, 6, 0, 6) };
+                stack.Children.Add(grid);
+
+                return new ViewCell { View = stack };
+            });
+        }
+
+        private Label CreateResultLabel(string bindingPath, Thickness padding)
+        {
+            var label = new Label
+            {
+                HorizontalTextAlignment = TextAlignment.Start,
+                FontFamily = FindStaticResource("FontRegular") as string,
+                FontSize = 11,
+                Padding = padding
+            };
+            // The path is resolved against the cell's BindingContext, which is the row's item.
+            label.SetBinding(Label.TextProperty, bindingPath);
+            return label;
+        }
+
+        /// <summary>
+        /// Page resources take priority over application resources with the same key. If neither
+        /// has the key, null is returned, and the label's FontFamily is then set to null, the
+        /// property's default.
+        /// </summary>
+        private object FindStaticResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+            return null;
+        }
+    
+
+        /*
+        * Builds the cell shown for one report row: a ViewCell holding a StackLayout that pads a
+        * three-column Grid of labels bound to Father_Name, T_Date and T_Amount. LoadDataTemplate lays out
+        * the columns and asks CreateLabel for each label, and CreateLabel gets its font from
+        * FindFontFamily. Each call builds new views, so rows never share label or grid objects.
+        */
+            
+            private sealed partial class ReportRowTemplate {
+
+                internal object LoadDataTemplate() {
+                    var grid = new global::Xamarin.Forms.Grid {
+                        VerticalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand,
+                        HorizontalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand
+                    };
+                    // The star column takes whatever width the two 75-unit columns leave, e.g. a
+                    // 360-wide row gives the name 360 − 150 = 210.
+                    grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition { Width = new global::Xamarin.Forms.GridLength(1, global::Xamarin.Forms.GridUnitType.Star) });
+                    grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition { Width = new global::Xamarin.Forms.GridLength(75) });
+                    grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition { Width = new global::Xamarin.Forms.GridLength(75) });
+
+                    // The column indexes 0, 1 and 2 must follow the order of the definitions
+                    // above; only the name label is padded on its left too.
+                    grid.Children.Add(CreateLabel("Father_Name", 0, new global::Xamarin.Forms.Thickness(2, 0, 2, 0)));
+                    grid.Children.Add(CreateLabel("T_Date", 1, new global::Xamarin.Forms.Thickness(0, 0, 2, 0)));
+                    grid.Children.Add(CreateLabel("T_Amount", 2, new global::Xamarin.Forms.Thickness(0, 0, 2, 0)));
+
+                    var stackLayout = new global::Xamarin.Forms.StackLayout {
+                        // The 6 units above and below separate rows, since the grid itself has no
+                        // padding.
+                        Padding = new global::Xamarin.Forms.Thickness(0, 6, 0, 6)
+                    };
+                    stackLayout.Children.Add(grid);
+
+                    return new global::Xamarin.Forms.ViewCell {
+                        View = stackLayout
+                    };
+                }
+
+                /// <summary>
+                /// The binding carries only a path, so it resolves against the cell's
+                /// BindingContext.
+                /// </summary>
+                private global::Xamarin.Forms.Label CreateLabel(string bindingPath, int column, global::Xamarin.Forms.Thickness padding) {
+                    var label = new global::Xamarin.Forms.Label {
+                        HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.Start,
+                        FontFamily = FindFontFamily("FontRegular"),
+                        FontSize = 11,
+                        Padding = padding
+                    };
+                    label.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding(bindingPath));
+                    global::Xamarin.Forms.Grid.SetColumn(label, column);
+                    return label;
+                }
+
+                /// <summary>
+                /// Searches parentValues in order, then the current Application, returning the
+                /// first match. It returns null if the key is absent or its value is not a string,
+                /// which leaves the label on the default font.
+                /// </summary>
+                private string FindFontFamily(string key) {
+                    object value;
+                    if (parentValues != null) {
+                        foreach (var parent in parentValues) {
+                            global::Xamarin.Forms.ResourceDictionary resources = null;
+                            // Parents that are neither a VisualElement nor an Application are
+                            // passed over.
+                            if (parent is global::Xamarin.Forms.VisualElement element)
+                                resources = element.Resources;
+                            else if (parent is global::Xamarin.Forms.Application application)
+                                resources = application.Resources;
+                            if (resources != null && resources.TryGetValue(key, out value))
+                                return value as string;
+                        }
+                    }
+                    // Reached when no parent resource holds the key.
+                    var current = global::Xamarin.Forms.Application.Current;
+                    if (current != null && current.Resources != null && current.Resources.TryGetValue(key, out value))
+                        return value as string;
+                    return null;
+                }
+            }
     }
 }

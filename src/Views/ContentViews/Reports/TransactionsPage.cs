@@ -14,8 +14,6 @@ using System.Threading.Tasks;
 using XamarinTordaRioApp.AppCode;
 using XamarinTordaRioApp.Services;
 using System.Globalization;
-using XamarinTordaRioApp.Views.ContentViews.ProductsRecharges;
-using XamarinTordaRioApp.Views.ContentViews.Catalogs;
 using Xamarin.Essentials;
 using XamarinTordaRioApp.Models;
 

@@ -1,0 +1,10 @@
+namespace XamarinTordaRioApp.Interfaces
+{
+    /// <summary>
+    /// Platform service: closes the application.
+    /// </summary>
+    public interface ICloseApplication
+    {
+        void closeApplication();
+    }
+}

@@ -1,6 +1,0 @@
-namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
-{
-    public partial class TokaPage
-    {
-    }
-}
