@@ -22,7 +22,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.DataGrid;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Essentials;
-using XamarinTordaRioApp.Models.Services;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Forms.DataGrid.Converters;
 using System.Collections.ObjectModel;
