@@ -24,7 +24,7 @@ namespace XamarinTordaRioApp.AppCode
         public static readonly string CONFIG_ID = "xamarin.tordario.mx";
         public static readonly string CONFIG_ID_ANDROID = "android.tordario.mx.v511";
         public static readonly string CONFIG_ID_IOS = "ios.tordario.mx.v51";
-        public static readonly string WS_URL = "http://203.0.113.10:54645/wsMobile.svc/{0}";
+        public static readonly string WS_URL = Environment.GetEnvironmentVariable("TORDARIO_WS_URL") ?? "http://203.0.113.10:54645/wsMobile.svc/{0}";
         public static readonly int LABEL_CATEGORY_ID = 4;
 
         public static TicketResponse TICKETRESPONSE = null;

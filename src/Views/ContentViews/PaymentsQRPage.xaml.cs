@@ -85,6 +85,13 @@ namespace XamarinTordaRioApp.Views.ContentViews
             // while a sale is being registered or displayed.
             set { _ShowBack = value; PropertyChanged(this, new PropertyChangedEventArgs(nameof(ShowBack))); }
         }
+        private Label lblPaymentsQR, lblTotal, lblSeconds;
+        private Entry eAmount, eProductCode, eProductFee;
+        private Grid gdOptions;
+        private StackLayout slCaptureAmount, slCodeQR, slVenta, frameLayer;
+        private ZXingBarcodeImageView imgCode;
+        private Button btnNext, btnCancel;
+        private ContentView bgLayer;
         #endregion
 
         public PaymentsQRPage(string strDataQR)

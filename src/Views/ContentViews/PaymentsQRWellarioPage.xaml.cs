@@ -51,6 +51,13 @@ namespace XamarinTordaRioApp.Views.ContentViews
             }
         }
         Random _random = new Random();
+        private Label lblPaymentsQR, lblTotal, lblSeconds;
+        private Entry eAmount, eProductCode, eProductFee;
+        private Grid gdOptions;
+        private StackLayout slCaptureAmount, slCodeQR, slVenta, frameLayer;
+        private ZXingBarcodeImageView imgCode;
+        private Button btnNext, btnCancel;
+        private ContentView bgLayer;
 
         public PaymentsQRWellarioPage(string strDataQR)
         {

@@ -49,6 +49,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
         public ServicesPage()
         {
             InitializeComponent();
+            listView.ItemTemplate = CreateServiceItemTemplate();
 
             // Bindings declared in the XAML resolve against this page's own members.
             BindingContext = this;
@@ -220,10 +221,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                 else
                                 {
                                     var swImage = false;
-                                    // Stored images are matched by Id, made from the product code
-                                    // plus "_SERVICES". The special-cased code is matched by file
-                                    // name instead.
-                                    var ProductsImagesSQLite = UserConf.ProductsImages.Where(x => x.Id.Equals(arrBrand[1]+ "_SERVICES")).FirstOrDefault();
+                                    // Stored images are matched by name, made from the product code
+                                    // as "logo_<code>_SERVICES.png". The special-cased code is matched
+                                    // by its own file name instead.
+                                    var ProductsImagesSQLite = UserConf.ProductsImages.Where(x => x.name.Equals("logo_" + arrBrand[1] + "_SERVICES.png")).FirstOrDefault();
                                     if (objBrand.product.ToString().Equals("PS_ECO01"))
                                     {
                                         ProductsImagesSQLite = UserConf.ProductsImages.Where(z => z.name.Equals($"logo_ECOGAS_SERVICES.png")).FirstOrDefault();

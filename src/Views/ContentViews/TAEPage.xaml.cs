@@ -337,9 +337,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
 								strLabel.SetDynamicResource(Label.TextColorProperty, "SegmentStackSelectedColor");
 							}
 						}
-						var objBrandCode = objPackageStackLayoutMain.AutomationId.Split('|');
-						etyBrandCode.Text = objBrandCode[0].ToString();
-						etyBrandText.Text = objBrandCode[1].ToString();
+						var objPackageCode = objPackageStackLayoutMain.AutomationId.Split('|');
+						etyBrandCode.Text = objPackageCode[0].ToString();
+						etyBrandText.Text = objPackageCode[1].ToString();
 						etyBrandID.Text = string.Empty;
 						etyProduct.Text = string.Empty;
 						etyPhone.IsEnabled = true;

@@ -9,12 +9,19 @@
 using Plugin.Media.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
+using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
+using XamarinTordaRioApp.AppCode;
+using XamarinTordaRioApp.Models;
 using XamarinTordaRioApp.Renderers;
+using XamarinTordaRioApp.Services;
+using XamarinTordaRioApp.Utils;
 using ZXing.Net.Mobile.Forms;
 
 namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
@@ -67,12 +74,46 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
         private ContentView bgLayer;
         private StackLayout frameLayer;
 
+        ApiService apiService;
+        DialogService dialogService;
+        string strData;
+        /// <summary>
+        /// Fee of the cash-out product, kept apart from etyFee because CleanEntries empties that
+        /// entry.
+        /// </summary>
+        double dbProductFee;
+        const int ENTRY_MAX_CHARACTERS_TOKAS_QUANTITY = 8;
+
         public TokaPage()
         {
             // Subscribed before InitializeComponent; the handler reads bgLayer, which already
             // exists by the time layout first sets Width.
             this.PropertyChanged += OnPageSizeChanged;
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Receives the tapped tile's id, as the sibling pages do, and loads the cash-out product
+        /// into the hidden entries that the payment reads.
+        /// </summary>
+        public TokaPage(string strDataToka) : this()
+        {
+            // The busy overlay's IsVisible bindings follow the page's own IsBusy.
+            BindingContext = this;
+            apiService = new ApiService();
+            dialogService = new DialogService();
+            strData = strDataToka;
+
+            string strProducts = apiService.GetProductsSaleType(SubProductTypes.TokaCashOut).Result;
+            if (!string.IsNullOrEmpty(strProducts))
+            {
+                var product = JsonConvert.DeserializeAnonymousType(strProducts, new[] { new { productName = "", fee = 0.0, product = "", code = "", brand = "" } }).First();
+                lblService.Text = product.productName;
+                etyBrandText.Text = product.brand;
+                etyBrandCode.Text = product.code;
+                etyProductCode.Text = product.product;
+                dbProductFee = product.fee;
+            }
         }
 
         /// <summary>
@@ -108,14 +149,14 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            Title = MenuTitles.PAGE_TOKA;
+            Title = "TordaRio";
             IsBusy = false;
             btnAtras.IsVisible = false;
             ChangeControl(btnNext, true);
             ChangeControl(btnSend, false);
             ChangeControl(btnCancel, false);
             slDataCashOut.IsVisible = false;
-            etyName.Text = UserSingleton.GetIntance().GetUser().Name;
+            etyName.Text = UserConf.UserInfo.User_Name;
         }
 
         /// <summary>
@@ -132,7 +173,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
         private async void imgBarcode_Tapped(object sender, EventArgs e)
         {
-            bool permisos = CheckPermissions();
+            bool permisos = await Permissions.CheckPermissions(Permission.Camera) == PermissionStatus.Granted;
             if (permisos)
             {
                 var scanPage = new ZXingScannerPage();
@@ -168,7 +209,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
         private void etyAmount_TextChanged(object sender, TextChangedEventArgs e)
         {
-            StringLengthThingyTextChangedHelper(sender, e, Constantes.ENTRY_MAX_CHARACTERS_TOKAS_QUANTITY);
+            StringLengthThingyTextChangedHelper(sender, e, ENTRY_MAX_CHARACTERS_TOKAS_QUANTITY);
         }
 
         private void etyAmount_Unfocused(object sender, FocusEventArgs e)
@@ -244,6 +285,141 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
         private void ChangeControl(Button element, Boolean visible)
         {
             element.IsVisible = visible;
+        }
+
+        /// <summary>
+        /// A scanned reference sits in etySptId and a typed one in etyProxy; the scanned one wins.
+        /// </summary>
+        private string GetReference()
+        {
+            return string.IsNullOrEmpty(etySptId.Text) ? etyProxy.Text : etySptId.Text;
+        }
+
+        private double GetAmount()
+        {
+            double dbAmount;
+            double.TryParse(etyAmount.Text, NumberStyles.Number, Constants.cultureInfo, out dbAmount);
+            return dbAmount;
+        }
+
+        /// <summary>
+        /// The data can be sent when there is a reference and a positive amount.
+        /// </summary>
+        private bool IsValidDataCashOut()
+        {
+            return !string.IsNullOrEmpty(GetReference()) && GetAmount() > 0;
+        }
+
+        /// <summary>
+        /// Keeps the entry at no more than intMax characters by undoing the change that passes it.
+        /// </summary>
+        private void StringLengthThingyTextChangedHelper(object sender, TextChangedEventArgs e, int intMax)
+        {
+            if (e.NewTextValue != null && e.NewTextValue.Length > intMax)
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+            }
+        }
+
+        /// <summary>
+        /// Fills the payment-order summary: the product fee is taken from the amount withdrawn, so
+        /// the total delivered is amount less fee.
+        /// </summary>
+        private void CalculateFee()
+        {
+            double dbAmount = GetAmount();
+            etyFee.Text = dbProductFee.ToString(Constants.cultureInfo);
+            lblName.Text = etyName.Text;
+            lblAmount.Text = dbAmount.ToString("c", Constants.cultureInfo);
+            lblComisionToka.Text = dbProductFee.ToString("c", Constants.cultureInfo);
+            lblTotalToka.Text = (dbAmount - dbProductFee).ToString("c", Constants.cultureInfo);
+            lblComision.Text = "Comisión: " + dbProductFee.ToString("c", Constants.cultureInfo);
+            lblTotal.Text = "Total: " + (dbAmount - dbProductFee).ToString("c", Constants.cultureInfo);
+        }
+
+        /// <summary>
+        /// Puts the form's data in UserConf.newSaleTokaServices, which OtherServicesTokaCashOut
+        /// sends; false when the data is not valid.
+        /// </summary>
+        private bool ObtainedTransactionInformation()
+        {
+            if (!IsValidDataCashOut())
+            {
+                return false;
+            }
+            CalculateFee();
+            double dbAmount = GetAmount();
+            UserConf.newSaleTokaServices = new SaleTokaServices
+            {
+                strReference = GetReference(),
+                strName = etyName.Text,
+                strUser = UserConf.Login,
+                dbAmount = dbAmount,
+                dbSubTotal = dbAmount - dbProductFee,
+                strProductCode = etyProductCode.Text,
+                dbFee = dbProductFee
+            };
+            return true;
+        }
+
+        /// <summary>
+        /// Sends the cash-out and shows the result; on success the form is emptied and the input
+        /// step comes back.
+        /// </summary>
+        private async void MakeCacheOutPayment()
+        {
+            IsBusy = true;
+            TransactionResponse transaction = await apiService.OtherServicesTokaCashOut();
+            IsBusy = false;
+
+            string strTicket = apiService.GetCodeDescription(transaction.responseCode);
+            if (strTicket.Contains("Error"))
+            {
+                await dialogService.ShowAlertPopup(strTicket, Dictionary.LABEL_ERROR_TRANSACTION_VALUE, "Error");
+            }
+            else
+            {
+                CleanEntries();
+                slDataCashOut.IsVisible = false;
+                btnAtras.IsVisible = false;
+                ChangeControl(btnNext, true);
+                ChangeControl(btnSend, false);
+                ChangeControl(btnCancel, false);
+                gdAmount.IsVisible = true;
+
+                await dialogService.ShowTicketPopup(Dictionary.LABEL_FOLIO_VALUE + ": " + transaction.providerFolio, transaction.providerFolio, etyBrandCode.Text);
+            }
+        }
+
+        /// <summary>
+        /// A scanned code carries the reference and the amount separated by '|', the way the app
+        /// packs its own codes; an amount that is missing or not a number reads as 0.
+        /// </summary>
+        private class BarCodeReader
+        {
+            readonly string strCode;
+
+            public BarCodeReader(string strCode)
+            {
+                this.strCode = strCode ?? string.Empty;
+            }
+
+            public BarCode ReadBarCode()
+            {
+                string[] strValues = strCode.Split('|');
+                decimal dcmAmount = 0;
+                if (strValues.Length > 1)
+                {
+                    decimal.TryParse(strValues[1], NumberStyles.Number, Constants.cultureInfo, out dcmAmount);
+                }
+                return new BarCode { Reference = strValues[0], Amount = dcmAmount };
+            }
+        }
+
+        private class BarCode
+        {
+            public string Reference { get; set; }
+            public decimal Amount { get; set; }
         }
 
         /// <summary>

@@ -145,7 +145,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 					bool result = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
 
 					if (result)
-                        await navigationService.Navigate(Constants.PAGE_LOGIN, null);
+                        await navigationService.Navigate("", null);
 
                     Constants.OPEN_PAGE = false;
                 });

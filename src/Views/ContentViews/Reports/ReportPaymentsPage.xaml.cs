@@ -196,7 +196,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 				try {
 					// A null result means the popup closed without a choice, and the page state is
 					// left unchanged.
-					var paymentsPage = await dialogService.ShowListViewPopup("", "PaymentsPage");
+					var paymentsPage = await dialogService.ShowListViewPopup("", "PaymentsPage", "");
 					if(paymentsPage != null) {
 						ListProducts lpPayment = (ListProducts)paymentsPage;
 						etyPaymentsStatus.Text = lpPayment.itemValue;

@@ -1174,21 +1174,21 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         /*
         * Builds, in code, the row template for a list of report results. Each row is a five-column grid
         * of labels bound to properties of the row's item, and the last label is tappable. The constructor
-        * first loads the XAML so the named list control LoadData exists, then gives it a factory that the
+        * first loads the XAML so the named list control fListPaymentsApplied exists, then gives it a factory that the
         * list calls to create each cell. A tap on a row's deposit label goes to SelectDepositDetail,
         * declared elsewhere in this partial class, and the row's bound deposit value travels with the
         * tap.
         */
         public ReportResultPage()
         {
-            // Must run before LoadData is used, because the named element is only assigned during
+            // Must run before fListPaymentsApplied is used, because the named element is only assigned during
             // component initialization.
             InitializeComponent();
 
             // The lambda runs once for each cell the list creates, so every row gets its own grid,
             // labels and tap recognizer, and its bindings resolve against the item set as that
             // cell's binding context.
-            LoadData.ItemTemplate = new DataTemplate(() =>
+            fListPaymentsApplied.ItemTemplate = new DataTemplate(() =>
             {
                 Grid det = new Grid();
 
@@ -1360,6 +1360,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         */
             
             private sealed partial class ReportRowTemplate {
+                internal object[] parentValues;
 
                 internal object LoadDataTemplate() {
                     var grid = new global::Xamarin.Forms.Grid {

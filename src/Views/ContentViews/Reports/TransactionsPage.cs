@@ -314,7 +314,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
                     if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
                     {
-                        await navigationService.Navigate(Dictionary.MAPA_PAGE, null);
+                        await navigationService.Navigate("", null);
                     }
 
                     Constants.OPEN_PAGE = false;
