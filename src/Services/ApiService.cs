@@ -2330,5 +2330,468 @@ namespace XamarinTordaRioApp.Services
             return JsonConvert.SerializeObject(resp);
         }
         #endregion
+
+        #region GetIaveTicket
+        private async Task<string> GetIaveTicket(int Client_ID, long Supplier_Folio, TicketNames Ticket_Name, int Lang_ID)
+        {
+            var resp = new TicketResponse();
+            resp.TicketLong = await Ticket(Client_ID, Supplier_Folio, Ticket_Name, Lang_ID, SubProductTypes.RedesDePeaje.ToInt(), Constants.GET_TICKET_IAVE);
+            resp.Status = true;
+            return JsonConvert.SerializeObject(resp);
+        }
+        #endregion
+
+        #region IsTicket Services, Velratra, Televia, Iave
+        public async Task<string> IsTicketServices(string strFolio)
+        {
+            return await GetServicesTicket(UserConf.UserInfo.Client_ID, long.Parse(strFolio), TicketNames.SERVICES, 1);
+        }
+
+        public async Task<string> IsTicketVelratra(string strFolio)
+        {
+            return await GetVelratraTicket(UserConf.UserInfo.Client_ID, long.Parse(strFolio), TicketNames.Velratra, 1);
+        }
+
+        public async Task<string> IsTicketTelevia(string strFolio)
+        {
+            return await GetTeleviaTicket(UserConf.UserInfo.Client_ID, long.Parse(strFolio), TicketNames.TELEVIA, 1);
+        }
+
+        public async Task<string> IsTicketIave(string strFolio)
+        {
+            return await GetIaveTicket(UserConf.UserInfo.Client_ID, long.Parse(strFolio), TicketNames.IAVE, 1);
+        }
+        #endregion
+
+        #region Ticket History
+        public async Task<string> GetTaeTicket_History(int Client_ID, long Supplier_Folio, DateTime Date, TicketNames Ticket_Name, int Lang_ID)
+        {
+            var resp = new TicketResponse();
+            resp.TicketLong = await Ticket_History(Client_ID, Supplier_Folio, Date.ToString("yyyy-MM-dd"), Ticket_Name, Lang_ID, SubProductTypes.TAE.ToInt(), Constants.GET_TICKET_TAE_HISTORY);
+            resp.Status = true;
+            return JsonConvert.SerializeObject(resp);
+        }
+
+        public async Task<string> GetServicesTicket_History(int Client_ID, long Supplier_Folio, DateTime Date, TicketNames Ticket_Name, int Lang_ID)
+        {
+            var resp = new TicketResponse();
+            resp.TicketLong = await Ticket_History(Client_ID, Supplier_Folio, Date.ToString("yyyy-MM-dd"), Ticket_Name, Lang_ID, SubProductTypes.PagoDeServicios.ToInt(), Constants.GET_TICKET_SERVICES_HISTORY);
+            resp.Status = true;
+            return JsonConvert.SerializeObject(resp);
+        }
+        #endregion
+
+        #region GetClientInfo
+        private async Task GetClientInfo()
+        {
+            var oBody = new JObject();
+            oBody["Client_ID"] = UserConf.UserInfo.Client_ID;
+            UserConf.NewClientInfo = JsonConvert.DeserializeObject<ClientInfo>(await M3rcurioWSAsync(oBody, Constants.GET_CLIENT_INFO));
+        }
+        #endregion
+
+        #region Transfers
+        public async Task<string> GetChilds()
+        {
+            try
+            {
+                var oBody = new JObject();
+                oBody["Client_ID"] = UserConf.UserInfo.Client_ID;
+                return await M3rcurioWSAsync(oBody, Constants.GET_CHILDS);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<string> SendTransfer(int Child_ID, double Amount, string Description)
+        {
+            var oBody = new JObject();
+            oBody["Client_ID"] = UserConf.UserInfo.Client_ID;
+            oBody["Child_ID"] = Child_ID;
+            oBody["Amount"] = Amount;
+            oBody["Description"] = Description;
+            oBody["User_Login"] = UserConf.Login;
+            oBody["User_Password"] = UserConf.Password;
+            return await M3rcurioWSAsync(oBody, Constants.SEND_TRANSFER);
+        }
+        #endregion
+
+        #region Notifications
+        public async Task<NotificationLoginResponse> Notification_Register_Token(string user, string password, string token)
+        {
+            try
+            {
+                var oBody = new JObject();
+                oBody["user"] = user;
+                oBody["password"] = password;
+                oBody["token"] = token;
+                return JsonConvert.DeserializeObject<NotificationLoginResponse>(await M3rcurioWSAsync(oBody, Constants.NOTIFICATION_REGISTER_TOKEN));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<List<ListNotificationsValues>> GetNotifications()
+        {
+            var oBody = new JObject();
+            oBody["Client_ID"] = UserConf.UserInfo.Client_ID;
+            oBody["Token"] = Settings.FCMToken;
+            return JsonConvert.DeserializeObject<List<ListNotificationsValues>>(await M3rcurioWSAsync(oBody, Constants.GET_NOTIFICATIONS_BY_CLIENT_BY_TOKEN)) ?? new List<ListNotificationsValues>();
+        }
+
+        public async Task<bool> UpdateNotificationStatus(int NL_ID)
+        {
+            try
+            {
+                var oBody = new JObject();
+                oBody["NL_ID"] = NL_ID;
+                oBody["Status"] = 2;
+                return Convert.ToBoolean(await M3rcurioWSAsync(oBody, Constants.UPDATE_NOTIFICATION_STATUS));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public async Task<byte[]> GetImageNotification(string url)
+        {
+            try
+            {
+                return await Constants.CLIENT.GetByteArrayAsync(url);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+        #endregion
+
+        #region SaleServices
+        /// <summary>
+        /// Fills UserConf.newSaleServices and validates the reference. Returns empty when the
+        /// reference is valid, otherwise the description of the error.
+        /// </summary>
+        public async Task<string> FillSaleObject(string strReference, string strProductCode, int intSptID, double dbFee, int intCodeVerification, double dbAmount)
+        {
+            UserConf.newSaleServices = new SaleServices
+            {
+                strReference = strReference,
+                strProductCode = strProductCode,
+                intSptID = intSptID,
+                dbFee = dbFee,
+                intCodeVerification = intCodeVerification,
+                dbSubTotal = dbAmount,
+                dbAmount = dbAmount + dbFee,
+                producto = UserConf.Products[intSptID].Where(W => W.Product_Code == strProductCode).Select(S => S.Brand_Code).FirstOrDefault() ?? string.Empty,
+                optionalFields = new List<OptionalFields>()
+            };
+            string strMensajeError = await BillPaymentValidateRefWCF();
+            if (!string.IsNullOrEmpty(strMensajeError))
+            {
+                return strMensajeError;
+            }
+            if (UserConf.ReferenceResponse == null || UserConf.ReferenceResponse.responseCode != "00")
+            {
+                return GetCodeDescription(UserConf.ReferenceResponse?.responseCode ?? "99");
+            }
+            UserConf.newSaleServices.optionalFields = UserConf.ReferenceResponse.optionalFields ?? new List<OptionalFields>();
+            // With no amount typed, the amount owed that the reference carries is the subtotal.
+            var importe = UserConf.newSaleServices.optionalFields.FirstOrDefault(F => F.name == "importe");
+            if (dbAmount == 0 && importe != null)
+            {
+                UserConf.newSaleServices.dbSubTotal = Convert.ToDouble(importe.value, Constants.cultureInfo);
+                UserConf.newSaleServices.dbAmount = UserConf.newSaleServices.dbSubTotal + dbFee;
+            }
+            return string.Empty;
+        }
+
+        public async Task<TransactionResponse> SaleServices()
+        {
+            var trResponse = new TransactionResponse();
+            try
+            {
+                if (UserConf.UserInfo != null)
+                {
+                    if (UserConf.newSaleServices.dbSubTotal > 0)
+                    {
+                        var request = new billPaymentRequest();
+                        request.BEOwnerID = UserConf.UserInfo.BE_Owner_ID;
+                        request.ClientID = UserConf.UserInfo.Client_ID;
+                        request.CurrencyID = UserConf.UserInfo.Currency_ID;
+                        request.IMEI = Constants.IMEI;
+                        request.MACAddress = Constants.MAC;
+                        request.ParentID = UserConf.UserInfo.Parent_ID;
+                        request.STraceIP = Constants.IP_ADDRESS;
+                        request.STracePort = 0;
+                        request.TTID = UserConf.UserInfo.TT_ID;
+                        request.UserLogin = UserConf.Login;
+                        request.UserPassword = UserConf.Password;
+                        request.ProductCode = UserConf.newSaleServices.strProductCode;
+                        request.Reference = UserConf.newSaleServices.strReference;
+                        request.ProductAmount = UserConf.newSaleServices.dbSubTotal;
+                        request.TransactionFee = UserConf.newSaleServices.dbFee;
+                        request.BillingReferenceParity = UserConf.newSaleServices.intCodeVerification;
+                        request.OptionalFields = UserConf.newSaleServices.optionalFields;
+                        JObject objJson = JObject.FromObject(new { request = request });
+                        trResponse = JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(objJson, Constants.SEND_SERVICES_SALE));
+                        if (trResponse == null)
+                        {
+                            trResponse = new TransactionResponse();
+                            trResponse.responseCode = "99";
+                        }
+                    }
+                    else
+                    {
+                        trResponse.responseCode = "03";
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                trResponse = new TransactionResponse();
+                trResponse.responseCode = "99";
+            }
+            return trResponse;
+        }
+        #endregion
+
+        #region SaleVelratra
+        public async Task<TransactionResponse> SaleVelratra(string strPhone, string strAmount, string strProductCode, string strEmail)
+        {
+            var trResponse = new TransactionResponse();
+            try
+            {
+                if (UserConf.UserInfo != null)
+                {
+                    var request = new VelratraRequest();
+                    request.BEOwnerID = UserConf.UserInfo.BE_Owner_ID;
+                    request.CellNumber = strPhone;
+                    request.ClientID = UserConf.UserInfo.Client_ID;
+                    request.CurrencyID = UserConf.UserInfo.Currency_ID;
+                    request.Email = strEmail;
+                    request.IMEI = Constants.IMEI;
+                    request.MACAddress = Constants.MAC;
+                    request.ParentID = UserConf.UserInfo.Parent_ID;
+                    request.ProductAmount = Convert.ToDouble(strAmount, Constants.cultureInfo);
+                    request.ProductCode = strProductCode;
+                    request.STraceIP = Constants.IP_ADDRESS;
+                    request.STracePort = 0;
+                    request.TTID = UserConf.UserInfo.TT_ID;
+                    request.UserLogin = UserConf.Login;
+                    request.UserPassword = UserConf.Password;
+                    JObject objJson = JObject.FromObject(new { request = request });
+                    trResponse = JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(objJson, Constants.SEND_VELRATRA_SALE));
+                    if (trResponse == null)
+                    {
+                        trResponse = new TransactionResponse();
+                        trResponse.responseCode = "99";
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                trResponse = new TransactionResponse();
+                trResponse.responseCode = "99";
+            }
+            return trResponse;
+        }
+        #endregion
+
+        #region SaleRedesPeaje
+        /// <summary>
+        /// TeleVía tags (brand code "16") go to the TeleVía sale, every other network to IAVE.
+        /// </summary>
+        public async Task<TransactionResponse> SaleRedesPeaje(string strTag, string strBrand, string strProductCode, double dbSubTotal, double dbFee, double dbTotal)
+        {
+            var trResponse = new TransactionResponse();
+            try
+            {
+                if (UserConf.UserInfo != null)
+                {
+                    var request = new RedesPeajeRequest();
+                    request.BEOwnerID = UserConf.UserInfo.BE_Owner_ID;
+                    request.ClientID = UserConf.UserInfo.Client_ID;
+                    request.CurrencyID = UserConf.UserInfo.Currency_ID;
+                    request.IMEI = Constants.IMEI;
+                    request.MACAddress = Constants.MAC;
+                    request.ParentID = UserConf.UserInfo.Parent_ID;
+                    request.ProductAmount = dbSubTotal;
+                    request.ProductCode = strProductCode;
+                    request.Reference = strTag;
+                    request.Tag = strTag;
+                    request.STraceIP = Constants.IP_ADDRESS;
+                    request.STracePort = 0;
+                    request.TTID = UserConf.UserInfo.TT_ID;
+                    request.UserLogin = UserConf.Login;
+                    request.UserPassword = UserConf.Password;
+                    string strBrandCode = UserConf.Products[SubProductTypes.RedesDePeaje.ToInt()].Where(W => W.Product_Code == strProductCode).Select(S => S.Brand_Code).FirstOrDefault();
+                    JObject objJson = JObject.FromObject(new { request = request });
+                    trResponse = JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(objJson, strBrandCode == "16" ? Constants.SEND_TELEVIA_SALE : Constants.SEND_IAVE_SALE));
+                    if (trResponse == null)
+                    {
+                        trResponse = new TransactionResponse();
+                        trResponse.responseCode = "99";
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                trResponse = new TransactionResponse();
+                trResponse.responseCode = "99";
+            }
+            return trResponse;
+        }
+        #endregion
+
+        #region PaymentsQR
+        public async Task<string> EncryptSHA256(string text, string transactionNumber)
+        {
+            return CryptoMethods.EncryptSHA256(text, transactionNumber);
+        }
+
+        /// <summary>
+        /// Keeps the QR sale in UserConf.newSaleQrZentator and registers it as a pending payment.
+        /// Returns the response code, or "99" when the call fails.
+        /// </summary>
+        public async Task<string> FillSalePaymentQrObject(string strReference, string strProductCode, double dbTotal, double dbFee, string strAgente, string strSubsidiaria, string strTienda,
+            string strCajero, string strTerminal, string strTransaction, string strHash, string strAmount, string strRetiro, string strReferenceEncrypt, string strLong, string strLat, string strAddress)
+        {
+            UserConf.newSaleQrZentator = new PaymentQrZentator
+            {
+                strReference = strReference,
+                strTotal = dbTotal.ToString("0.00"),
+                strAgente = strAgente,
+                strSubsidiaria = strSubsidiaria,
+                strTienda = strTienda,
+                strCajero = strCajero,
+                strTerminal = strTerminal,
+                strTransaction = strTransaction,
+                strHash = strHash,
+                strAmount = strAmount,
+                strRetiro = strRetiro,
+                strReferenceEncrypt = strReferenceEncrypt,
+                strProductCode = strProductCode,
+                dbSubTotal = dbTotal,
+                dbFee = dbFee,
+                optionalFields = new List<OptionalFields>
+                {
+                    new OptionalFields { name = "referenceEncrypt", value = strReferenceEncrypt },
+                    new OptionalFields { name = "transaction", value = strTransaction },
+                    new OptionalFields { name = "longitude", value = strLong },
+                    new OptionalFields { name = "latitude", value = strLat },
+                    new OptionalFields { name = "address", value = strAddress }
+                }
+            };
+            var response = await SendPayment(strReference, strProductCode, dbTotal, dbFee, UserConf.newSaleQrZentator.optionalFields);
+            return response?.responseCode ?? "99";
+        }
+
+        /// <summary>
+        /// Keeps the QR sale in UserConf.newSaleQrWellario with the folio and date the payment was
+        /// registered under. Returns the response code, or "99" when the call fails.
+        /// </summary>
+        public async Task<string> FillSalePaymentQrWellarioObject(string strReference, string strProductCode, double dbAmount, double dbFee, string strTransaction, string strAmount, string strLong, string strLat, string strAddress)
+        {
+            UserConf.newSaleQrWellario = new PaymentQrWellario
+            {
+                Reference = strReference,
+                ProductCode = strProductCode,
+                ProductAmount = dbAmount,
+                TransactionFee = dbFee,
+                OptionalFields = new List<OptionalFields>
+                {
+                    new OptionalFields { name = "transaction", value = strTransaction },
+                    new OptionalFields { name = "amount", value = strAmount },
+                    new OptionalFields { name = "longitude", value = strLong },
+                    new OptionalFields { name = "latitude", value = strLat },
+                    new OptionalFields { name = "address", value = strAddress }
+                }
+            };
+            var response = await SendPayment(strReference, strProductCode, dbAmount, dbFee, UserConf.newSaleQrWellario.OptionalFields);
+            if (response?.optionalFields != null)
+            {
+                UserConf.newSaleQrWellario.Register_Folio = response.optionalFields.Where(W => W.name == "Register_Folio").Select(S => S.value).FirstOrDefault();
+                UserConf.newSaleQrWellario.Register_Date = response.optionalFields.Where(W => W.name == "Register_Date").Select(S => S.value).FirstOrDefault();
+            }
+            return response?.responseCode ?? "99";
+        }
+
+        private async Task<TransactionResponse> SendPayment(string strReference, string strProductCode, double dbAmount, double dbFee, List<OptionalFields> optionalFields)
+        {
+            try
+            {
+                var request = new paymentsRequest();
+                request.BEOwnerID = UserConf.UserInfo.BE_Owner_ID;
+                request.ClientID = UserConf.UserInfo.Client_ID;
+                request.CurrencyID = UserConf.UserInfo.Currency_ID;
+                request.IMEI = Constants.IMEI;
+                request.MACAddress = Constants.MAC;
+                request.ParentID = UserConf.UserInfo.Parent_ID;
+                request.STraceIP = Constants.IP_ADDRESS;
+                request.STracePort = 0;
+                request.TTID = UserConf.UserInfo.TT_ID;
+                request.UserLogin = UserConf.Login;
+                request.UserPassword = UserConf.Password;
+                request.ProductCode = strProductCode;
+                request.Reference = strReference;
+                request.ProductAmount = dbAmount;
+                request.TransactionFee = dbFee;
+                request.OptionalFields = optionalFields;
+                JObject objJson = JObject.FromObject(new { request = request });
+                return JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(objJson, Constants.PAYMENTS_SALES_TRANSACTION));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<string> UpdatePaymentTransaction(string strReference, double dbAmount, string strResponseCode, string strRegisterFolio, string strRegisterDate)
+        {
+            try
+            {
+                var oBody = new JObject();
+                oBody["Reference"] = strReference;
+                oBody["Amount"] = dbAmount;
+                oBody["Response_Code"] = strResponseCode;
+                oBody["Register_Folio"] = strRegisterFolio;
+                oBody["Register_Date"] = strRegisterDate;
+                return JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(oBody, Constants.UPDATE_PAYMENT_TRANSACTION))?.responseCode ?? "99";
+            }
+            catch (Exception)
+            {
+                return "99";
+            }
+        }
+
+        /// <summary>
+        /// Sends the reversal to the QR provider; once it answers "00" the reversal is no longer
+        /// pending.
+        /// </summary>
+        public async Task<PaymentQrReverseZentatorResponse> SendReversePaymentQrZentator(PaymentQrReverseZentatorRequest request)
+        {
+            try
+            {
+                var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+                var response = await Constants.CLIENT.PostAsync(UserConf.Qr_Url_Miratix_Api.Applicative_Value + "reverse", content);
+                response.EnsureSuccessStatusCode();
+                var reverseResponse = JsonConvert.DeserializeObject<PaymentQrReverseZentatorResponse>(await response.Content.ReadAsStringAsync());
+                if (reverseResponse?.codigo == "00")
+                {
+                    Constants.paymentQrReverseZentatorPendings.Remove(request.codigoBarras);
+                }
+                return reverseResponse;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+        #endregion
     }
 }
