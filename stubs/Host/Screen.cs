@@ -98,6 +98,7 @@ namespace TordaRioHost
             foreach (var shell in now.OfType<FlyoutPage>().ToList())
             {
                 now.Add(shell.Flyout);
+                now.UnionWith(Shown(shell.Detail)); // an open menu lies over its detail, which stays
             }
             foreach (var page in shown.Where(p => !now.Contains(p)).ToList())
             {

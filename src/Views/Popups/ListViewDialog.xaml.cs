@@ -61,7 +61,7 @@ namespace XamarinTordaRioApp.Views.Popups
                 {
                     if(JSON.code == strCode)
                     {
-                        ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString(), itemText = Convert.ToDouble(JSON.value).ToString("c", Constants.cultureInfo) });
+                        ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString(), itemText = Convert.ToDouble(JSON.value.Split(' ')[0]).ToString("c", Constants.cultureInfo) });
                     }                   
                 }
             }
