@@ -55,6 +55,11 @@ namespace TordaRioHost
                     continue;
                 }
                 Show(screen);
+                if (CloseApplication.Closed)
+                {
+                    Console.WriteLine("the app closed itself");
+                    break;
+                }
             }
             backend?.Stop();
             return 0;

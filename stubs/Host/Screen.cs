@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Globalization;
 using System.Linq;
@@ -35,6 +36,40 @@ namespace TordaRioHost
         int alertsSeen;
 
         public App App { get; private set; }
+
+        // The app's HTTP calls in flight, counted from HttpClient's diagnostic events: the screen is
+        // not settled while one runs.
+        static int requests;
+
+        static Screen()
+        {
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                {
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                        {
+                            Interlocked.Increment(ref requests);
+                        }
+                        else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                        {
+                            Interlocked.Decrement(ref requests);
+                        }
+                    }), name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+                }
+            }));
+        }
+
+        sealed class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+            public Observer(Action<T> next) { this.next = next; }
+            public void OnNext(T value) => next(value);
+            public void OnError(Exception error) { }
+            public void OnCompleted() { }
+        }
 
         /// <summary>Does the host's part, creates the real App and lets its first page appear.</summary>
         public static Screen Start()
@@ -94,10 +129,27 @@ namespace TordaRioHost
         // Pages that come on screen appear, pages that leave it disappear, as a device's renderers do.
         void SyncAppearing()
         {
+            lock (shown)
+            {
+                SyncAppearingLocked();
+            }
+        }
+
+        void SyncAppearingLocked()
+        {
+            // An open menu lies over the detail page, which stays on screen.
             var now = new HashSet<Page>(Shown(App.MainPage));
             foreach (var shell in now.OfType<FlyoutPage>().ToList())
             {
-                now.Add(shell.Flyout);
+                now.UnionWith(Shown(shell.Flyout));
+                now.UnionWith(Shown(shell.Detail));
+            }
+            // Pages appear and disappear as they are pushed and popped, before the app goes on.
+            foreach (var navigation in now.OfType<NavigationPage>().Where(n => !shown.Contains(n)))
+            {
+                navigation.Pushed += (s, a) => SyncAppearing();
+                navigation.Popped += (s, a) => SyncAppearing();
+                navigation.PoppedToRoot += (s, a) => SyncAppearing();
             }
             foreach (var page in shown.Where(p => !now.Contains(p)).ToList())
             {
@@ -120,7 +172,7 @@ namespace TordaRioHost
             while (clock.ElapsedMilliseconds < timeoutMs)
             {
                 string now = Snapshot();
-                if (now != last)
+                if (now != last || Volatile.Read(ref requests) > 0)
                 {
                     last = now;
                     stableSince = clock.ElapsedMilliseconds;

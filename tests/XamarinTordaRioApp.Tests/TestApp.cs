@@ -22,10 +22,14 @@ namespace XamarinTordaRioApp.Tests
 
         public static BackendServer Backend => backend.Value;
 
-        public static Screen Start()
+        /// <summary>Starts the App; with keepSettings, on the settings the last start left (a restart of the device's app).</summary>
+        public static Screen Start(bool keepSettings = false)
         {
             _ = Backend;
-            Environment.SetEnvironmentVariable("TORDARIO_SETTINGS_FILE", Path.Combine(Path.GetTempPath(), "tordario-test-" + Guid.NewGuid().ToString("N") + ".json"));
+            if (!keepSettings)
+            {
+                Environment.SetEnvironmentVariable("TORDARIO_SETTINGS_FILE", Path.Combine(Path.GetTempPath(), "tordario-test-" + Guid.NewGuid().ToString("N") + ".json"));
+            }
             PopupNavigation.Instance.PopAllAsync(false);
             lock (HostPlatform.Answers)
             {
