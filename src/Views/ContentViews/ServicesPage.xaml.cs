@@ -1110,13 +1110,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                 etyBrandText.Text = item.itemText;
 
-                // Reference, DV, amount and BP data are cleared and the form goes back to its
+                // Reference, DV and amount are cleared and the form goes back to its
                 // pre-Next layout, with Next shown and Send hidden, so nothing from an earlier
                 // provider carries over.
                 etyReference.Text = string.Empty;
                 etyDV.Text = string.Empty;
                 etyAmount.Text = string.Empty;
-                etyBPData.Text = string.Empty;
                 slTotals.IsVisible = false;
                 btnSend.IsVisible = false;
                 btnNext.IsVisible = true;
