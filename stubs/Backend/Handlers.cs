@@ -678,8 +678,8 @@ namespace TordaRioBackend
             && reference.Where(char.IsDigit).Sum(c => c - '0') % 10 != parity ? "06" : null;
 
         // A bill payment needs a known bill for that product and reference; a provider listed
-        // under services_fixed_provider_amount takes exactly the amount owed. The payment lowers
-        // what is owed.
+        // under services_fixed_provider_amount takes at most the amount owed (the app offers a
+        // partial payment, and an advance one when nothing is owed). The payment lowers what is owed.
         JsonNode BillPaymentSale(JsonObject req)
         {
             var reference = Str(req, "Reference");
@@ -688,7 +688,7 @@ namespace TordaRioBackend
             var (code, sale) = Sell(req, new[] { 2, 20 }, reference, amount, p =>
                 bill == null ? "06"
                 : CheckDigit(p.Product_Code, reference, Int(req, "BillingReferenceParity")) ??
-                  (state.Config.GetValueOrDefault("services_fixed_provider_amount", "").Split(',').Contains(p.Product_Code) && amount != bill.Amount ? "03" : null));
+                  (state.Config.GetValueOrDefault("services_fixed_provider_amount", "").Split(',').Contains(p.Product_Code) && bill.Amount > 0 && amount > bill.Amount ? "03" : null));
             if (sale != null)
             {
                 bill.Amount = Math.Max(0, bill.Amount - amount);
