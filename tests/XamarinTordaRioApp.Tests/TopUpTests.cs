@@ -37,7 +37,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("lblCorreo");
             screen.Type("etyEmail", "recarga@mail.example");
             screen.Tap("btnOk");
-            Assert.Equal("TicketDialog", screen.Top.GetType().Name);
+            Assert.True(screen.WaitFor("[btnSee]"));
             Assert.Contains(Directory.GetFiles(TestApp.Backend.MailDir), f => File.ReadAllText(f).Contains("To: recarga@mail.example"));
         }
 

@@ -1,0 +1,74 @@
+using System;
+using Xunit;
+
+namespace XamarinTordaRioApp.Tests
+{
+    public class ServicesTests
+    {
+        [Fact]
+        public void BillWithVerificationDigitIsValidatedPaidAndTicketed()
+        {
+            var screen = TestApp.LogIn();
+            screen.Tap("Pago de Servicios");
+            screen.Tap("lblMoreServicesPri");
+            screen.Tap("Telefonía Hogar");
+            screen.Type("etyReference", "5512345678");
+            screen.Type("etyAmount", "100");
+            screen.Tap("btnNext");
+            Assert.Contains("[fMessage] Ingrese el dígito verificador", screen.Render());
+            screen.Tap("fSuccess");
+            screen.Type("etyDV", "6");
+            screen.Tap("btnNext");
+            Assert.Contains("[lblTotal] Total: $108.00", screen.Render());
+            screen.Tap("btnSend");
+            Assert.Contains("Referencia: 5512345678", screen.Render());
+            screen.Tap("fSuccess");
+            Assert.Equal("TicketDialog", screen.Top.GetType().Name);
+            screen.Tap("btnSee");
+            Assert.Contains("Producto: Telefonía Hogar", screen.Render());
+            Assert.Contains("Total: $108.00", screen.Render());
+        }
+
+        [Fact]
+        public void EcogasTileTakesAScannedReferenceAndAPartialPaymentUpToWhatIsOwed()
+        {
+            Environment.SetEnvironmentVariable("TORDARIO_SCAN_TEXT", "70011223");
+            var screen = TestApp.LogIn();
+            screen.Tap("Pago de Servicios");
+            screen.Tap("ECOGAS");
+            screen.Tap("Ecogas");
+            screen.Tap("imgBarcode");
+            Environment.SetEnvironmentVariable("TORDARIO_SCAN_TEXT", null);
+            screen.Tap("btnNext");
+            Assert.Contains("[lblName] Héctor Vega", screen.Render());
+            screen.Tap("imgAmount");
+            screen.Type("etyAmount", "100000");
+            screen.Tap("btnOk");
+            Assert.Contains("El monto debe ser mayor a cero y no mayor a ", screen.Render());
+            screen.Tap("fSuccess");
+            screen.Tap("imgAmount");
+            screen.Type("etyAmount", "10");
+            screen.Tap("btnOk");
+            Assert.Contains("[lblTotal] Total: $19.00", screen.Render());
+            screen.Tap("btnSend");
+            screen.Tap("fSuccess");
+            Assert.Equal("TicketDialog", screen.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void EmptyOrUnknownReferenceShowsItsMessage()
+        {
+            var screen = TestApp.LogIn();
+            screen.Tap("Pago de Servicios");
+            screen.Tap("lblMoreServicesPri");
+            screen.Tap("Luz Nacional");
+            screen.Type("etyAmount", "100");
+            screen.Tap("btnNext");
+            Assert.Contains("[fMessage] Ingrese la referencia", screen.Render());
+            screen.Tap("fSuccess");
+            screen.Type("etyReference", "000000000000");
+            screen.Tap("btnNext");
+            Assert.Contains("Error #06\nReferencia inválida o no encontrada", screen.Render());
+        }
+    }
+}
