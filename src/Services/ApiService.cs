@@ -2507,6 +2507,12 @@ namespace XamarinTordaRioApp.Services
                 UserConf.newSaleServices.dbSubTotal = Convert.ToDouble(importe.value, Constants.cultureInfo);
                 UserConf.newSaleServices.dbAmount = UserConf.newSaleServices.dbSubTotal + dbFee;
             }
+            // The pending orders of an account that pays by order, which the page lists to choose from.
+            var pedidos = UserConf.newSaleServices.optionalFields.FirstOrDefault(F => F.name == "vAdicionales");
+            if (pedidos != null)
+            {
+                UserConf.newSaleServices.payList = JsonConvert.DeserializeObject<List<Payment>>(pedidos.value);
+            }
             return string.Empty;
         }
 

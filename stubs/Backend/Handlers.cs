@@ -679,18 +679,22 @@ namespace TordaRioBackend
 
         // A bill payment needs a known bill for that product and reference; a provider listed
         // under services_fixed_provider_amount takes at most the amount owed (the app offers a
-        // partial payment, and an advance one when nothing is owed). The payment lowers what is owed.
+        // partial payment, and an advance one when nothing is owed); an account with pending orders
+        // pays one of them, listed as JSON in the reference's "vAdicionales" field as the app sends
+        // the chosen one back. The payment lowers what is owed.
         JsonNode BillPaymentSale(JsonObject req)
         {
             var reference = Str(req, "Reference");
             var amount = Dec(req, "ProductAmount");
             var bill = state.Bills.FirstOrDefault(b => b.Product_Code == Str(req, "ProductCode") && b.Reference == reference);
+            var order = bill?.Orders?.FirstOrDefault(o => decimal.Parse(o["monto"], Inv) == amount);
             var (code, sale) = Sell(req, new[] { 2, 20 }, reference, amount, p =>
-                bill == null ? "06"
+                bill == null ? "06" : bill.Orders != null && order == null ? "03"
                 : CheckDigit(p.Product_Code, reference, Int(req, "BillingReferenceParity")) ??
                   (state.Config.GetValueOrDefault("services_fixed_provider_amount", "").Split(',').Contains(p.Product_Code) && bill.Amount > 0 && amount > bill.Amount ? "03" : null));
             if (sale != null)
             {
+                bill.Orders?.Remove(order);
                 bill.Amount = Math.Max(0, bill.Amount - amount);
             }
             return Transaction(code, sale, sale == null ? null : new JsonArray(Field("nombre", bill.Name), Field("importe", Money(sale.Amount))));
@@ -835,7 +839,8 @@ namespace TordaRioBackend
                 ["transactionId"] = "0",
                 ["brandFolio"] = bill?.Reference,
                 ["responseCode"] = code,
-                ["optionalFields"] = bill == null ? new JsonArray() : new JsonArray(Field("nombre", bill.Name), Field("direccion", bill.Address), Field("importe", Money(bill.Amount)))
+                ["optionalFields"] = bill == null ? new JsonArray() : bill.Orders != null ? new JsonArray(Field("nombre", bill.Name), Field("vAdicionales", JsonSerializer.Serialize(bill.Orders)))
+                    : new JsonArray(Field("nombre", bill.Name), Field("direccion", bill.Address), Field("importe", Money(bill.Amount)))
             };
         }
 

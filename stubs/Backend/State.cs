@@ -68,6 +68,8 @@ namespace TordaRioBackend
         public string Address { get; set; }
         // Amount still owed; a payment lowers it.
         public decimal Amount { get; set; }
+        // Pending orders (pedido, monto, fecha) of an account that pays by order; paying one removes it.
+        public List<Dictionary<string, string>> Orders { get; set; }
     }
 
     public class TokaAccount

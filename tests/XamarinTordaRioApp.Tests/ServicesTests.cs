@@ -56,6 +56,23 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
+        public void OriflameAccountPaysTheOrderChosenFromItsList()
+        {
+            var screen = TestApp.LogIn();
+            screen.Tap("Pago de Servicios");
+            screen.Tap("lblMoreServicesPri");
+            screen.Tap("Oriflame");
+            screen.Type("etyReference", "80012345");
+            screen.Tap("btnNext");
+            screen.Tap("etyOriflameAccount");
+            screen.Tap("Pedido: 4502");
+            Assert.Contains("[lblTotal] Total: $134.50", screen.Render());
+            screen.Tap("btnSend");
+            screen.Tap("fSuccess");
+            Assert.Equal("TicketDialog", screen.Top.GetType().Name);
+        }
+
+        [Fact]
         public void EmptyOrUnknownReferenceShowsItsMessage()
         {
             var screen = TestApp.LogIn();
