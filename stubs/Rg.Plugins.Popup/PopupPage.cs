@@ -39,6 +39,12 @@ namespace Rg.Plugins.Popup.Pages
             }
         }
 
+        /// <summary>A popup is not a modal page: back is not handled here, and the popup stack closes it.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
+
         protected virtual bool OnBackgroundClicked()
         {
             return CloseWhenBackgroundIsClicked;
