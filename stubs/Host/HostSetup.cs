@@ -15,6 +15,7 @@ namespace TordaRioHost
             lock (gate)
             {
                 HostPlatform.Init();
+                PushService.Start();
                 if (initialized)
                 {
                     return;

@@ -1,6 +1,6 @@
 // Stand-in for the platform's Forms.Init: sets the platform services, the device info and the system
 // resources that Xamarin.Forms needs, and answers the page dialogs (alert, action sheet, prompt) that a
-// device would show, recording each one.
+// device would show, recording each one, and the date dialog that a focused date picker opens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,7 +97,14 @@ namespace TordaRioHost
             {
                 return;
             }
-            application.DescendantAdded += (sender, e) => Enable(e.Element);
+            application.DescendantAdded += (sender, e) =>
+            {
+                Enable(e.Element);
+                if (e.Element is DatePicker picker)
+                {
+                    picker.FocusChangeRequested += (s, args) => PickDate(picker, args);
+                }
+            };
             application.ModalPushing += (sender, e) => Enable(e.Modal);
             application.PropertyChanged += (sender, e) =>
             {
@@ -118,6 +125,26 @@ namespace TordaRioHost
                     Enable(child);
                 }
             }
+        }
+
+        // The date dialog takes a queued answer "yyyy-MM-dd" as the date chosen, else keeps the date shown.
+        static void PickDate(DatePicker picker, VisualElement.FocusRequestArgs args)
+        {
+            DateTime date = picker.Date;
+            lock (Answers)
+            {
+                if (args.Focus && Answers.Count > 0 && Answers.Peek() is string text
+                    && DateTime.TryParseExact(text, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                {
+                    Answers.Dequeue();
+                }
+            }
+            if (args.Focus)
+            {
+                Record("DatePicker", null, null, new string[0], date.ToString("yyyy-MM-dd"));
+                picker.Date = date;
+            }
+            args.Result = args.Focus;
         }
 
         static object NextAnswer()
