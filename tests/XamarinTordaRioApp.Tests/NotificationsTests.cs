@@ -38,6 +38,5 @@ namespace XamarinTordaRioApp.Tests
                 Environment.SetEnvironmentVariable("TORDARIO_FCM_TOKEN", null);
             }
         }
-
     }
 }
