@@ -1,6 +1,6 @@
 // Stand-in for Rg.Plugins.Popup: the page type the app's dialogs derive from, shown over the
 // current page by PopupNavigation; it carries an optional animation and closes itself on a
-// background tap when CloseWhenBackgroundIsClicked is set.
+// background tap when CloseWhenBackgroundIsClicked is set; the back button closes it.
 using Rg.Plugins.Popup.Interfaces.Animations;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -42,6 +42,12 @@ namespace Rg.Plugins.Popup.Pages
         protected virtual bool OnBackgroundClicked()
         {
             return CloseWhenBackgroundIsClicked;
+        }
+
+        // A popup leaves the back button to the platform, which closes it.
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
         }
     }
 }
