@@ -49,11 +49,5 @@ namespace Rg.Plugins.Popup.Pages
         {
             return CloseWhenBackgroundIsClicked;
         }
-
-        // A popup leaves the back button to the platform, which closes it.
-        protected override bool OnBackButtonPressed()
-        {
-            return false;
-        }
     }
 }
