@@ -195,7 +195,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                     etyAmount.Text = bCode.Amount.ToString();
                     if (IsValidDataCashOut())
                     {
-                        ChangeControl(btnNext, false);
+                        ChangeControl(btnNext, true);
                     }
                     else
                     {
@@ -221,7 +221,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                 CalculateFee();
                 if (IsValidDataCashOut())
                 {
-                    ChangeControl(btnNext, false);
+                    ChangeControl(btnNext, true);
                 }
             }
         }
