@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using TordaRioHost;
+using Xunit;
+
+namespace XamarinTordaRioApp.Tests
+{
+    public class PaymentsTests
+    {
+        static Screen OpenPayments()
+        {
+            var screen = TestApp.Start();
+            screen.Type("etyUser", "demo");
+            screen.Type("etyPass", "demo123");
+            screen.Tap("btnStart");
+            Assert.True(screen.WaitFor("Cobros"));
+            screen.Tap("Cobros");
+            return screen;
+        }
+
+        static void Key(Screen screen, string digits)
+        {
+            foreach (char digit in digits)
+            {
+                screen.Tap(digit.ToString());
+            }
+        }
+
+        [Fact]
+        public void MiratixQrPaymentShowsTheQrAndCancelReversesTheCharge()
+        {
+            var screen = OpenPayments();
+            screen.Tap("tap");
+            Key(screen, "1500");
+            screen.Tap("btnNext");
+            screen.Tap("fCancel");
+            Assert.Contains("[imgCode] image", screen.Render());
+            var payment = TestApp.Backend.State.Payments.Last();
+            Assert.Equal(15m, payment.Amount);
+            Assert.Equal("", payment.Response_Code);
+            screen.Tap("btnCancel");
+            Assert.True(screen.WaitFor("[btnNext]"));
+            Assert.True(SpinWait.SpinUntil(() => payment.Response_Code == "205", 5000));
+        }
+
+        [Fact]
+        public void WellarioQrPaymentIsRegisteredAndCancelClosesIt()
+        {
+            var images = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(images, "logo_QR_WEL_PAYMENTS.png"), "");
+            Environment.SetEnvironmentVariable("TORDARIO_APP_IMAGES", images);
+            Screen screen;
+            try
+            {
+                screen = OpenPayments();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDARIO_APP_IMAGES", null);
+            }
+            screen.Tap("logo_QR_WEL_PAYMENTS.png");
+            Key(screen, "20");
+            screen.Tap("btnNext");
+            Assert.Contains("[imgCode] image", screen.Render());
+            var payment = TestApp.Backend.State.Payments.Last();
+            Assert.Equal(20m, payment.Amount);
+            screen.Tap("btnCancel");
+            Assert.Equal("205", payment.Response_Code);
+        }
+
+        [Fact]
+        public void AZeroAmountIsRefused()
+        {
+            var screen = OpenPayments();
+            screen.Tap("tap");
+            screen.Tap("btnNext");
+            Assert.Contains("El monto debe ser mayor a cero", screen.Render());
+        }
+    }
+}
