@@ -27,6 +27,11 @@ namespace TordaRioBackend
         public int SmtpPort { get; private set; }
         public State State { get; private set; }
 
+        /// <summary>The push messages the QR processor sends to the device (their data payload).</summary>
+        public static event Action<string> Pushed;
+
+        internal static void Push(string data) => Pushed?.Invoke(data);
+
         /// <summary>
         /// Starts the service on 127.0.0.1 (port 0 takes a free port) with the state seeded from
         /// dataFile, by default data.json beside this library. Mail goes to TORDARIO_MAIL_DIR, or a
@@ -54,6 +59,7 @@ namespace TordaRioBackend
             server.app = builder.Build();
             var handlers = new Handlers(server);
             server.app.MapPost("/wsMobile.svc/{method}", handlers.Handle);
+            server.app.MapPost("/miratix/pay", handlers.Pay);
             server.app.MapPost("/miratix/{**action}", handlers.Reverse);
             server.app.MapGet("/images/{**name}", (string name) => Image(Path.GetDirectoryName(dataFile), name));
             server.app.StartAsync().GetAwaiter().GetResult();

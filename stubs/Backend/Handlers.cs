@@ -139,6 +139,35 @@ namespace TordaRioBackend
             return Results.Text(answer.ToJsonString(Output), "application/json");
         }
 
+        // The customer's bank paying a shown QR ({codigoBarras}, its first field): the processor
+        // settles the pending charge and pushes its notification to the device, as it does on a phone.
+        public async Task<IResult> Pay(HttpRequest request)
+        {
+            var body = await JsonNode.ParseAsync(request.Body) as JsonObject;
+            JsonObject notice;
+            lock (state.Lock)
+            {
+                var payment = state.Payments.FirstOrDefault(p => p.Response_Code == "" && p.Keys.Contains(Str(body, "codigoBarras") ?? ""));
+                if (payment == null)
+                {
+                    return Results.NotFound();
+                }
+                payment.Response_Code = "00";
+                notice = new JsonObject
+                {
+                    ["numeroOperacionBanco"] = state.NextId().ToString(Inv),
+                    ["referenciaUnica"] = payment.Reference,
+                    ["numeroTransaccion"] = payment.Folio.ToString(Inv),
+                    ["fechaHoraOperacion"] = Date(DateTime.Now),
+                    ["monto"] = Money(payment.Amount),
+                    ["idTienda"] = payment.Client_ID.ToString(Inv),
+                    ["descripcionFallo"] = null
+                };
+            }
+            BackendServer.Push(notice.ToJsonString(Output));
+            return Results.Text(notice.ToJsonString(Output), "application/json");
+        }
+
         #region Reading and writing values
 
         static string Str(JsonNode node, string key)

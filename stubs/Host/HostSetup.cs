@@ -1,5 +1,5 @@
 // Stand-in for the platform project's start-up: Forms.Init's part plus the platform implementations of
-// the app's interfaces, registered with DependencyService.
+// the app's interfaces, registered with DependencyService, and the push receiver.
 using Xamarin.Forms;
 using XamarinTordaRioApp.Interfaces;
 
@@ -25,6 +25,8 @@ namespace TordaRioHost
                 DependencyService.Register<ITextWidth, TextWidth>();
                 DependencyService.Register<ICloseApplication, CloseApplication>();
                 DependencyService.Register<IChannelNotifications, ChannelNotifications>();
+                // The platform's push receiver: a message's data becomes the app's NotificationResponse.
+                TordaRioBackend.BackendServer.Pushed += data => XamarinTordaRioApp.AppCode.Constants.NotificationResponse = data;
                 initialized = true;
             }
         }

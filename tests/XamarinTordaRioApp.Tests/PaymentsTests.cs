@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using TordaRioBackend;
 using System.Threading;
 using TordaRioHost;
 using Xunit;
@@ -28,11 +30,8 @@ namespace XamarinTordaRioApp.Tests
             }
         }
 
-        [Fact]
-        public void MiratixQrPaymentShowsTheQrAndCancelReversesTheCharge()
+        static Payment ShowMiratixQr(Screen screen)
         {
-            var screen = OpenPayments();
-            screen.Tap("tap");
             Key(screen, "1500");
             screen.Tap("btnNext");
             screen.Tap("fCancel");
@@ -40,9 +39,20 @@ namespace XamarinTordaRioApp.Tests
             var payment = TestApp.Backend.State.Payments.Last();
             Assert.Equal(15m, payment.Amount);
             Assert.Equal("", payment.Response_Code);
-            screen.Tap("btnCancel");
-            Assert.True(screen.WaitFor("[btnNext]"));
-            Assert.True(SpinWait.SpinUntil(() => payment.Response_Code == "205", 5000));
+            return payment;
+        }
+
+        [Fact]
+        public void MiratixQrPaymentPaidByTheCustomerShowsTheBanksFolio()
+        {
+            var screen = OpenPayments();
+            screen.Tap("tap");
+            var payment = ShowMiratixQr(screen);
+            var paid = new HttpClient().PostAsync(TestApp.Backend.BaseUrl + "miratix/pay",
+                new StringContent("{\"codigoBarras\":\"" + payment.Keys[0] + "\"}")).Result;
+            Assert.True(paid.IsSuccessStatusCode);
+            Assert.True(screen.WaitFor("Transacción exitosa"));
+            Assert.Equal("00", payment.Response_Code);
         }
 
         [Fact]
@@ -71,12 +81,17 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
-        public void AZeroAmountIsRefused()
+        public void AZeroAmountIsRefusedAndCancelReversesTheMiratixCharge()
         {
             var screen = OpenPayments();
             screen.Tap("tap");
             screen.Tap("btnNext");
             Assert.Contains("El monto debe ser mayor a cero", screen.Render());
+            screen.Tap("fSuccess");
+            var payment = ShowMiratixQr(screen);
+            screen.Tap("btnCancel");
+            Assert.True(screen.WaitFor("[btnNext]"));
+            Assert.True(SpinWait.SpinUntil(() => payment.Response_Code == "205", 5000));
         }
     }
 }
