@@ -60,6 +60,7 @@ namespace TordaRioBackend
             var handlers = new Handlers(server);
             server.app.MapPost("/wsMobile.svc/{method}", handlers.Handle);
             server.app.MapPost("/miratix/pay", handlers.Pay);
+            server.app.MapGet("/wellario/pay", handlers.PayWellario);
             server.app.MapPost("/miratix/{**action}", handlers.Reverse);
             server.app.MapGet("/images/{**name}", (string name) => Image(Path.GetDirectoryName(dataFile), name));
             server.app.StartAsync().GetAwaiter().GetResult();

@@ -168,6 +168,34 @@ namespace TordaRioBackend
             return Results.Text(notice.ToJsonString(Output), "application/json");
         }
 
+        // The customer opening a shown Wellario QR (its URL, data = Base64 of {client, reference, ...}):
+        // the charge is settled and the processor's notification pushed to the device.
+        public IResult PayWellario(string data)
+        {
+            var body = JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(data ?? ""))) as JsonObject;
+            JsonObject notice;
+            lock (state.Lock)
+            {
+                var payment = state.Payments.FirstOrDefault(p => p.Response_Code == "" && p.Reference == Str(body, "reference") && p.Client_ID == Int(body, "client"));
+                if (payment == null)
+                {
+                    return Results.NotFound();
+                }
+                payment.Response_Code = "00";
+                notice = new JsonObject
+                {
+                    ["reference"] = payment.Reference,
+                    ["amount"] = payment.Amount,
+                    ["response_code"] = "00",
+                    ["supplier_folio"] = state.NextId(),
+                    ["register_folio"] = payment.Folio,
+                    ["mensajeError"] = null
+                };
+            }
+            BackendServer.Push(notice.ToJsonString(Output));
+            return Results.Text(notice.ToJsonString(Output), "application/json");
+        }
+
         #region Reading and writing values
 
         static string Str(JsonNode node, string key)

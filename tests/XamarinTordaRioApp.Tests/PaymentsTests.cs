@@ -56,7 +56,7 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
-        public void WellarioQrPaymentIsRegisteredAndCancelClosesIt()
+        public void WellarioQrPaymentPaidByTheCustomerShowsTheFolioAndACancelledOneIsClosed()
         {
             var images = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(images, "logo_QR_WEL_PAYMENTS.png"), "");
@@ -76,6 +76,14 @@ namespace XamarinTordaRioApp.Tests
             Assert.Contains("[imgCode] image", screen.Render());
             var payment = TestApp.Backend.State.Payments.Last();
             Assert.Equal(20m, payment.Amount);
+            string data = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"client\":" + payment.Client_ID + ",\"reference\":\"" + payment.Reference + "\"}"));
+            Assert.True(new HttpClient().GetAsync(TestApp.Backend.BaseUrl + "wellario/pay?data=" + Uri.EscapeDataString(data)).Result.IsSuccessStatusCode);
+            Assert.True(screen.WaitFor("Transacción exitosa"));
+            Assert.Equal("00", payment.Response_Code);
+            screen.Tap("btnBack");
+            Key(screen, "20");
+            screen.Tap("btnNext");
+            payment = TestApp.Backend.State.Payments.Last();
             screen.Tap("btnCancel");
             Assert.Equal("205", payment.Response_Code);
         }
