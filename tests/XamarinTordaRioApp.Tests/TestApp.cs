@@ -44,7 +44,8 @@ namespace XamarinTordaRioApp.Tests
             screen.Type("etyUser", user);
             screen.Type("etyPass", password);
             screen.Tap("btnStart");
-            Assert.Equal("MainPage", screen.Top.GetType().Name);
+            Assert.True(screen.WaitFor("== MainPage "));
+            screen.Settle();
             return screen;
         }
     }
