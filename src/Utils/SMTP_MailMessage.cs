@@ -22,7 +22,7 @@ namespace XamarinTordaRioApp.Utils
 
             client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
             client.Host = UserConf.Smpt_Host.Applicative_Value;
-            client.Port = 80;
+            client.Port = Convert.ToInt32(UserConf.Smpt_Port.Applicative_Value);
             client.EnableSsl = SMPT_ENABLE_SSL;
             client.Credentials = new System.Net.NetworkCredential(strFrom, strPassword);
                 
