@@ -40,6 +40,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Type("etyUser", user);
             screen.Type("etyPass", password);
             screen.Tap("btnStart");
+            screen.WaitFor("== MainPage");
             Assert.Equal("MainPage", screen.Top.GetType().Name);
             return screen;
         }
