@@ -32,7 +32,7 @@ namespace XamarinTordaRioApp.Tests
                 screen.Tap("btnApply");
                 Assert.True(screen.WaitFor("Su depósito fue enviado", 60000), screen.Render());
                 var voucher = Convert.ToBase64String(File.ReadAllBytes(image));
-                var mail = Directory.GetFiles(TestApp.Backend.MailDir).Select(File.ReadAllText).Single(m => m.Contains(voucher));
+                var mail = TestApp.Mail(voucher);
                 Assert.Contains("To: depositos.norte@mail.example", mail);
             }
             finally

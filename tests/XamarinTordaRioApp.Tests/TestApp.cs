@@ -38,6 +38,24 @@ namespace XamarinTordaRioApp.Tests
             return Screen.Start();
         }
 
+        /// <summary>The first mail the SMTP server in stubs/ stored that holds the text, waiting for it to arrive.</summary>
+        public static string Mail(string text)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                foreach (var file in Directory.GetFiles(Backend.MailDir))
+                {
+                    string mail = File.ReadAllText(file);
+                    if (mail.Contains(text))
+                    {
+                        return mail;
+                    }
+                }
+                System.Threading.Thread.Sleep(100);
+            }
+            return null;
+        }
+
         public static Screen LogIn(string user = "demo", string password = "demo123")
         {
             var screen = Start();

@@ -38,7 +38,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Type("etyEmail", "recarga@mail.example");
             screen.Tap("btnOk");
             Assert.True(screen.WaitFor("[btnSee]"));
-            Assert.Contains(Directory.GetFiles(TestApp.Backend.MailDir), f => File.ReadAllText(f).Contains("To: recarga@mail.example"));
+            Assert.NotNull(TestApp.Mail("To: recarga@mail.example"));
         }
 
         [Fact]
