@@ -112,13 +112,13 @@ namespace XamarinTordaRioApp.Tests
             var screen = Report("btnTransfers");
             TordaRioHost.Screen.Answer("2026-12-22");
             screen.Tap("Otro día");
-            Assert.Contains("Miscelánea El Sol", screen.Render());
+            Assert.True(screen.WaitFor("Miscelánea El Sol"), screen.Render());
             Assert.Contains("[lblTotal] $200.00", screen.Render());
 
             screen = Report("btnTransfersReceived");
             TordaRioHost.Screen.Answer("2026-12-21");
             screen.Tap("Otro día");
-            Assert.Contains("Distribuidora Río Norte Matriz", screen.Render());
+            Assert.True(screen.WaitFor("Distribuidora Río Norte Matriz"), screen.Render());
             Assert.Contains("[lblTotal] $1,000.00", screen.Render());
         }
 
