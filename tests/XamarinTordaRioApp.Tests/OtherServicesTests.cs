@@ -10,11 +10,7 @@ namespace XamarinTordaRioApp.Tests
 
         static Screen Open(string tile)
         {
-            var screen = TestApp.Start();
-            screen.Type("etyUser", "demo");
-            screen.Type("etyPass", "demo123");
-            screen.Tap("btnStart");
-            Assert.True(screen.WaitFor("Otros Servicios"));
+            var screen = TestApp.LogIn();
             screen.Tap("Otros Servicios");
             screen.Tap(tile);
             return screen;

@@ -13,11 +13,7 @@ namespace XamarinTordaRioApp.Tests
     {
         static Screen OpenPayments()
         {
-            var screen = TestApp.Start();
-            screen.Type("etyUser", "demo");
-            screen.Type("etyPass", "demo123");
-            screen.Tap("btnStart");
-            Assert.True(screen.WaitFor("Cobros"));
+            var screen = TestApp.LogIn();
             screen.Tap("Cobros");
             return screen;
         }
