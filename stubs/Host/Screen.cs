@@ -33,6 +33,7 @@ namespace TordaRioHost
 
         readonly List<Item> items = new List<Item>();
         readonly HashSet<Page> shown = new HashSet<Page>();
+        readonly HashSet<NavigationPage> watched = new HashSet<NavigationPage>();
         int alertsSeen;
 
         public App App { get; private set; }
@@ -145,7 +146,7 @@ namespace TordaRioHost
                 now.UnionWith(Shown(shell.Detail));
             }
             // Pages appear and disappear as they are pushed and popped, before the app goes on.
-            foreach (var navigation in now.OfType<NavigationPage>().Where(n => !shown.Contains(n)))
+            foreach (var navigation in now.OfType<NavigationPage>().Where(n => watched.Add(n)).ToList())
             {
                 navigation.Pushed += (s, a) => SyncAppearing();
                 navigation.Popped += (s, a) => SyncAppearing();
