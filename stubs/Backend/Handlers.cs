@@ -169,10 +169,11 @@ namespace TordaRioBackend
         }
 
         // The customer opening a shown Wellario QR (its URL, data = Base64 of {client, reference, ...}):
-        // the charge is settled and the processor's notification pushed to the device.
+        // the charge is settled and the processor's notification pushed to the device. The URL comes
+        // as the QR holds it, so a '+' of the Base64 arrives read as a space.
         public IResult PayWellario(string data)
         {
-            var body = JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(data ?? ""))) as JsonObject;
+            var body = JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String((data ?? "").Replace(' ', '+')))) as JsonObject;
             JsonObject notice;
             lock (state.Lock)
             {
@@ -781,13 +782,17 @@ namespace TordaRioBackend
 
         // Looks the sale up by client and folio among the types the ticket is for (and by day for
         // the history variants), and answers its text as {"Key": text, "Value": true}; an unknown
-        // folio answers a null text and false.
+        // folio answers a null text and false. A paid QR charge has a bill-payment ticket.
         JsonNode Ticket(JsonObject r)
         {
             var spts = SptGroup(Int(r, "SPT_ID"));
             var day = Day(Str(r, "Date"));
             var sale = state.Sales.FirstOrDefault(s => s.Client_ID == Int(r, "Client_ID") && s.Folio == Long(r, "Supplier_Folio")
-                && spts.Contains(s.SPT_ID) && !s.Reversed && (Str(r, "Date") == null || s.Date.Date == day));
+                && spts.Contains(s.SPT_ID) && !s.Reversed && (Str(r, "Date") == null || s.Date.Date == day))
+                ?? state.Payments.Where(p => p.Client_ID == Int(r, "Client_ID") && p.Folio == Long(r, "Supplier_Folio") && spts.Contains(2)
+                    && p.Response_Code == "00" && (Str(r, "Date") == null || p.Date.Date == day))
+                .Select(p => new Sale { Folio = p.Folio, Client_ID = p.Client_ID, SPT_ID = 2, Brand_Name = p.Product_Name, Product_Name = "", Reference = p.Reference, Amount = p.Amount, Fee = p.Fee, Date = p.Date })
+                .FirstOrDefault();
             return new JsonObject { ["Key"] = sale == null ? null : TicketText(sale, Int(r, "Lang_ID"), Str(r, "Ticket_Name") ?? ""), ["Value"] = sale != null };
         }
 

@@ -173,7 +173,8 @@ namespace TordaRioHost
             while (clock.ElapsedMilliseconds < timeoutMs)
             {
                 string now = Snapshot();
-                if (now != last || Volatile.Read(ref requests) > 0)
+                // Not settled while a call runs, work waits for a thread or the page on top is busy.
+                if (now != last || Volatile.Read(ref requests) > 0 || ThreadPool.PendingWorkItemCount > 0 || Top?.IsBusy == true)
                 {
                     last = now;
                     stableSince = clock.ElapsedMilliseconds;
@@ -256,7 +257,12 @@ namespace TordaRioHost
             Names(page, names);
             foreach (var tool in page.ToolbarItems)
             {
-                Add(text, tool, Name(tool, names), "toolbar " + tool.Text, 1);
+                string badge;
+                lock (ToolbarItemBadgeService.Badges)
+                {
+                    ToolbarItemBadgeService.Badges.TryGetValue(tool, out badge);
+                }
+                Add(text, tool, Name(tool, names), "toolbar " + tool.Text + (string.IsNullOrEmpty(badge) || badge == "0" ? "" : " (badge " + badge + ")"), 1);
             }
             Walk(page, names, text, 1, null, -1);
             return text.ToString();
@@ -333,6 +339,9 @@ namespace TordaRioHost
                 case Switch toggle:
                     Add(text, toggle, name, "switch " + (toggle.IsToggled ? "on" : "off"), depth, list, row);
                     return;
+                case ZXing.Net.Mobile.Forms.ZXingBarcodeImageView code:
+                    Add(text, code, name, "barcode " + code.BarcodeFormat + " " + code.BarcodeValue, depth, list, row);
+                    return;
                 case Image image:
                     Add(text, image, name, (tappable ? "(tap) " : "") + "image " + image.Source, depth, list, row);
                     return;
@@ -356,7 +365,7 @@ namespace TordaRioHost
             }
             if (tappable)
             {
-                Add(text, element, name, "(tap)", depth, list, row);
+                Add(text, element, name, "(tap)" + (string.IsNullOrEmpty(element.AutomationId) ? "" : " " + element.AutomationId), depth, list, row);
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
@@ -426,11 +435,11 @@ namespace TordaRioHost
             Element element = Find(what).Element;
             switch (element)
             {
-                case Entry entry:
-                    entry.Text = value;
-                    break;
-                case Editor editor:
-                    editor.Text = value;
+                case InputView input:
+                    // A finger focuses the field, types and moves on: Focused, the text, Unfocused.
+                    ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                    input.Text = value;
+                    ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     break;
                 case DatePicker date:
                     date.Date = DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
@@ -457,7 +466,8 @@ namespace TordaRioHost
         /// <summary>Opens or closes the menu of the signed-in shell.</summary>
         public void Menu(bool open = true)
         {
-            Shown(App.MainPage).OfType<FlyoutPage>().First().IsPresented = open;
+            var shell = (PopupNavigation.Instance.PopupStack.Count > 0 ? null : Shown(App.MainPage).OfType<FlyoutPage>().FirstOrDefault()) ?? throw new ArgumentException("No menu is on screen.");
+            shell.IsPresented = open;
             Settle();
         }
 

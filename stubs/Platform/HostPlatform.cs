@@ -56,6 +56,8 @@ namespace TordaRioHost
                 {
                     return;
                 }
+                // The device's locale: a phone of this app's market runs in es-MX.
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-MX");
                 Device.PlatformServices = new HostPlatformServices();
                 Device.Info = new HostDeviceInfo();
                 DependencyService.Register<ISystemResourcesProvider, HostSystemResourcesProvider>();

@@ -15,11 +15,7 @@ namespace XamarinTordaRioApp.Tests
             {
                 var screen = TestApp.LogIn();
                 Assert.Equal("device-token-demo", TestApp.Backend.State.Tokens["demo"]);
-                var main = screen.Top;
-                lock (ToolbarItemBadgeService.Badges)
-                {
-                    Assert.Equal("1", ToolbarItemBadgeService.Badges[main.ToolbarItems.Single()]);
-                }
+                Assert.Contains("[btnNotifications] toolbar  (badge 1)", screen.Render());
                 screen.Tap("btnNotifications");
                 string list = screen.Render();
                 Assert.Contains("Horario de fin de año", list);
@@ -32,6 +28,8 @@ namespace XamarinTordaRioApp.Tests
                 Assert.Equal(0, AppCode.Constants.countNotifications);
                 screen.Tap("btnBack");
                 Assert.Equal("NotificationsPage", screen.Top.GetType().Name);
+                screen.Back();
+                Assert.DoesNotContain("(badge", screen.Render());
             }
             finally
             {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using TordaRioBackend;
@@ -26,12 +25,18 @@ namespace XamarinTordaRioApp.Tests
             }
         }
 
+        /// <summary>The value of the QR on screen, as the customer's phone reads it.</summary>
+        static string Qr(Screen screen)
+        {
+            return screen.Render().Split('\n').First(l => l.Contains("[imgCode] barcode QR_CODE ")).Split("QR_CODE ")[1];
+        }
+
         static Payment ShowMiratixQr(Screen screen)
         {
             Key(screen, "1500");
             screen.Tap("btnNext");
             screen.Tap("fCancel");
-            Assert.Contains("[imgCode] image", screen.Render());
+            Assert.Contains("[lblTotal] $15.00", screen.Render());
             var payment = TestApp.Backend.State.Payments.Last();
             Assert.Equal(15m, payment.Amount);
             Assert.Equal("", payment.Response_Code);
@@ -42,38 +47,27 @@ namespace XamarinTordaRioApp.Tests
         public void MiratixQrPaymentPaidByTheCustomerShowsTheBanksFolio()
         {
             var screen = OpenPayments();
-            screen.Tap("tap");
+            screen.Tap("Cobro QR Miratix");
             var payment = ShowMiratixQr(screen);
             var paid = new HttpClient().PostAsync(TestApp.Backend.BaseUrl + "miratix/pay",
-                new StringContent("{\"codigoBarras\":\"" + payment.Keys[0] + "\"}")).Result;
+                new StringContent("{\"codigoBarras\":\"" + Qr(screen).Split('|')[0] + "\"}")).Result;
             Assert.True(paid.IsSuccessStatusCode);
             Assert.True(screen.WaitFor("Transacción exitosa"));
             Assert.Equal("00", payment.Response_Code);
+            screen.Tap("btnSee");
+            Assert.Contains("Folio: " + payment.Folio, screen.Render());
         }
 
         [Fact]
         public void WellarioQrPaymentPaidByTheCustomerShowsTheFolioAndACancelledOneIsClosed()
         {
-            var images = Directory.CreateTempSubdirectory().FullName;
-            File.WriteAllText(Path.Combine(images, "logo_QR_WEL_PAYMENTS.png"), "");
-            Environment.SetEnvironmentVariable("TORDARIO_APP_IMAGES", images);
-            Screen screen;
-            try
-            {
-                screen = OpenPayments();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TORDARIO_APP_IMAGES", null);
-            }
-            screen.Tap("logo_QR_WEL_PAYMENTS.png");
+            var screen = OpenPayments();
+            screen.Tap("Cobro QR Wellario");
             Key(screen, "20");
             screen.Tap("btnNext");
-            Assert.Contains("[imgCode] image", screen.Render());
             var payment = TestApp.Backend.State.Payments.Last();
             Assert.Equal(20m, payment.Amount);
-            string data = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"client\":" + payment.Client_ID + ",\"reference\":\"" + payment.Reference + "\"}"));
-            Assert.True(new HttpClient().GetAsync(TestApp.Backend.BaseUrl + "wellario/pay?data=" + Uri.EscapeDataString(data)).Result.IsSuccessStatusCode);
+            Assert.True(new HttpClient().GetAsync(Qr(screen)).Result.IsSuccessStatusCode);
             Assert.True(screen.WaitFor("Transacción exitosa"));
             Assert.Equal("00", payment.Response_Code);
             screen.Tap("btnBack");
@@ -88,7 +82,7 @@ namespace XamarinTordaRioApp.Tests
         public void AZeroAmountIsRefusedAndCancelReversesTheMiratixCharge()
         {
             var screen = OpenPayments();
-            screen.Tap("tap");
+            screen.Tap("Cobro QR Miratix");
             screen.Tap("btnNext");
             Assert.Contains("El monto debe ser mayor a cero", screen.Render());
             screen.Tap("fSuccess");

@@ -46,7 +46,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("btnGenerar");
             string page = screen.Render();
             Assert.StartsWith("== ReportResultPage", page);
-            Assert.Contains("[lblDate] 20/DEC/2026 - 21/DEC/2026", page);
+            Assert.Contains("[lblDate] 20/DIC/2026 - 21/DIC/2026", page);
             Assert.Contains("Telnova", page);
             Assert.Contains("Luz Nacional", page);
             Assert.Contains("[lblTrans] 2", page);
@@ -136,6 +136,7 @@ namespace XamarinTordaRioApp.Tests
             Assert.StartsWith("== DepositDetailDialog", popup);
             Assert.Contains("[fFolio] DEP-501", popup);
             Assert.Contains("[fBankReference] BR1001", popup);
+            Assert.Contains("[fChargeTrx] $5.80", popup);
         }
 
         [Fact]
@@ -167,6 +168,7 @@ namespace XamarinTordaRioApp.Tests
             string printed = File.ReadAllText(printer);
             Assert.StartsWith("[Printer-2]", printed);
             Assert.Contains("Teléfono: 5512340000", printed);
+            Assert.DoesNotContain("*IVA*", printed);
         }
 
         [Fact]

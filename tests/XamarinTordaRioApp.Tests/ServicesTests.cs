@@ -20,6 +20,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Type("etyDV", "6");
             screen.Tap("btnNext");
             Assert.Contains("[lblTotal] Total: $108.00", screen.Render());
+            Assert.Contains("[lblName] nombre:\n", screen.Render());
             screen.Tap("btnSend");
             Assert.Contains("Referencia: 5512345678", screen.Render());
             screen.Tap("fSuccess");

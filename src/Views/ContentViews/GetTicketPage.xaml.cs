@@ -321,7 +321,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
                             // Procesa el ticket correctamente
                             IsBusy = false;
                             // Muestra ventana popup para mostrar detalles del Ticket
-                            await dialogService.ShowTicketDetailsPopup(Constants.TICKETRESPONSE.TicketLong, etyFolio.Text, etyProductType.Text);
+                            await dialogService.ShowTicketDetailsPopup(ticket, etyFolio.Text, etyProductType.Text);
                         }
                     }
                 }

@@ -74,22 +74,15 @@ namespace XamarinTordaRioApp.Views.ContentViews
                 index++;
             }
 
-            // The badge is only set when the count is above zero, so a count of zero does not
-            // clear a badge drawn earlier.
-            if (Constants.countNotifications > 0)
-            {
-                DependencyService.Get<IToolbarItemBadgeService>().SetBadge(this, btnNotifications, Constants.countNotifications.ToString(), Color.FromHex("#CC5510"), Color.FromHex("#FFFFFF"));
-            }
+            // The badge follows the count, so a count of zero clears a badge drawn earlier.
+            DependencyService.Get<IToolbarItemBadgeService>().SetBadge(this, btnNotifications, Constants.countNotifications.ToString(), Color.FromHex("#CC5510"), Color.FromHex("#FFFFFF"));
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
 
-            if (Constants.countNotifications > 0)
-            {
-                DependencyService.Get<IToolbarItemBadgeService>().SetBadge(this, btnNotifications, Constants.countNotifications.ToString(), Color.FromHex("#CC5510"), Color.FromHex("#FFFFFF"));
-            }
+            DependencyService.Get<IToolbarItemBadgeService>().SetBadge(this, btnNotifications, Constants.countNotifications.ToString(), Color.FromHex("#CC5510"), Color.FromHex("#FFFFFF"));
         }
 
         /// <summary>

@@ -810,10 +810,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                 {
                                     if (!string.IsNullOrEmpty(strKey) && optionalField.name.ToString().Equals(strKey))
                                     {
-                                        // strData is replaced rather than appended, so only the
-                                        // last optional field that matches a configured key is
-                                        // shown, as "key:\nvalue".
-                                        strData = strKey + ":\n" + optionalField.value;
+                                        // Each optional field that matches a configured key is
+                                        // appended, as "key:\nvalue".
+                                        strData += (strData.Length > 0 ? "\n" : string.Empty) + strKey + ":\n" + optionalField.value;
                                     }
                                 }
                             }

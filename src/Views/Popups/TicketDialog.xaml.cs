@@ -96,7 +96,7 @@ namespace XamarinTordaRioApp.Views.Popups
 
                             // Hides the busy overlay before the detail popup appears.
                             IsBusy = false;
-                            await dialogService.ShowTicketDetailsPopup(Constants.TICKETRESPONSE.TicketLong, etyFolio.Text, etyTicketType.Text);
+                            await dialogService.ShowTicketDetailsPopup(strText, etyFolio.Text, etyTicketType.Text);
                         }
                     }        
                 }

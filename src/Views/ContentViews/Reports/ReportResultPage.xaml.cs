@@ -893,18 +893,17 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
                         if (depositsCharge != null)
                         {
-                            // The loop overwrites the amounts rather than adding them. The last
-                            // item whose description contains "CT." sets the transaction charge,
-                            // and the last other item sets the total charge.
+                            // Items whose description contains "CT." add to the transaction
+                            // charge, and the other items add to the total charge.
                             foreach (Deposits item in depositsCharge)
                             {
                                 if (item.Transaction_Description.Contains("CT."))
                                 {
-                                    dcmChargeTrx = item.Transaction_Sale_Amount;
+                                    dcmChargeTrx += item.Transaction_Sale_Amount;
                                 }
                                 else
                                 {
-                                    dcmChargeTotal = item.Transaction_Sale_Amount;
+                                    dcmChargeTotal += item.Transaction_Sale_Amount;
                                 }
                             }
                         }
