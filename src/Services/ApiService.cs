@@ -69,7 +69,7 @@ namespace XamarinTordaRioApp.Services
         {
             string jsonResponse = string.Empty;
 
-            HttpClient clientConf = new HttpClient();
+            using HttpClient clientConf = new HttpClient();
             clientConf.Timeout = TimeSpan.FromSeconds(30);
 
             string apiUrl = string.Format(Constants.WS_URL, method);
@@ -2230,9 +2230,8 @@ namespace XamarinTordaRioApp.Services
             return strRespuesta;
         }
         /// <summary>
-        /// Unwraps the first property value like the other helpers, but an object with no
-        /// properties gives an empty string instead of "[]", and an empty reply stays empty.
-        /// SalesReport then deserializes that empty text.
+        /// Unwraps the first property value like the other helpers: an empty reply, or an object
+        /// with no properties, gives "[]", and a failed call an empty string.
         /// </summary>
         public async Task<string> GetSalesReport(int Client_id, int Child_id, string StartDate, string EndDate, bool CreditStatus, int PT_id)
         {
@@ -2255,8 +2254,12 @@ namespace XamarinTordaRioApp.Services
                     }
                     else
                     {
-                        strJson = string.Empty;
+                        strJson = "[]";
                     }
+                }
+                else
+                {
+                    strJson = "[]";
                 }
             }
             catch (Exception ex)

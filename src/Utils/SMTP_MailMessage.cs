@@ -94,6 +94,7 @@ namespace XamarinTordaRioApp.Utils
             }
             catch (Exception)
             {
+                throw;
             }
 
             return message;

@@ -1,6 +1,7 @@
-using System.Collections.Generic;
+﻿using System.Collections.Generic;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using Xamarin.Essentials;
 
 namespace XamarinTordaRioApp.Utils
 {
@@ -49,11 +50,11 @@ namespace XamarinTordaRioApp.Utils
         {
             get
             {
-                return AppSettings.GetValueOrDefault(LastPasswordKey, SettingsDefault);
+                return SecureStorage.GetAsync(LastPasswordKey).Result ?? SettingsDefault;
             }
             set
             {
-                AppSettings.AddOrUpdateValue(LastPasswordKey, value);
+                SecureStorage.SetAsync(LastPasswordKey, value).Wait();
             }
         }
 

@@ -27,13 +27,19 @@ namespace Plugin.Settings
     internal class FileSettings : ISettings
     {
         private readonly object gate = new object();
+        private readonly string suffix;
 
-        private static string FilePath
+        internal FileSettings(string suffix = "")
+        {
+            this.suffix = suffix;
+        }
+
+        private string FilePath
         {
             get
             {
                 string path = Environment.GetEnvironmentVariable("TORDARIO_SETTINGS_FILE");
-                return string.IsNullOrEmpty(path) ? Path.Combine(Path.GetTempPath(), "tordario-settings.json") : path;
+                return (string.IsNullOrEmpty(path) ? Path.Combine(Path.GetTempPath(), "tordario-settings.json") : path) + suffix;
             }
         }
 
@@ -60,7 +66,7 @@ namespace Plugin.Settings
             }
         }
 
-        private static Dictionary<string, string> Load()
+        private Dictionary<string, string> Load()
         {
             string path = FilePath;
             if (!File.Exists(path))

@@ -50,6 +50,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Type("etyPass", "demo123");
             screen.Type("swRememberSession", "on");
             screen.Tap("btnStart");
+            Assert.DoesNotContain("demo123", File.ReadAllText(Environment.GetEnvironmentVariable("TORDARIO_SETTINGS_FILE")));
 
             screen = TestApp.Start(keepSettings: true);
             Assert.Equal("MainPage", screen.Top.GetType().Name);
