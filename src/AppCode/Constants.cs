@@ -35,7 +35,7 @@ namespace XamarinTordaRioApp.AppCode
 
         public static string ACTUAL_PAGE = "MainPage";
         public static CultureInfo cultureInfo = new CultureInfo("es-Mx");
-        public static readonly bool SMPT_ENABLE_SSL = false;
+        public static readonly bool SMPT_ENABLE_SSL = true;
 
         public static string IsMailSent = null;
 

@@ -1,24 +1,30 @@
 /*
  * Stand-in for the app's backend, which cannot be had here: a small ASP.NET Core service on
  * 127.0.0.1 that answers each POST wsMobile.svc/{method} the app sends, from the state in
- * State.cs, plus an SMTP server (netDumbster) that stores every mail it receives as an .eml file in
- * MailDir, and the image folder behind the url_images_download setting. The configuration it
+ * State.cs, plus an SMTP server (SmtpServer, STARTTLS with a certificate made at start) that stores
+ * every mail it receives over TLS as an .eml file in MailDir, and the image folder behind the url_images_download setting. The configuration it
  * hands out points the app's mail and image settings at this machine.
  */
+using System.Buffers;
 using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
-using netDumbster.smtp;
+using SmtpServer;
+using SmtpServer.Protocol;
+using SmtpServer.Storage;
 
 namespace TordaRioBackend
 {
     public class BackendServer
     {
         WebApplication app;
-        SimpleSmtpServer smtp;
+        SmtpServer.SmtpServer smtp;
         int mailCount;
 
         public string BaseUrl { get; private set; }
@@ -26,6 +32,9 @@ namespace TordaRioBackend
         public string MailDir { get; private set; }
         public int SmtpPort { get; private set; }
         public State State { get; private set; }
+
+        /// <summary>The mail server's certificate, made once a run for 127.0.0.1.</summary>
+        public static X509Certificate2 SmtpCertificate { get; } = MakeCertificate();
 
         /// <summary>The push messages the QR processor sends to the device (their data payload).</summary>
         public static event Action<string> Pushed;
@@ -49,9 +58,16 @@ namespace TordaRioBackend
             }
             Directory.CreateDirectory(server.MailDir);
 
-            server.smtp = Configuration.Configure().WithAddress(IPAddress.Loopback).WithRandomPort().Build();
-            server.SmtpPort = server.smtp.Configuration.Port;
-            server.smtp.MessageReceived += server.SaveMail;
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            server.SmtpPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var options = new SmtpServerOptionsBuilder().ServerName("127.0.0.1")
+                .Endpoint(e => e.Endpoint(new IPEndPoint(IPAddress.Loopback, server.SmtpPort)).Certificate(SmtpCertificate)).Build();
+            var services = new SmtpServer.ComponentModel.ServiceProvider();
+            services.Add(new MailFolder(server));
+            server.smtp = new SmtpServer.SmtpServer(options, services);
+            _ = server.smtp.StartAsync(CancellationToken.None);
 
             var builder = WebApplication.CreateSlimBuilder();
             builder.Logging.ClearProviders();
@@ -73,7 +89,7 @@ namespace TordaRioBackend
         public void Stop()
         {
             app?.StopAsync().GetAwaiter().GetResult();
-            smtp?.Stop();
+            smtp?.Shutdown();
         }
 
         // A file of that name under images/ beside the data file when there is one; otherwise a
@@ -114,10 +130,37 @@ namespace TordaRioBackend
             s.Write(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)~crc)));
         }
 
-        void SaveMail(object sender, MessageReceivedArgs e)
+        static X509Certificate2 MakeCertificate()
         {
-            int n = Interlocked.Increment(ref mailCount);
-            File.WriteAllText(Path.Combine(MailDir, $"{DateTime.Now:yyyyMMddHHmmss}-{n:D4}.eml"), e.Message.Data);
+            using var key = RSA.Create(2048);
+            var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            request.CertificateExtensions.Add(names.Build());
+            using var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+            return X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
+        }
+
+        class MailFolder : MessageStore
+        {
+            readonly BackendServer server;
+
+            public MailFolder(BackendServer server)
+            {
+                this.server = server;
+            }
+
+            public override Task<SmtpResponse> SaveAsync(ISessionContext context, IMessageTransaction transaction, ReadOnlySequence<byte> buffer, CancellationToken cancellationToken)
+            {
+                // Like a submission server, it takes no mail that came in the clear.
+                if (!context.Pipe.IsSecure)
+                {
+                    return Task.FromResult(SmtpResponse.TransactionFailed);
+                }
+                int n = Interlocked.Increment(ref server.mailCount);
+                File.WriteAllBytes(Path.Combine(server.MailDir, $"{DateTime.Now:yyyyMMddHHmmss}-{n:D4}.eml"), buffer.ToArray());
+                return Task.FromResult(SmtpResponse.Ok);
+            }
         }
     }
 }
