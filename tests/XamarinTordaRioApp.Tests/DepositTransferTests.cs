@@ -86,5 +86,15 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("fSuccess");
             Assert.Contains("Saldo insuficiente", screen.Render());
         }
+
+        [Fact]
+        public void ATransferAmountThatDoesNotParseIsLeftAsTyped()
+        {
+            var screen = Open("Traspasos");
+            screen.Tap("Miscelánea El Sol");
+            screen.Type("etyAmount", "1.2.3");
+            screen.Enter("etyAmount");
+            Assert.Contains("[etyAmount] entry \"1.2.3\"", screen.Render());
+        }
     }
 }

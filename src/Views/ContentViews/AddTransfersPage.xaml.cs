@@ -9,6 +9,7 @@
  * view.
  */
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -52,12 +53,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
             apiService = new ApiService();
             dialogService = new DialogService();
             navigationService = new NavigationService();
-            // The constructor blocks on each load with Wait(). ItemsSource is assigned only after
-            // FillClients, so the list view receives the filled list.
-            FillClients().Wait();
+            // Each load is started without blocking the UI thread. ItemsSource is the same list
+            // that FillClients fills.
+            _ = FillClients();
             listView.ItemsSource = ListClients;
-            GetCurrentBalance().Wait();
-            InitializeControls().Wait();
+            _ = GetCurrentBalance();
+            _ = InitializeControls();
         }
         #endregion
 
@@ -133,14 +134,14 @@ namespace XamarinTordaRioApp.Views.ContentViews
         /// <summary>
         /// Rewrites the amount with two decimals using Constants.cultureInfo; in a culture whose
         /// decimal separator is a point, "12.5" becomes "12.50". Empty text, "0.00" and values that
-        /// parse to zero are left as typed.
+        /// do not parse or parse to zero are left as typed.
         /// </summary>
         private void etyAmount_Completed(object sender, EventArgs e)
         {
             double dAmount = 0;
             if (!String.IsNullOrEmpty(etyAmount.Text) && !etyAmount.Text.Equals("0.00"))
             {
-                dAmount = Convert.ToDouble(etyAmount.Text, Constants.cultureInfo);
+                double.TryParse(etyAmount.Text, NumberStyles.Float | NumberStyles.AllowThousands, Constants.cultureInfo, out dAmount);
             }
             if (dAmount != 0)
                 etyAmount.Text = dAmount.ToString("0.00", Constants.cultureInfo);
@@ -154,7 +155,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
             double dAmount = 0;
             if (!String.IsNullOrEmpty(etyAmount.Text) && !etyAmount.Text.Equals("0.00"))
             {
-                dAmount = Convert.ToDouble(etyAmount.Text, Constants.cultureInfo);
+                double.TryParse(etyAmount.Text, NumberStyles.Float | NumberStyles.AllowThousands, Constants.cultureInfo, out dAmount);
             }
             if (dAmount != 0)
                 etyAmount.Text = dAmount.ToString("0.00", Constants.cultureInfo);

@@ -2,7 +2,7 @@
  * Loads the seller's extra services from the API as a JSON array and fills a three-column grid
  * with one tappable framed logo per service, in the order set by a configuration string. If the
  * response is null or empty, the grid is hidden and a message is shown instead. The constructor
- * blocks until the grid is filled and the labels are set. Each frame carries its service id in
+ * starts filling the grid and setting the labels without blocking. Each frame carries its service id in
  * AutomationId, which the tap handler uses to choose the destination page. The back button asks
  * whether to close the app, using the shared Constants.OPEN_PAGE flag so only one question popup
  * is open at a time.
@@ -40,8 +40,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
             apiService = new ApiService();
             dialogService = new DialogService();
             navigationService = new NavigationService();
-            FillProductBrands().Wait();
-            InitializeControls().Wait();
+            _ = FillProductBrands();
+            _ = InitializeControls();
         }
 
         protected async override void OnAppearing()

@@ -56,11 +56,11 @@ namespace XamarinTordaRioApp.Views.ContentViews
             dialogService = new DialogService();
             navigationService = new NavigationService();
 
-            // Products are loaded and the grid is built before the label texts are set. Both calls
-            // are waited on here, so the page is filled by the time the constructor returns.
-            FillProductBrands().Wait();
+            // Products are loaded and the grid is built before the label texts are set. Neither
+            // call blocks the UI thread.
+            _ = FillProductBrands();
 
-            InitializeControls().Wait();
+            _ = InitializeControls();
         }
         #endregion
 
@@ -197,13 +197,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                     {
                                         if (objImageBrand.Source != null)
                                         {
-                                            MemoryStream ms = new MemoryStream(objImageBrand.Source);
                                             btnBrand.Content = new Image
                                             {
                                                 HorizontalOptions = LayoutOptions.Center,
                                                 Source = ImageSource.FromStream(() =>
                                                 {
-                                                    return ms;
+                                                    return new MemoryStream(objImageBrand.Source);
                                                 }),
                                                 Aspect = Aspect.AspectFit,
                                                 WidthRequest = 93,
@@ -264,7 +263,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
             }
             catch (Exception ex)
             {
-
+                await dialogService.ShowAlertPopup(XamarinTordaRioApp.AppCode.Dictionary.LABEL_SERVICES_ERROR_BRAND_VALUE, XamarinTordaRioApp.AppCode.Dictionary.LABEL_ERROR_VALUE, "Error");
             }
 
         }
@@ -301,7 +300,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
             }
             catch (Exception ex)
             {
-
+                await dialogService.ShowAlertPopup(XamarinTordaRioApp.AppCode.Dictionary.LABEL_SERVICES_ERROR_PRODUCTS_VALUE, XamarinTordaRioApp.AppCode.Dictionary.LABEL_ERROR_VALUE, "Error");
             }
 
             // Sits after the try/catch, so the progress popup is removed whether navigation ran,

@@ -1,8 +1,8 @@
 /*
  * Shows the signed-in user's profile, lets the user change the interface language, and opens
  * printer settings. The page is its own binding context, so the busy overlay in the markup follows
- * IsBusy. The constructor creates the services and blocks until InitialiceLabels has filled every
- * label and fetched the company name. Picking a language stores the new ID and calls
+ * IsBusy. The constructor creates the services and starts InitialiceLabels, which fills every
+ * label and fetches the company name, without blocking. Picking a language stores the new ID and calls
  * btnApply_Clicked, which reloads labels through ApiService and then refills the page. The static
  * Constants.OPEN_PAGE flag is shared by the tap handlers and Back, so only one popup or navigation
  * flow runs at a time.
@@ -44,9 +44,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
             this.apiService = new ApiService();
             this.dialogService = new DialogService();
             this.navigationService = new NavigationService();
-            // Wait blocks until the labels and the awaited company name are set, so the page is
-            // filled when construction returns.
-            InitialiceLabels().Wait();
+            // Started without blocking the UI thread, which the awaited company name may need.
+            _ = InitialiceLabels();
         }
 
         protected async override void OnAppearing()
@@ -186,15 +185,27 @@ namespace XamarinTordaRioApp.Views.ContentViews
             // reload.
             IsBusy = true;
 
-            // The new ID is stored before labels are fetched and set, and InitialiceLabels runs
-            // last to copy Dictionary values back onto the page.
-            Settings.Language = etyLanguageID.Text;
-            await apiService.GetLabels();
-            await apiService.SetLabels();
-            await InitialiceLabels();
-
-               
-            IsBusy = false;
+            try
+            {
+                // The new ID is stored before labels are fetched and set, and InitialiceLabels runs
+                // last to copy Dictionary values back onto the page.
+                Settings.Language = etyLanguageID.Text;
+                await apiService.GetLabels();
+                await apiService.SetLabels();
+                await InitialiceLabels();
+            }
+            catch (Exception ex)
+            {
+                // The caller does not await this handler, so a failed reload is reported here.
+                await dialogService.ShowAlertPopup(
+                    Dictionary.LABEL_PROFILE_ERROR_LANGUAGE_VALUE,
+                    Dictionary.LABEL_ERROR_VALUE,
+                    "Error");
+            }
+            finally
+            {
+                IsBusy = false;
+            }
 
         }
         
