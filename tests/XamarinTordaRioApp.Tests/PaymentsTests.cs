@@ -67,6 +67,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("btnNext");
             var payment = TestApp.Backend.State.Payments.Last();
             Assert.Equal(20m, payment.Amount);
+            Assert.DoesNotContain("wellario-key-0001", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(Qr(screen).Split("data=")[1])));
             Assert.True(new HttpClient().GetAsync(Qr(screen)).Result.IsSuccessStatusCode);
             Assert.True(screen.WaitFor("Transacción exitosa"));
             Assert.Equal("00", payment.Response_Code);
@@ -76,6 +77,35 @@ namespace XamarinTordaRioApp.Tests
             payment = TestApp.Backend.State.Payments.Last();
             screen.Tap("btnCancel");
             Assert.Equal("205", payment.Response_Code);
+        }
+
+        [Fact]
+        public void WellarioQrIsShownWhenTheFeeHasCents()
+        {
+            var product = TestApp.Backend.State.Products.Single(p => p.Product_Code == "QR_WEL");
+            product.Transaction_Fee = 2.5m;
+            try
+            {
+                var screen = OpenPayments();
+                screen.Tap("Cobro QR Wellario");
+                Key(screen, "20");
+                screen.Tap("btnNext");
+                Assert.Contains("[imgCode] barcode QR_CODE " + TestApp.Backend.BaseUrl + "wellario/pay?data=", screen.Render());
+                screen.Tap("btnCancel");
+            }
+            finally
+            {
+                product.Transaction_Fee = 0;
+            }
+        }
+
+        [Fact]
+        public void MiratixKeysMakeTheSameAmountOnADeviceWithADecimalComma()
+        {
+            var screen = OpenPayments();
+            screen.Tap("Cobro QR Miratix");
+            TestApp.OnCommaDevice(() => Key(screen, "1550"));
+            Assert.Contains("[lblTotal] 15,50", screen.Render());
         }
 
         [Fact]

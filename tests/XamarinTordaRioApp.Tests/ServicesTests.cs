@@ -1,4 +1,5 @@
 using System;
+using TordaRioBackend;
 using Xunit;
 
 namespace XamarinTordaRioApp.Tests
@@ -71,6 +72,49 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("btnSend");
             screen.Tap("fSuccess");
             Assert.Equal("TicketDialog", screen.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void OriflameOrderAmountIsReadTheSameOnADeviceWithADecimalComma()
+        {
+            var screen = TestApp.LogIn();
+            screen.Tap("Pago de Servicios");
+            screen.Tap("lblMoreServicesPri");
+            screen.Tap("Oriflame");
+            screen.Type("etyReference", "80012345");
+            screen.Tap("btnNext");
+            TestApp.OnCommaDevice(() =>
+            {
+                screen.Tap("etyOriflameAccount");
+                screen.Tap("Pedido: 4502");
+            });
+            Assert.Contains("[lblTotal] Total: $134.50", screen.Render());
+        }
+
+        [Fact]
+        public void AShortScannedCodeOrALoneDecimalPointLeavesTheFieldsUsable()
+        {
+            var product = new Product { SPT_ID = 2, Brand_Code = "LUZ", Brand_Name = "Luz Nacional", Product_Code = "PS_ABOE", Product_Allias = "Abono Referenciado", Product_Name = "Abono Referenciado" };
+            TestApp.Backend.State.Products.Add(product);
+            Environment.SetEnvironmentVariable("TORDARIO_SCAN_TEXT", "$$$1234");
+            try
+            {
+                var screen = TestApp.LogIn();
+                screen.Tap("Pago de Servicios");
+                screen.Tap("lblMoreServicesPri");
+                screen.Tap("Abono Referenciado");
+                screen.Tap("imgBarcode");
+                screen.Tap("btnNext");
+                Assert.Contains("[fMessage] Ingrese la referencia", screen.Render());
+                screen.Tap("fSuccess");
+                screen.Type("etyAmount", ".");
+                Assert.Contains("[etyAmount] entry \".\"", screen.Render());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDARIO_SCAN_TEXT", null);
+                TestApp.Backend.State.Products.Remove(product);
+            }
         }
 
         [Fact]

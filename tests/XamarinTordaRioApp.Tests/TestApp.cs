@@ -56,6 +56,21 @@ namespace XamarinTordaRioApp.Tests
             return null;
         }
 
+        /// <summary>Runs the steps on a device whose locale writes a decimal comma (es-ES).</summary>
+        public static void OnCommaDevice(Action steps)
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         public static Screen LogIn(string user = "demo", string password = "demo123")
         {
             var screen = Start();

@@ -279,7 +279,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
                     // empty becomes ".0", both parsed below.
                     strAmountEncrypt = ".0" + strAmount;
                 }
-                decimal dbTotal = !String.IsNullOrEmpty(strAmountEncrypt)?Convert.ToDecimal(strAmountEncrypt):0;
+                decimal dbTotal = !String.IsNullOrEmpty(strAmountEncrypt)?Convert.ToDecimal(strAmountEncrypt, System.Globalization.CultureInfo.InvariantCulture):0;
                 
                 lblTotal.Text = dbTotal.ToString("c");
                 eAmount.Text = dbTotal.ToString();

@@ -282,13 +282,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                 PaymentQrWellarioUrl paymentQrWellarioVPOS = new PaymentQrWellarioUrl();
                                 paymentQrWellarioVPOS.client = UserConf.UserInfo.Client_ID;
                                 paymentQrWellarioVPOS.reference = strReference;
-                                paymentQrWellarioVPOS.amount = int.Parse(dbTotal.ToString());
+                                paymentQrWellarioVPOS.amount = int.Parse(dbTotal.ToString("0"));
                                 paymentQrWellarioVPOS.folio = long.Parse(strTransaction);
                                 paymentQrWellarioVPOS.user = UserConf.Login;
                                 paymentQrWellarioVPOS.url_api_pay = UserConf.Qr_Url_Api_Coppelpay.Applicative_Value;
                                 paymentQrWellarioVPOS.server = UserConf.Qr_Coppelpay_Server.Applicative_Value;
                                 paymentQrWellarioVPOS.sdk = UserConf.Qr_Coppelpay_Sdk.Applicative_Value;
-                                paymentQrWellarioVPOS.private_key = UserConf.Qr_Coppelpay_Private_Key.Applicative_Value;
                                 paymentQrWellarioVPOS.cpl_business = UserConf.Qr_Coppelpay_Cpl_Business.Applicative_Value;
                                 paymentQrWellarioVPOS.success_redirect = UserConf.Qr_Coppelpay_Success_Redirect.Applicative_Value;
 

@@ -1,6 +1,6 @@
 /*
- * Loads bill-payment service products and builds the picker from them. The constructor blocks on
- * FillProductBrands, which fetches the products as JSON and sorts them by name. It adds one
+ * Loads bill-payment service products and builds the picker from them. The constructor starts
+ * FillProductBrands without blocking; it fetches the products as JSON and sorts them by name. It adds one
  * tappable tile to gdCompanys for each configured featured code found in the reply, and fills
  * ListProducts before that list is bound to listView and the localized texts are applied. A tile
  * shows a bundled logo file, or else image bytes stored in UserConf.ProductsImages, or else a text
@@ -11,6 +11,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -42,8 +43,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
         /// </summary>
         private string strListProducts;
         /// <summary>
-        /// Items for listView. The constructor assigns this list as the items source only after the
-        /// first FillProductBrands call returns.
+        /// Items for listView. The constructor assigns this list as the items source once the
+        /// first FillProductBrands call is started.
         /// </summary>
         private List<ListProducts> ListProducts = new List<ListProducts>();
         public ServicesPage()
@@ -58,13 +59,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
             dialogService = new DialogService();
             navigationService = new NavigationService();
 
-            // Blocks until the products are loaded, so the grid and ListProducts are already
-            // filled when the list view is bound on the next line.
-            FillProductBrands().Wait();
+            // Started without blocking the UI thread; ListProducts is the list that
+            // FillProductBrands fills.
+            _ = FillProductBrands();
             listView.ItemsSource = ListProducts;
-            // InitializeControls contains no await, so its task is already complete and Wait
-            // returns at once.
-            InitializeControls().Wait();
+            // InitializeControls contains no await, so its task is already complete.
+            _ = InitializeControls();
         }
 
         protected override async void OnAppearing()
@@ -233,14 +233,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                     {
                                         if (ProductsImagesSQLite.Source != null)
                                         {
-                                            // The stream is created once, and the FromStream
-                                            // factory hands back this same instance each time it
-                                            // is called.
-                                            var ms = new System.IO.MemoryStream(ProductsImagesSQLite.Source);
+                                            // The FromStream factory hands back a new stream
+                                            // over the stored bytes each time it is called.
                                             Image imgLogo = new Image
                                             {
                                                 HorizontalOptions = LayoutOptions.Center,
-                                                Source = (ImageSource.FromStream(() => ms)),
+                                                Source = (ImageSource.FromStream(() => new System.IO.MemoryStream(ProductsImagesSQLite.Source))),
                                                 Aspect = Aspect.AspectFit
                                             };
                                             fraProducts.Content = imgLogo;
@@ -406,10 +404,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
                         {
                             if (productsImage.Source != null)
                             {
-                                // The stream wraps the stored bytes. The lambda returns this same
-                                // stream instance each time ImageSource asks for it.
-                                Stream ms = new MemoryStream(productsImage.Source);
-                                imgService.Source = ImageSource.FromStream(() => { return ms; });
+                                // The lambda returns a new stream over the stored bytes each
+                                // time ImageSource asks for it.
+                                imgService.Source = ImageSource.FromStream(() => { return new MemoryStream(productsImage.Source); });
                             }
                             else
                             {
@@ -1156,13 +1153,11 @@ namespace XamarinTordaRioApp.Views.ContentViews
                     {
                         if (productImage.Source != null)
                         {
-                            // The stream is created once, and the lambda hands back that same
-                            // instance whenever the image source asks for it.
-                            MemoryStream ms = new MemoryStream(productImage.Source);
-
+                            // The lambda hands back a new stream over the stored bytes whenever
+                            // the image source asks for it.
                             imgService.Source = ImageSource.FromStream(() =>
                             {
-                                return ms;
+                                return new MemoryStream(productImage.Source);
                             });
                             imgService.IsVisible = true;
                             lblService.IsVisible = false;
@@ -1358,7 +1353,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                         // to the maximum.
                                         if (strProduct.Equals("JMAS") && !dbImporte.Equals(dbPagoTotalTwo))
                                         {
-                                            string strValue2 = string.Format(Dictionary.LABEL_SERVICES_ERROR_MINIMUM_AMOUNT_VALUE, etyReference.Text, Convert.ToDouble(etyAmount.Text).ToString("c", Constants.cultureInfo));
+                                            string strValue2 = string.Format(Dictionary.LABEL_SERVICES_ERROR_MINIMUM_AMOUNT_VALUE, etyReference.Text, Convert.ToDouble(etyAmount.Text, Constants.cultureInfo).ToString("c", Constants.cultureInfo));
                                             await dialogService.ShowAlertPopup(strValue2, Dictionary.LABEL_ERROR_VALUE, "Error");
                                         }
                                         else //si todo el monto es igual a la suma o es menor o igual a lo esperado, continuamos. 
@@ -1408,56 +1403,66 @@ namespace XamarinTordaRioApp.Views.ContentViews
         /// Scans a reference with the camera into etyReference. The scanner opens only if camera
         /// permission is already granted; otherwise nothing happens and the flag is cleared. A
         /// result is used only while the reference entry is enabled, and QR codes are refused with
-        /// an error that also empties the reference.
+        /// an error that also empties the reference. A failing camera, permission or scanner call
+        /// shows the camera error, and the flag is cleared on every exit.
         /// </summary>
         private async void imgBarcode_Tapped(object sender, EventArgs e)
         {
             if (!Constants.OPEN_PAGE)
             {
                 Constants.OPEN_PAGE = true;
-                await CrossMedia.Current.Initialize();
-
-                var status = await Permissions.CheckPermissions(Plugin.Permissions.Abstractions.Permission.Camera);
-
-                if (status == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+                try
                 {
-                    var scanner = new MobileBarcodeScanner();
+                    await CrossMedia.Current.Initialize();
 
-                    var result = await scanner.Scan();
+                    var status = await Permissions.CheckPermissions(Plugin.Permissions.Abstractions.Permission.Camera);
 
-                    if (result != null && etyReference.IsEnabled)
+                    if (status == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
-                        if (result.BarcodeFormat != BarcodeFormat.QR_CODE)
+                        var scanner = new MobileBarcodeScanner();
+
+                        var result = await scanner.Scan();
+
+                        if (result != null && etyReference.IsEnabled)
                         {
-
-                            string strData = "";
-
-                            //Validamos que sea de Abono_Referenciado el producto
-                            if (etyBrandCode.Text.Equals(Constants.PRODUCT_ABONO_REFERENCIADO))
+                            if (result.BarcodeFormat != BarcodeFormat.QR_CODE)
                             {
-                                // For the product equal to Constants.PRODUCT_ABONO_REFERENCIADO,
-                                // only codes containing "$$$" are used, and the reference is the
-                                // 18 characters starting at index 7; any other code leaves the
-                                // reference empty.
-                                strData = result.Text.Contains("$$$") ? result.Text.Substring(7, 18) : "";
 
+                                string strData = "";
+
+                                //Validamos que sea de Abono_Referenciado el producto
+                                if (etyBrandCode.Text.Equals(Constants.PRODUCT_ABONO_REFERENCIADO))
+                                {
+                                    // For the product equal to Constants.PRODUCT_ABONO_REFERENCIADO,
+                                    // only codes containing "$$$" are used, and the reference is the
+                                    // 18 characters starting at index 7; any other code, or one too
+                                    // short to hold them, leaves the reference empty.
+                                    strData = result.Text.Contains("$$$") && result.Text.Length >= 25 ? result.Text.Substring(7, 18) : "";
+
+                                }
+                                else
+                                {
+                                    strData = result.Text;
+                                }
+
+                                etyReference.Text = strData;
                             }
                             else
                             {
-                                strData = result.Text;
+                                etyReference.Text = string.Empty;
+                                await dialogService.ShowAlertPopup(Dictionary.LABEL_SERVICES_ERROR_CODE_QR_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
                             }
-
-                            etyReference.Text = strData;
-                        }
-                        else
-                        {
-                            etyReference.Text = string.Empty;
-                            await dialogService.ShowAlertPopup(Dictionary.LABEL_SERVICES_ERROR_CODE_QR_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
                         }
                     }
                 }
-
-                Constants.OPEN_PAGE = false;
+                catch (Exception error)
+                {
+                    await dialogService.ShowAlertPopup(Dictionary.LABEL_DEPOSITS_ERROR_CAMERA_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
+                }
+                finally
+                {
+                    Constants.OPEN_PAGE = false;
+                }
             }
         }
 
@@ -1695,13 +1700,13 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
         private void etyAmount_Unfocused(object sender, FocusEventArgs e)
         {
-            // An empty amount or the literal "0.00" stays at zero, so the text and the totals are
-            // left unchanged.
+            // An empty amount, one that does not parse (such as a lone ".") or the literal "0.00"
+            // stays at zero, so the text and the totals are left unchanged.
             double douAmount = 0;
 
             if (!string.IsNullOrEmpty(etyAmount.Text) && !etyAmount.Text.Equals("0.00"))
             {
-                douAmount = Convert.ToDouble(etyAmount.Text, Constants.cultureInfo);
+                double.TryParse(etyAmount.Text, NumberStyles.Float | NumberStyles.AllowThousands, Constants.cultureInfo, out douAmount);
             }
 
             if (douAmount > 0)
@@ -1875,12 +1880,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
                         lblAccountOriflame.Text = strValues[0];
                         lblDateOriflame.Text = strValues[2];
 
-                        lblAmountOriflame.Text = Convert.ToDouble(strValues[1]).ToString("c", Constants.cultureInfo);
+                        lblAmountOriflame.Text = Convert.ToDouble(strValues[1], Constants.cultureInfo).ToString("c", Constants.cultureInfo);
 
                         slDataOriflame.IsVisible = true;
                         slAccountOriflame.IsVisible = false;
 
-                        UserConf.newSaleServices.dbSubTotal = Convert.ToDouble(strValues[1]);
+                        UserConf.newSaleServices.dbSubTotal = Convert.ToDouble(strValues[1], Constants.cultureInfo);
                         UserConf.newSaleServices.dbAmount = UserConf.newSaleServices.dbSubTotal + UserConf.newSaleServices.dbFee;
 
                         // Stores the pending orders matching the chosen order as JSON with escaped
