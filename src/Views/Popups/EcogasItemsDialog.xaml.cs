@@ -47,8 +47,7 @@ namespace XamarinTordaRioApp.Views.Popups
                 {
                     if (obj.Source != null)
                     {
-                        MemoryStream ms = new MemoryStream(obj.Source);
-                        imgTitle.Source = ImageSource.FromStream(() => ms);
+                        imgTitle.Source = ImageSource.FromStream(() => new MemoryStream(obj.Source));
                     }
                 }
             }
@@ -99,10 +98,9 @@ namespace XamarinTordaRioApp.Views.Popups
                     {
                         if (obj.Source != null)
                         {
-                            MemoryStream ms = new MemoryStream(obj.Source);
                             Image objImage = new Image();
                             objImage.HorizontalOptions = LayoutOptions.Center;
-                            objImage.Source = ImageSource.FromStream(() => ms);
+                            objImage.Source = ImageSource.FromStream(() => new MemoryStream(obj.Source));
                             objImage.Aspect = Aspect.AspectFit;
                             objFrame.Content = objImage;
                         }

@@ -39,8 +39,7 @@ namespace XamarinTordaRioApp.Views.Popups
                 // XAML.
                 if (tmpImg != null && tmpImg.Source != null)
                 {
-                    MemoryStream ms = new MemoryStream(tmpImg.Source);
-                    img.Source = ImageSource.FromStream(() => ms);
+                    img.Source = ImageSource.FromStream(() => new MemoryStream(tmpImg.Source));
                 }
             }
         }
