@@ -172,6 +172,33 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
+        public void ATicketIsReprintedOnADeviceInFrench()
+        {
+            var screen = TestApp.LogIn();
+            var french = new System.Globalization.CultureInfo("fr-FR");
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture = french;
+            try
+            {
+                screen.Menu();
+                screen.Tap("Reimpresión de ticket");
+                screen.Tap("etyProduct");
+                screen.Tap("Tiempo Aire");
+                TordaRioHost.Screen.Answer("2026-12-20");
+                screen.Tap("etyDateText");
+                Assert.Contains("[etyDateText] entry \"20/DÉC/2026\"", screen.Render());
+                screen.Type("etyFolio", "100002");
+                screen.Tap("btnSend");
+                Assert.StartsWith("== TicketDetailsDialog", screen.Render());
+                Assert.Contains("Folio: 100002", screen.Render());
+            }
+            finally
+            {
+                var mexican = new System.Globalization.CultureInfo("es-MX");
+                System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture = mexican;
+            }
+        }
+
+        [Fact]
         public void ATicketIsNotReprintedWithoutAProductTypeOrOnAnotherDay()
         {
             var screen = TestApp.LogIn();

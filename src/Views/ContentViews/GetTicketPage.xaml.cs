@@ -18,6 +18,7 @@ using XamarinTordaRioApp.AppCode;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Globalization;
+using System.Linq;
 
 namespace XamarinTordaRioApp.Views.ContentViews
 {
@@ -89,14 +90,14 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
             // Establece la fecha del día de hoy
             date.Date = DateTime.Now;
-            // Takes the month name in the device culture, keeps its first three letters and
+            // Takes the month name in the device culture, keeps up to its first three letters and
             // uppercases them; in an English culture March gives "MAR".
-            var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             // Pads the day to two digits by hand: day 7 becomes "07" and day 17 stays "17", so the
             // text reads like 07/MAR/ followed by the four-digit year.
             etyDateText.Text = string.Format("{0}/{1}/{2}", date.Date.Day < 10 ? string.Format("0{0}", date.Date.Day) : string.Format("{0}", date.Date.Day), month, date.Date.Year);
-            // etyDate is the value that btnSend_Clicked checks for emptiness and passes through
-            // Convert.ToDateTime, so it must be refreshed whenever the shown date changes.
+            // etyDate is the value that btnSend_Clicked checks for emptiness, so it must be
+            // refreshed whenever the shown date changes; the query itself takes date.Date.
             etyDate.Text = etyDateText.Text;
 
         }
@@ -125,7 +126,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
             date.Date = DateTime.Now;
             // Same formatting as in InitializeControls, so a cleared form shows the same date as a
             // new one.
-            var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             etyDateText.Text = string.Format("{0}/{1}/{2}", date.Date.Day < 10 ? string.Format("0{0}", date.Date.Day) : string.Format("{0}", date.Date.Day), month, date.Date.Year);
             etyDate.Text = etyDateText.Text;
 
@@ -231,12 +232,12 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                 // Unlike the initial fill, the month comes from the picked date.Date and not from
                 // DateTime.Now.
-                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Substring(0, 3).ToString().ToUpper();
+                var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Take(3)).ToUpper();
 
                 // Establece la fecha con formato dd/MMM/yyy
                 etyDateText.Text = string.Format("{0}/{1}/{2}", date.Date.Day < 10 ? string.Format("0{0}", date.Date.Day) : string.Format("{0}", date.Date.Day), month, date.Date.Year);
 
-                // Guarda la fecha en formato sistema para enviar al API
+                // Guarda la fecha mostrada; el API recibe date.Date
                 etyDate.Text = etyDateText.Text;
             }
             catch (Exception ex)
@@ -293,13 +294,13 @@ namespace XamarinTordaRioApp.Views.ContentViews
                     string taskResult = string.Empty;
                     // ID "1" queries the top-up ticket history with TicketNames.TopUp, and "2"
                     // queries the services history with TicketNames.SERVICES; each call runs on
-                    // the thread pool through Task.Run. Any other ID leaves taskResult empty, so
-                    // nothing is shown. long.Parse and Convert.ToDateTime throw on text they
+                    // the thread pool through Task.Run with the picker's date. Any other ID leaves
+                    // taskResult empty, so nothing is shown. long.Parse throws on a folio it
                     // cannot parse, and the catch turns that into the send error alert.
                     if(etyProductTypeID.Text.Equals("1"))
-                        taskResult = await Task.Run(async () => await apiService.GetTaeTicket_History(UserConf.UserInfo.Client_ID, long.Parse(etyFolio.Text), Convert.ToDateTime(etyDate.Text), TicketNames.TopUp, 1));
+                        taskResult = await Task.Run(async () => await apiService.GetTaeTicket_History(UserConf.UserInfo.Client_ID, long.Parse(etyFolio.Text), date.Date, TicketNames.TopUp, 1));
                     else if (etyProductTypeID.Text.Equals("2"))
-                        taskResult = await Task.Run(async () => await apiService.GetServicesTicket_History(UserConf.UserInfo.Client_ID, long.Parse(etyFolio.Text), Convert.ToDateTime(etyDate.Text), TicketNames.SERVICES, 1));
+                        taskResult = await Task.Run(async () => await apiService.GetServicesTicket_History(UserConf.UserInfo.Client_ID, long.Parse(etyFolio.Text), date.Date, TicketNames.SERVICES, 1));
 
                     // Verifica la respuesta
                     if (!string.IsNullOrEmpty(taskResult))

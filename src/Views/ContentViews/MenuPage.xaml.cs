@@ -115,8 +115,8 @@ namespace XamarinTordaRioApp.Views.ContentViews {
         async void listView_ItemTapped(object sender, ItemTappedEventArgs e) {
             // The shared flag rejects a second tap, or a logout, until this navigation finishes.
             if(!(Constants.OPEN_PAGE)) {
-                await dialogService.ShowProgressPopup();
                 Constants.OPEN_PAGE = true;
+                await dialogService.ShowProgressPopup();
                 ListMenuOptions item = e.Item as ListMenuOptions;
 
                 await navigationService.Navigate(item.Url);
@@ -136,8 +136,8 @@ namespace XamarinTordaRioApp.Views.ContentViews {
 
         void Cerrar_Sesion(object sender, System.EventArgs e) {
             if(!(Constants.OPEN_PAGE)) {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () => {
-                    Constants.OPEN_PAGE = true;
                     if(await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE)) {
                         // Navigation happens only when the user chooses the yes button.
                         await navigationService.Navigate("");

@@ -192,14 +192,14 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             if (!Constants.OPEN_PAGE)
             {
-                // The question popup runs on the main thread after this method has already
-                // returned. Only a yes answer calls Navigate, with an empty route and a null
-                // argument.
+                // The flag is taken here, so a second press before the queued popup shows is
+                // ignored. The question popup runs on the main thread after this method has
+                // already returned. Only a yes answer calls Navigate, with an empty route and a
+                // null argument.
+                Constants.OPEN_PAGE = true;
+
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-
-                    Constants.OPEN_PAGE = true;
-
                     var result = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
 
                     if (result)

@@ -86,10 +86,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
             this.btnCapture.Text = Dictionary.LABEL_BUTTON_CAPTURE_DEPOSIT_VALUE;
             this.btnSelect.Text = Dictionary.LABEL_BUTTON_SELECT_DEPOSIT_VALUE;
 
-            // Month names come from the device's current culture and are cut to three uppercase
-            // letters; for an English culture, March becomes "MAR". The name must have at least
-            // three characters for Substring to succeed.
-            String monthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            // Month names come from the device's current culture and are cut to at most three
+            // uppercase letters; for an English culture, March becomes "MAR".
+            String monthName = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             // Pads single-digit days, so day 5 becomes "05" and the text reads "05/MAR/" followed
             // by the four-digit year.
             String strDay = (DateTime.Now.Day >= 10) ? String.Format("{0}", DateTime.Now.Day) : String.Format("0{0}", DateTime.Now.Day);
@@ -261,15 +260,15 @@ namespace XamarinTordaRioApp.Views.ContentViews
                                                                         "Ok");
 
                                 await this.navigationService.Navigate("MainPage", null);
-                            }
 
-                            // Runs whether or not the mail went out: folio, amount and image are
-                            // cleared and the capture row comes back, while date and time keep
-                            // their values.
-                            this.etyFolio.Text = this.etyAmount.Text = String.Empty;
-                            this.slCaptureImage.IsVisible = true;
-                            this.slImage.IsVisible = false;
-                            this.PhotoImage.Source = null;
+                                // Only once the mail went out: folio, amount and image are cleared
+                                // and the capture row comes back, while date and time keep their
+                                // values. A failed send keeps them for another try.
+                                this.etyFolio.Text = this.etyAmount.Text = String.Empty;
+                                this.slCaptureImage.IsVisible = true;
+                                this.slImage.IsVisible = false;
+                                this.PhotoImage.Source = null;
+                            }
                         }
                     }
                 }
@@ -389,6 +388,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                                         await SMTP_MailMessage.sendMessage(strUser, strPassword, "deposit.errors@mail.example", strSubject, strMensaje, null, null);
                                     }
+
+                                    await this.dialogService.ShowAlertPopup(Dictionary.LABEL_DEPOSITS_ERROR_PHOTO_VALUE,
+                                                                            Dictionary.LABEL_ERROR_VALUE,
+                                                                            "Error");
                                 }
                             });
                         }
@@ -488,6 +491,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                                     await SMTP_MailMessage.sendMessage(strUser, strPassword, "deposit.errors@mail.example", strSubject, strMensaje, null, null);
                                 }
+
+                                await this.dialogService.ShowAlertPopup(Dictionary.LABEL_DEPOSITS_ERROR_PHOTO_VALUE,
+                                                                        Dictionary.LABEL_ERROR_VALUE,
+                                                                        "Error");
                             }
                         });
                     }
@@ -631,7 +638,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             try
             {
-                String monthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(this.date.Date.Month).Substring(0, 3).ToString().ToUpper();
+                String monthName = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(this.date.Date.Month).Take(3)).ToUpper();
                 String strDay = (this.date.Date.Day < 10) ? String.Format("0{0}", this.date.Date.Day) : String.Format("{0}", this.date.Date.Day);
                 this.fDateSelect.Text = this.etyDate.Text = String.Format("{0}/{1}/{2}", strDay, monthName, this.date.Date.Year);
             }
@@ -655,8 +662,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
         /// <summary>
         /// Shows two decimals once entry is finished; with Constants.cultureInfo using a period
-        /// separator, "12.5" becomes "12.50". Empty text, "0.00", zero and negative values leave
-        /// the entry as it is.
+        /// separator, "12.5" becomes "12.50". Empty text, "0.00", zero, negative values and text
+        /// that is not a number leave the entry as it is.
         /// </summary>
         private void etyAmount_Completed(System.Object sender, EventArgs e)
         {
@@ -664,7 +671,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
             if (!String.IsNullOrEmpty(this.etyAmount.Text) && !this.etyAmount.Text.Equals("0.00"))
             {
-                amount = Convert.ToDouble(this.etyAmount.Text, Constants.cultureInfo);
+                Double.TryParse(this.etyAmount.Text, NumberStyles.Float | NumberStyles.AllowThousands, Constants.cultureInfo, out amount);
             }
 
             if (amount > 0)
@@ -683,7 +690,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
             if (!String.IsNullOrEmpty(this.etyAmount.Text) && !this.etyAmount.Text.Equals("0.00"))
             {
-                amount = Convert.ToDouble(this.etyAmount.Text, Constants.cultureInfo);
+                Double.TryParse(this.etyAmount.Text, NumberStyles.Float | NumberStyles.AllowThousands, Constants.cultureInfo, out amount);
             }
 
             if (amount > 0)
@@ -693,18 +700,18 @@ namespace XamarinTordaRioApp.Views.ContentViews
         }
 
         /// <summary>
-        /// Always returns true, which stops the platform's default back action. The yes/no popup
-        /// runs in a posted callback that holds OPEN_PAGE until it is answered, and only "yes"
-        /// calls Navigate with an empty page name.
+        /// Always returns true, which stops the platform's default back action. OPEN_PAGE is taken
+        /// before the yes/no popup's callback is posted and held until it is answered, and only
+        /// "yes" calls Navigate with an empty page name.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
+
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
-
                     if (await this.dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE,
                                                                    Dictionary.LABEL_QUESTION_VALUE,
                                                                    Dictionary.LABEL_BUTTON_YES_VALUE,

@@ -46,10 +46,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 			dialogService = new DialogService();
 			navigationService = new NavigationService();
 
-			// Wait blocks the constructor until the carrier tiles are built and the first one is
-			// selected. The Dictionary labels are applied after that.
-			FillProductBrands().Wait();
-			InitializeControls().Wait();
+			// The carrier tiles are built and the Dictionary labels applied without blocking the
+			// constructor, so a fetch that waits on the network does not hold the UI thread.
+			_ = FillProductBrands();
+			_ = InitializeControls();
 		}
 
         protected override async void OnAppearing()
@@ -130,7 +130,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
 						// Tile order follows the configured value, not the API list. Entries are
 						// ';'-separated and the carrier code is the second ','-field, so
 						// "a,10;b,20" looks up code 10 and then 20. An entry without a comma
-						// throws, and the catch at the end stops the build.
+						// throws, and the catch at the end stops the build and reports it.
 						foreach (var strValueBrands in UserConf.TaeMainProducts.Applicative_Value.Split(';'))
 						{
 							// Configured codes that are missing from the API list are skipped
@@ -182,11 +182,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 									{
 										if (objResources.Source != null)
 										{
-											var ms = new System.IO.MemoryStream(objResources.Source);
 											objFrame.Content = new Image()
 											{
 												HorizontalOptions = LayoutOptions.Center,
-												Source = ImageSource.FromStream(() => ms),
+												Source = ImageSource.FromStream(() => new System.IO.MemoryStream(objResources.Source)),
 												Aspect = Aspect.Fill
 											};
 										}
@@ -225,6 +224,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
 			}
 			catch (Exception ex)
 			{
+				await dialogService.ShowAlertPopup(Dictionary.LABEL_TAE_ERROR_PRODUCTS_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
 			}
 		}
 
@@ -647,11 +647,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 		{
 			if (!Constants.OPEN_PAGE)
 			{
+				// The flag is set before the action is queued, so a second press meanwhile is ignored.
+				Constants.OPEN_PAGE = true;
 				Device.BeginInvokeOnMainThread(async () =>
 				{
-					// The flag is set inside the queued action, so it takes effect after this
-					// method has already returned.
-					Constants.OPEN_PAGE = true;
 					if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE
 						, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
 					{
