@@ -3,8 +3,8 @@
  * hands the pick back through the shared Constants.TCSJSONLISTVIEW. The constructor reads
  * strSource as JSON in a shape chosen by strPage, or adds fixed entries, and fills one of two
  * lists. If ListProducts has entries it is shown in fList; otherwise the order rows are shown in
- * fListOriflame. A tap completes the shared task with the tapped item, and Cancel completes it
- * with null. The shared Constants.RESPONSE flag is reset on creation so that only the first
+ * fListOriflame. A tap completes the shared task with the tapped item, and Cancel or any other
+ * close completes it with null. The shared Constants.RESPONSE flag is reset on creation so that only the first
  * response counts.
  */
 using Rg.Plugins.Popup.Extensions;
@@ -70,8 +70,9 @@ namespace XamarinTordaRioApp.Views.Popups
                 foreach (var JSON in JsonConvert.DeserializeAnonymousType(strSource, new[] { new { product = "", sptID = "", fee = 0d, name = "" } }).ToList())
                 {
                     // itemValue packs product, sptID and fee, so product "A", sptID "7" and fee
-                    // 12.5 give "A|7|12.5" (the fee is written in the current culture).
-                    ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString() + "|" + JSON.sptID.ToString() + "|" + JSON.fee.ToString(), itemText = JSON.name });
+                    // 12.5 give "A|7|12.5" (the fee is written in Constants.cultureInfo, the
+                    // culture the page parses it back with).
+                    ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString() + "|" + JSON.sptID.ToString() + "|" + JSON.fee.ToString(Constants.cultureInfo), itemText = JSON.name });
                 }
             }
             else if (strPage.Equals("OriflameItems"))
@@ -89,9 +90,9 @@ namespace XamarinTordaRioApp.Views.Popups
                 // Validar que sea por el producto
                 foreach (var JSON in JsonConvert.DeserializeAnonymousType(strSource, new[] { new { product = "", code = "", fee = 0d, value = "" } }).Where(c => c.code == strCode).ToList())
                 {
-                    // Entries are already filtered by strCode; itemValue is "product|fee" and the
-                    // text is the value as currency.
-                    ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString() +"|" + JSON.fee.ToString(), itemText = Convert.ToDouble(JSON.value).ToString("c", Constants.cultureInfo) });
+                    // Entries are already filtered by strCode; itemValue is "product|fee", the fee
+                    // written in Constants.cultureInfo, and the text is the value as currency.
+                    ListProducts.Add(new Models.ListProducts { itemValue = JSON.product.ToString() +"|" + JSON.fee.ToString(Constants.cultureInfo), itemText = Convert.ToDouble(JSON.value).ToString("c", Constants.cultureInfo) });
                 }
             }
             else if (strPage.Equals("TransactionsPage"))
@@ -189,7 +190,12 @@ namespace XamarinTordaRioApp.Views.Popups
             base.OnDisappearing();
             // Clears the shared open-page flag whichever way the popup closed.
             Constants.OPEN_PAGE = false;
-            
+            // Closed without a tap or Cancel (back button): the caller gets null, as for Cancel.
+            if (!Constants.RESPONSE)
+            {
+                Constants.RESPONSE = true;
+                Constants.TCSJSONLISTVIEW.SetResult(null);
+            }
         }
 
         private async System.Threading.Tasks.Task InitialiceLabels()

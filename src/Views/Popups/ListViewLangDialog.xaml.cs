@@ -59,6 +59,12 @@ namespace XamarinTordaRioApp.Views.Popups
         {
             base.OnDisappearing();
             Constants.OPEN_PAGE = false;
+            // Closed without a tap or cancel (back button): the caller gets null, as for cancel.
+            if (!Constants.RESPONSE)
+            {
+                Constants.RESPONSE = true;
+                Constants.TCSJSONLISTVIEW.SetResult(null);
+            }
         }
 
         

@@ -1,7 +1,7 @@
 /*
  * Builds the popup from its three constructor arguments: the title and message go straight into
- * labels, and a non-empty image name is downloaded through ApiService before the constructor
- * returns. The image view stays hidden unless bytes come back. The button pops the popup, and
+ * labels, and a non-empty image name is downloaded through ApiService without blocking the
+ * constructor. The image view stays hidden unless bytes come back. The button pops the popup, and
  * OnDisappearing clears the open-page flag.
  */
 using System;
@@ -33,29 +33,25 @@ namespace XamarinTordaRioApp.Views.Popups
 
 			if (!String.IsNullOrEmpty(strImage))
 			{
-                // Waits on the result, so the constructor blocks until the download finishes or
-                // yields null.
-                byte[] imageBytes = Task.Run(async () =>
+                // The download is awaited on the main thread without blocking the constructor;
+                // the image is set when it finishes or yields null.
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    
-                    return await apiService.GetImageNotification(strImage);
+                    byte[] imageBytes = await apiService.GetImageNotification(strImage);
 
-                }).Result;
-
-                if (imageBytes != null)
-                {
-                    MemoryStream ms = new MemoryStream(imageBytes);
-                    // The factory returns this same stream object on each call.
-                    iNotification.Source = ImageSource.FromStream(() => ms);
-                    iNotification.IsVisible = true;
-                }
-                else
-                {
-                    // A placeholder source is set, but the view is hidden anyway.
-                    iNotification.Source = "icono_blanco.png";
-                    iNotification.IsVisible = false;
-                }
-
+                    if (imageBytes != null)
+                    {
+                        // The factory returns a new stream over the same bytes on each call.
+                        iNotification.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
+                        iNotification.IsVisible = true;
+                    }
+                    else
+                    {
+                        // A placeholder source is set, but the view is hidden anyway.
+                        iNotification.Source = "icono_blanco.png";
+                        iNotification.IsVisible = false;
+                    }
+                });
 
 			}
 			else

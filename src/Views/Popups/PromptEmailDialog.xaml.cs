@@ -109,7 +109,7 @@ namespace XamarinTordaRioApp.Views.Popups
                     string response = string.Empty;
                     if (!String.IsNullOrEmpty(etyEmail.Text))
                     {
-                        string validateEmail = @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$";
+                        string validateEmail = @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])?@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$";
                         if (Regex.IsMatch(etyEmail.Text, validateEmail))
                         {
                             response = etyEmail.Text;
