@@ -64,6 +64,31 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
+        public void TollTagTotalWithAFractionalFeeIsRightOnADeviceWithADecimalComma()
+        {
+            var product = TestApp.Backend.State.Products.First(p => p.Product_Code == "PEA_IA100");
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                product.Transaction_Fee = 7.5m;
+                var screen = Open("logo_5_OTHER_SERVICES.png");
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+                screen.Tap("logo_PEA_IA100_OTHER_SERVICES.png");
+                screen.Type("etyTag", "IMDM12345678");
+                screen.Tap("stMonto");
+                screen.Tap("#0");
+                screen.Tap("btnSend");
+                Assert.Contains("Total: $107.50", screen.Render());
+                screen.Tap("fCancel");
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                product.Transaction_Fee = 5;
+            }
+        }
+
+        [Fact]
         public void EmptyFieldsAndRefusedReferencesShowTheirMessages()
         {
             var screen = Open("logo_5_OTHER_SERVICES.png");

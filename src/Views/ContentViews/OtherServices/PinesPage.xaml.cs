@@ -62,13 +62,13 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
             this.strData = strDataPines;
 
-            // Must run before ItemsSource is assigned below: FillProductBrands only fills
+            // Must start before ItemsSource is assigned below: FillProductBrands only fills
             // ListProducts while listView.ItemsSource is still null, so assigning first would
             // leave the search list empty.
-            this.FillProductBrands().Wait();
+            _ = this.FillProductBrands();
 
             this.listView.ItemsSource = this.ListProducts;
-            this.InitializeControls().Wait();
+            _ = this.InitializeControls();
         }
 
         protected async override void OnAppearing()
@@ -617,7 +617,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
         private bool CheckUserEmail()
         {
             //Si la captura es diferente deDirEmail, las validaciones son inválidas
-            string regex = @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$";
+            string regex = @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])?@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$";
 
             if (!Regex.IsMatch(etyEmail.Text, regex))
             {
@@ -635,10 +635,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
         {
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
-
                     if (await this.dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE,
                     Dictionary.LABEL_QUESTION_VALUE,
                     Dictionary.LABEL_BUTTON_YES_VALUE,

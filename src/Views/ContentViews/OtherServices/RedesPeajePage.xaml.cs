@@ -51,10 +51,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
             strData = strDataRedesPeaje;
             
-            // Both tasks are waited on synchronously, so the brand grid and the localized texts
-            // are set before the constructor returns.
-            FillProductBrands().Wait();
-            InitializeControls().Wait();
+            // Both tasks are started without blocking the constructor, so the brand grid and the
+            // localized texts are set as they complete.
+            _ = FillProductBrands();
+            _ = InitializeControls();
         }
         #endregion
 
@@ -318,9 +318,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
                         lblComision.Text = Dictionary.LABEL_COMMISSION_VALUE + ": " + dbFee.ToString("c", Constants.cultureInfo);
                         lblTotal.Text = Dictionary.LABEL_TOTAL_VALUE + ": " + dbAmount.ToString("c", Constants.cultureInfo);
-                        // The total is kept as text in a hidden entry, which btnSend_Clicked
-                        // parses back.
-                        etyTotal.Text = dbAmount.ToString();
+                        // The total is kept as text in a hidden entry, written in the culture
+                        // btnSend_Clicked parses it back with.
+                        etyTotal.Text = dbAmount.ToString(Constants.cultureInfo);
                     }
                 }
                 catch (Exception ex)
@@ -594,12 +594,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
             // later on the main thread and is skipped while another popup holds OPEN_PAGE.
             if (!Constants.OPEN_PAGE)
             {
+                // The flag is set before the action is queued, so a second press is skipped too.
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // The flag is set inside the queued action, after this method has already
-                    // returned.
-                    Constants.OPEN_PAGE = true;
-
                     // Pregunta si desea cerrar la sesión.
                     var dialog = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
 
