@@ -54,6 +54,30 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
+        public void SalesOverADateRangeAreListedOnADeviceInFrench()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+                var screen = Report("btnSales");
+                TordaRioHost.Screen.Answer("2026-12-20");
+                screen.Tap("fReportDateStart");
+                TordaRioHost.Screen.Answer("2026-12-21");
+                screen.Tap("fReportDateEnd");
+                screen.Tap("btnGenerar");
+                string page = screen.Render();
+                Assert.StartsWith("== ReportResultPage", page);
+                Assert.Contains("[lblDate] 20/DÉC/2026 - 21/DÉC/2026", page);
+                Assert.Contains("[lblTotal] $470.00", page);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ADateRangeWithNothingSoldOrAnEndBeforeTheStartShowsNoReport()
         {
             var screen = Report("btnSales");
@@ -140,6 +164,32 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
+        public void APendingPaymentWithNoProductIsListed()
+        {
+            var payment = new Payment { Client_ID = 1001, Reference = "QR-NOPROD", Amount = 30, Date = DateTime.Now, Response_Code = "00" };
+            lock (TestApp.Backend.State.Lock)
+            {
+                payment.Transaction_ID = payment.Folio = TestApp.Backend.State.NextId();
+                TestApp.Backend.State.Payments.Add(payment);
+            }
+            try
+            {
+                var screen = Report("btnPayments");
+                screen.Tap("etyPaymentText");
+                screen.Tap("#0");
+                Assert.True(screen.WaitFor(payment.Folio.ToString()), screen.Render());
+                Assert.StartsWith("== ReportResultPage", screen.Render());
+            }
+            finally
+            {
+                lock (TestApp.Backend.State.Lock)
+                {
+                    TestApp.Backend.State.Payments.Remove(payment);
+                }
+            }
+        }
+
+        [Fact]
         public void AReprintedTicketComesFromTheHistoryAndGoesToTheChosenPrinter()
         {
             string printer = Path.Combine(Path.GetTempPath(), "tordario-printer-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -169,6 +219,19 @@ namespace XamarinTordaRioApp.Tests
             Assert.StartsWith("[Printer-2]", printed);
             Assert.Contains("Teléfono: 5512340000", printed);
             Assert.DoesNotContain("*IVA*", printed);
+        }
+
+        [Fact]
+        public void ThePrinterListClosedWithBackLeavesThePageReady()
+        {
+            var screen = TestApp.LogIn();
+            screen.Menu();
+            screen.Tap("Mi Cuenta");
+            screen.Tap("Impresora");
+            screen.Tap("etyPrinter");
+            screen.Back();
+            Assert.Equal("PrintSettingsPage", screen.Top.GetType().Name);
+            Assert.False(screen.Top.IsBusy);
         }
 
         [Fact]

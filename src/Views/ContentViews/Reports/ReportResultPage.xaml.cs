@@ -189,12 +189,15 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                     lblPayAppliedDateApplied.Text = Dictionary.LABEL_TIME_VALUE;
                     lblPayAppliedDeposit.Text = "Deposito";
                     showDataGridPayments();
-                    // Picks the payment with the longest Product string; First throws on an empty
-                    // list and the Length call throws if any Product is null. That payment's folio
-                    // and currency-formatted value are then passed to calculateWidth.
-                    var charSpecial = JsonConvert.DeserializeObject<List<Payments>>(strData).OrderByDescending(s => s.Product.Length).First();
-                    textWidth.calculateWidth(charSpecial.Folio);
-                    textWidth.calculateWidth(Convert.ToDecimal(charSpecial.Value, Constants.cultureInfo).ToString("c", Constants.cultureInfo));
+                    // Picks the payment with the longest Product string, a missing Product counting
+                    // as empty. That payment's folio and currency-formatted value are then passed
+                    // to calculateWidth; an empty list passes nothing.
+                    var charSpecial = JsonConvert.DeserializeObject<List<Payments>>(strData).OrderByDescending(s => s.Product?.Length ?? 0).FirstOrDefault();
+                    if (charSpecial != null)
+                    {
+                        textWidth.calculateWidth(charSpecial.Folio);
+                        textWidth.calculateWidth(Convert.ToDecimal(charSpecial.Value, Constants.cultureInfo).ToString("c", Constants.cultureInfo));
+                    }
                 }
             }
             else if (strTitle.Equals(Dictionary.LABEL_TRANSFER_VALUE) || strTitle.Equals(Dictionary.LABEL_TRANSFER_RECEIVED_VALUE))
@@ -878,7 +881,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
                     // The deposit itself. A null result skips the popup entirely, with no alert
                     // shown.
-                    List<Deposits> deposits = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "05", 2, Convert.ToDateTime(payment.T_Date).ToString("yyyy-MM-dd")));
+                    List<Deposits> deposits = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "05", 2, Convert.ToDateTime(payment.T_Date, new System.Globalization.CultureInfo("en-US")).ToString("yyyy-MM-dd")));
 
                     if (deposits != null)
                     {
@@ -889,7 +892,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
                         // The charges for the same deposit and date, using a second request code.
                         // A null result leaves all charge amounts at zero.
-                        List<Deposits> depositsCharge = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "09", 4, Convert.ToDateTime(payment.T_Date).ToString("yyyy-MM-dd")));
+                        List<Deposits> depositsCharge = await Task.Run(() => apiService.GetDepositbyPaymentDate(Convert.ToInt32(payment.Deposit_ID), "09", 4, Convert.ToDateTime(payment.T_Date, new System.Globalization.CultureInfo("en-US")).ToString("yyyy-MM-dd")));
 
                         if (depositsCharge != null)
                         {

@@ -1,7 +1,7 @@
 /*
  * Runs a sales report screen. The user sets a start and an end date through two hidden date
- * pickers, and each choice is shown as text in a disabled entry. The generate button parses those
- * texts back into dates and checks the range. It then fetches the report off the UI thread and
+ * pickers, and each choice is shown as text in a disabled entry. The generate button takes the
+ * pickers' dates and checks the range. It then fetches the report off the UI thread and
  * either navigates with a pipe-joined parameter string or shows the no-records image. The IsBusy
  * flag drives the bound overlay. It stays set from construction until OnAppearing has filled the
  * controls, and again while a report is generated.
@@ -71,8 +71,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             btnGenerar.Text = Dictionary.LABEL_BUTTON_GENERATE_VALUE;
 
             // Both entries start as today's date in the format the date handlers use. For example,
-            // day 7 of a month whose name begins with "Mar" gives "07/MAR/" followed by the year.
-            var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            // day 7 of a month whose name begins with "Mar" gives "07/MAR/" followed by the year;
+            // a month name shorter than three letters is kept whole.
+            var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
             fReportDateStart.Text = fReportDateEnd.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day < 10 ? string.Format("0{0}", DateTime.Now.Day) : string.Format("{0}", DateTime.Now.Day), month, DateTime.Now.Year);
             // The hidden pickers are set to match, so opening one starts on the date the entry
             // shows.
@@ -85,9 +86,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         {
             try
             {
-                // Any exception while building the text, such as from Substring on the month name,
-                // is caught and shown as the select-date alert.
-                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateStart.Date.Month).Substring(0, 3).ToString().ToUpper();
+                // Any exception while building the text is caught and shown as the select-date
+                // alert.
+                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateStart.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
                 fReportDateStart.Text = string.Format("{0}/{1}/{2}", dateStart.Date.Day < 10 ? string.Format("0{0}", dateStart.Date.Day) : string.Format("{0}", dateStart.Date.Day), month, dateStart.Date.Year);
             }
             catch (Exception ex)
@@ -100,7 +101,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         {
             try
             {
-                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateEnd.Date.Month).Substring(0, 3).ToString().ToUpper();
+                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateEnd.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
                 fReportDateEnd.Text = string.Format("{0}/{1}/{2}", dateEnd.Date.Day < 10 ? string.Format("0{0}", dateEnd.Date.Day) : string.Format("{0}", dateEnd.Date.Day), month, dateEnd.Date.Year);
             }
             catch (Exception ex)
@@ -122,10 +123,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                     return;
                 }
 
-                // The texts are parsed with the current culture. A parse failure throws and lands
-                // in the catch, which shows the sales error alert.
-                var reportDateStart = Convert.ToDateTime(fReportDateStart.Text);
-                var reportDateEnd = Convert.ToDateTime(fReportDateEnd.Text);
+                // The dates are taken from the pickers the texts were written from, not parsed
+                // back from the texts.
+                var reportDateStart = dateStart.Date;
+                var reportDateEnd = dateEnd.Date;
 
                 if (reportDateEnd < reportDateStart)
                 {
@@ -210,12 +211,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         protected override bool OnBackButtonPressed()
         {
             // The shared OPEN_PAGE flag stops a second question popup while one is open. It is set
-            // inside the queued action, so it becomes true only once that action runs.
+            // before the action is queued, so a second press before it runs is skipped too.
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
                     if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
                     {
                         // On "yes", Navigate is called with an empty page name and no parameter.

@@ -168,9 +168,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 if (!(date.Date.Day == DateTime.Now.Day && date.Date.Month == DateTime.Now.Month && date.Date.Year == DateTime.Now.Year))
                 {
                     // Zero-pads the day and keeps the first three letters of the current culture's
-                    // month name in upper case; for example, day 5 of month 3 in an English
+                    // month name (all of a shorter one) in upper case; for example, day 5 of month 3 in an English
                     // culture gives "05/MAR/" followed by the four-digit year.
-                    fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day), CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Substring(0, 3).ToString().ToUpper(), date.Date.Year);
+                    fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day), CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper(), date.Date.Year);
 
                     lblDate.Text = fReportDate.Text;
 
@@ -237,10 +237,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
         private void CargarRepInicial()
         {
-            string MonthToday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            string MonthToday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
             // Yesterday's month and year come from AddDays(-1), so on the first of a month they
             // are those of the previous month, and on January 1 of the previous year.
-            string MonthYesterday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).Substring(0, 3).ToString().ToUpper();
+            string MonthYesterday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
 
             fReportDateToday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day >= 10 ? string.Format("{0}", DateTime.Now.Day) : string.Format("0{0}", DateTime.Now.Day), MonthToday, DateTime.Now.Year);
             fReportDateYesterday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.AddDays(-1).Day >= 10 ? string.Format("{0}", DateTime.Now.AddDays(-1).Day) : string.Format("0{0}", DateTime.Now.AddDays(-1).Day), MonthYesterday, DateTime.Now.AddDays(-1).Year);
@@ -255,12 +255,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         {
             if (!Constants.OPEN_PAGE)
             {
+                // The flag is set before the action is posted, so it covers a second press and
+                // the whole time the popup is open.
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // The flag is set inside the posted action, so it covers the whole time the
-                    // popup is open.
-                    Constants.OPEN_PAGE = true;
-
                     bool resp = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
 
                     if (resp)
