@@ -144,7 +144,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
         /// <summary>
         /// Puts the page back in the input step each time it appears: overlay flag cleared, Next
-        /// and the input grids shown, Send, Cancel and the summary hidden.
+        /// and the amount grid shown, Send, Cancel and the summary hidden.
         /// </summary>
         protected override void OnAppearing()
         {
@@ -157,7 +157,6 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
             ChangeControl(btnCancel, false);
             slDataCashOut.IsVisible = false;
             gdAmount.IsVisible = true;
-            gdIdentify.IsVisible = true;
             etyName.Text = UserConf.UserInfo.User_Name;
         }
 
