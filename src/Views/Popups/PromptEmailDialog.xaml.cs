@@ -2,7 +2,7 @@
  * Prompts for either an email address or a WhatsApp number, and picks the mode by whether the
  * title text is exactly "WhatsApp". In WhatsApp mode, typing is filtered to digits and OK accepts
  * any non-empty entry. Otherwise OK accepts only text matching an email pattern. OK and Cancel
- * close the popup and pass the text, or an empty string on cancel, through
+ * close the popup and pass the text, or an empty string on cancel or any other close, through
  * Constants.TCSSTRING.SetResult. The static Constants.RESPONSE flag, reset by the constructor,
  * stops a second result from being set.
  */
@@ -58,6 +58,13 @@ namespace XamarinTordaRioApp.Views.Popups
         {
             base.OnDisappearing();
             Constants.OPEN_PAGE = false;
+            // Closed without OK or Cancel (back button): the caller gets an empty string, as for
+            // Cancel.
+            if (!Constants.RESPONSE)
+            {
+                Constants.RESPONSE = true;
+                Constants.TCSSTRING.SetResult(string.Empty);
+            }
         }
 
         private void etyEmail_Focused(object sender, FocusEventArgs e)
