@@ -4,8 +4,8 @@
  * strSource as JSON in a shape chosen by strPage, or adds fixed entries, and fills one of two
  * lists. If ListProducts has entries it is shown in fList; otherwise the order rows are shown in
  * fListOriflame. A tap completes the shared task with the tapped item, and Cancel or any other
- * close completes it with null. The shared Constants.RESPONSE flag is reset on creation so that only the first
- * response counts.
+ * close completes it with null. The shared Constants.RESPONSE flag is reset on creation so
+ * that only the first response counts.
  */
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;

@@ -168,8 +168,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 if (!(date.Date.Day == DateTime.Now.Day && date.Date.Month == DateTime.Now.Month && date.Date.Year == DateTime.Now.Year))
                 {
                     // Zero-pads the day and keeps the first three letters of the current culture's
-                    // month name (all of a shorter one) in upper case; for example, day 5 of month 3 in an English
-                    // culture gives "05/MAR/" followed by the four-digit year.
+                    // month name (all of a shorter one) in upper case; for example, day 5 of
+                    // month 3 in an English culture gives "05/MAR/" followed by the four-digit
+                    // year.
                     fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day), CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper(), date.Date.Year);
 
                     lblDate.Text = fReportDate.Text;
