@@ -104,7 +104,7 @@ namespace XamarinTordaRioApp.Tests
         {
             var screen = OpenPayments();
             screen.Tap("Cobro QR Miratix");
-            TestApp.OnCommaDevice(() => Key(screen, "1550"));
+            TestApp.OnDevice("es-ES", () => Key(screen, "1550"));
             Assert.Contains("[lblTotal] 15,50", screen.Render());
         }
 

@@ -83,7 +83,7 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("Oriflame");
             screen.Type("etyReference", "80012345");
             screen.Tap("btnNext");
-            TestApp.OnCommaDevice(() =>
+            TestApp.OnDevice("es-ES", () =>
             {
                 screen.Tap("etyOriflameAccount");
                 screen.Tap("Pedido: 4502");

@@ -56,11 +56,11 @@ namespace XamarinTordaRioApp.Tests
             return null;
         }
 
-        /// <summary>Runs the steps on a device whose locale writes a decimal comma (es-ES).</summary>
-        public static void OnCommaDevice(Action steps)
+        /// <summary>Runs the steps on a device in another locale: es-ES writes a decimal comma, fr-FR "DÉC" for December.</summary>
+        public static void OnDevice(string locale, Action steps)
         {
             var culture = System.Globalization.CultureInfo.CurrentCulture;
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(locale);
             try
             {
                 steps();
