@@ -125,19 +125,22 @@ namespace XamarinTordaRioApp.Tests
         }
 
         [Fact]
-        public void TransfersSentAndReceivedOnADayAreListed()
+        public void TransfersSentAndReceivedOnADayAreListedAlsoOnADeviceInFrench()
         {
-            var screen = Report("btnTransfers");
-            TordaRioHost.Screen.Answer("2026-12-22");
-            screen.Tap("Otro día");
-            Assert.True(screen.WaitFor("Miscelánea El Sol"), screen.Render());
-            Assert.Contains("[lblTotal] $200.00", screen.Render());
+            TestApp.OnDevice("fr-FR", () =>
+            {
+                var screen = Report("btnTransfers");
+                TordaRioHost.Screen.Answer("2026-12-22");
+                screen.Tap("Otro día");
+                Assert.True(screen.WaitFor("Miscelánea El Sol"), screen.Render());
+                Assert.Contains("[lblTotal] $200.00", screen.Render());
 
-            screen = Report("btnTransfersReceived");
-            TordaRioHost.Screen.Answer("2026-12-21");
-            screen.Tap("Otro día");
-            Assert.True(screen.WaitFor("Distribuidora Río Norte Matriz"), screen.Render());
-            Assert.Contains("[lblTotal] $1,000.00", screen.Render());
+                screen = Report("btnTransfersReceived");
+                TordaRioHost.Screen.Answer("2026-12-21");
+                screen.Tap("Otro día");
+                Assert.True(screen.WaitFor("Distribuidora Río Norte Matriz"), screen.Render());
+                Assert.Contains("[lblTotal] $1,000.00", screen.Render());
+            });
         }
 
         [Fact]

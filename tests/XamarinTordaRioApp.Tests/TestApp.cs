@@ -59,6 +59,8 @@ namespace XamarinTordaRioApp.Tests
         /// <summary>Runs the steps on a device in another locale: es-ES writes a decimal comma, fr-FR "DÉC" for December.</summary>
         public static void OnDevice(string locale, Action steps)
         {
+            // The platform sets its own locale when it starts, so it is started first.
+            HostPlatform.Init();
             var culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(locale);
             try

@@ -8,6 +8,7 @@
  * request.
  */
 using System;
+using System.Linq;
 using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -102,12 +103,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 						// lblDate.Text into the string it passes to the results page.
 						lblDate.Text = fReportDateToday.Text;
 						if(!string.IsNullOrEmpty(etyPaymentsStatus.Text)) {
-							GenerateReport(fReportDateToday.Text, etyPaymentsStatus.Text);
+							GenerateReport(DateTime.Today, etyPaymentsStatus.Text);
 						}
 					}else if(((TappedEventArgs)e).Parameter.ToString().Equals("ayer")) {
 						lblDate.Text = fReportDateYesterday.Text;
 						if(!string.IsNullOrEmpty(etyPaymentsStatus.Text)) {
-							GenerateReport(fReportDateYesterday.Text, etyPaymentsStatus.Text);
+							GenerateReport(DateTime.Today.AddDays(-1), etyPaymentsStatus.Text);
 						}
 					}else {
 						// On iOS the focus call is queued on the main thread; focusing the hidden
@@ -138,27 +139,23 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 				// it also means choosing today here does nothing.
 				if(date.Date.Day != DateTime.Now.Day || date.Date.Month != DateTime.Now.Month || date.Date.Year != DateTime.Now.Year) {
 					var mes = CultureInfo.CurrentCulture.DateTimeFormat;
-					string nombre_mes = mes.GetMonthName(date.Date.Month).Substring(0, 3).ToString().ToUpper();
+					string nombre_mes = String.Concat(mes.GetMonthName(date.Date.Month).Take(3)).ToUpper();
 					// Builds the same text form as CargarRepInicial: in an English culture, day 5
 					// of March gives "05/MAR/" followed by the four-digit year.
 					fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day),
 													 nombre_mes,
 													 date.Date.Year);
 					lblDate.Text = fReportDate.Text;
-					GenerateReport(fReportDate.Text, etyPaymentsStatus.Text);
+					GenerateReport(date.Date, etyPaymentsStatus.Text);
 				}
 			}catch(Exception ex) {
 				await dialogService.ShowAlertPopup(Dictionary.LABEL_REPORTS_ERROR_SELECT_DATE_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
 			}
 		}
 
-		async void GenerateReport(string strReportDate, string statusPayment) {
+		async void GenerateReport(DateTime dtReportDate, string statusPayment) {
 			IsBusy = true;
 			try {
-				// A string that does not parse throws, so the load error alert is shown; a null
-				// string converts to default(DateTime) and skips the request.
-				DateTime dtReportDate = Convert.ToDateTime(strReportDate, Constants.cultureInfo);
-
 				if(string.IsNullOrEmpty(statusPayment)) {
 					await dialogService.ShowAlertPopup(Dictionary.LABEL_REPORTS_ERROR_SELECT_STATUS_PAYMENTS_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
 					// The finally block still runs after this return, so the overlay is cleared
@@ -218,7 +215,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 							gdDates.IsVisible = false;
 							lblDate.Text = fReportDateToday.Text;
 							if(!string.IsNullOrEmpty(etyPaymentsStatus.Text)) {
-								GenerateReport(fReportDateToday.Text, etyPaymentsStatus.Text);
+								GenerateReport(DateTime.Today, etyPaymentsStatus.Text);
 							}
 						}else {
 							gdDates.IsVisible = true;
@@ -239,10 +236,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 
 		private void CargarRepInicial() {
 			var mes = CultureInfo.CurrentCulture.DateTimeFormat;
-			string nombre_mes = mes.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+			string nombre_mes = String.Concat(mes.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
 			// AddDays(-1) rolls the month and year back too, so on the first of January,
 			// yesterday's string holds December and the previous year.
-			string nombre_mes_yesterday = mes.GetMonthName(DateTime.Now.AddDays(-1).Month).Substring(0, 3).ToString().ToUpper();
+			string nombre_mes_yesterday = String.Concat(mes.GetMonthName(DateTime.Now.AddDays(-1).Month).Take(3)).ToUpper();
 
 			fReportDateToday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day >= 10 ? string.Format("{0}", DateTime.Now.Day) : string.Format("0{0}", DateTime.Now.Day),
 												  nombre_mes,

@@ -7,6 +7,7 @@
  * controls, and again while a report is generated.
  */
 using System;
+using System.Linq;
 using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -73,7 +74,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             // Both entries start as today's date in the format the date handlers use. For example,
             // day 7 of a month whose name begins with "Mar" gives "07/MAR/" followed by the year;
             // a month name shorter than three letters is kept whole.
-            var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
+            var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             fReportDateStart.Text = fReportDateEnd.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day < 10 ? string.Format("0{0}", DateTime.Now.Day) : string.Format("{0}", DateTime.Now.Day), month, DateTime.Now.Year);
             // The hidden pickers are set to match, so opening one starts on the date the entry
             // shows.
@@ -88,7 +89,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             {
                 // Any exception while building the text is caught and shown as the select-date
                 // alert.
-                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateStart.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
+                var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateStart.Date.Month).Take(3)).ToUpper();
                 fReportDateStart.Text = string.Format("{0}/{1}/{2}", dateStart.Date.Day < 10 ? string.Format("0{0}", dateStart.Date.Day) : string.Format("{0}", dateStart.Date.Day), month, dateStart.Date.Year);
             }
             catch (Exception ex)
@@ -101,7 +102,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         {
             try
             {
-                var month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateEnd.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
+                var month = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(dateEnd.Date.Month).Take(3)).ToUpper();
                 fReportDateEnd.Text = string.Format("{0}/{1}/{2}", dateEnd.Date.Day < 10 ? string.Format("0{0}", dateEnd.Date.Day) : string.Format("{0}", dateEnd.Date.Day), month, dateEnd.Date.Year);
             }
             catch (Exception ex)

@@ -2,11 +2,12 @@
  * Lets the seller choose a transaction type and a day, then fetches that day's transactions report
  * and either opens the results page with it or shows a no-records image. On first appearance
  * CargarRepInicial fills hidden entries with today's and yesterday's date text and a default type.
- * Tapping a date segment or picking a date leads to GenerateReport. GenerateReport parses the date
- * text back, calls the API off the UI thread and navigates. The shared Constants.OPEN_PAGE flag
+ * Tapping a date segment or picking a date leads to GenerateReport with that day. GenerateReport
+ * calls the API off the UI thread and navigates. The shared Constants.OPEN_PAGE flag
  * keeps taps, the type popup and back-button handling from overlapping.
  */
 using System;
+using System.Linq;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -127,13 +128,13 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                         // GenerateReport is async void and not awaited, so the finally below
                         // clears OPEN_PAGE before the request completes.
                         if (!string.IsNullOrEmpty(etyProductCode.Text))
-                            GenerateReport(fReportDateToday.Text, etyProductCode.Text);
+                            GenerateReport(DateTime.Today, etyProductCode.Text);
                     }
                     else if (((TappedEventArgs)e).Parameter.ToString().Equals("ayer"))
                     {
                         lblDate.Text = fReportDateYesterday.Text;
                         if (!string.IsNullOrEmpty(etyProductCode.Text))
-                            GenerateReport(fReportDateYesterday.Text, etyProductCode.Text);
+                            GenerateReport(DateTime.Today.AddDays(-1), etyProductCode.Text);
                     }
                     else
                     {
@@ -173,14 +174,14 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 // today through the picker fetches nothing.
                 if (date.Date.Day != DateTime.Now.Day || date.Date.Month != DateTime.Now.Month || date.Date.Year != DateTime.Now.Year)
                 {
-                    string monthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Substring(0, 3).ToString().ToUpper();
+                    string monthName = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Take(3)).ToUpper();
 
                     // Builds the same text as CargarRepInicial: the day padded to two digits, so 7
                     // gives "07" and 12 stays "12"; then the first three letters of the current
                     // culture's month name in upper case; then the year.
                     fReportDate.Text = string.Format("{0}/{1}/{2}", (date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day)), monthName, date.Date.Year);
                     lblDate.Text = fReportDate.Text;
-                    GenerateReport(fReportDate.Text, etyProductCode.Text);
+                    GenerateReport(date.Date, etyProductCode.Text);
                 }
             }
             catch (Exception ex)
@@ -189,18 +190,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             }
         }
 
-        private async void GenerateReport(string strReportDate, string SPT_ID)
+        private async void GenerateReport(DateTime dtReportDate, string SPT_ID)
         {
-            DateTime dtReportDate;
             IsBusy = true;
 
             try
             {
-                // The text is parsed with Constants.cultureInfo although the month abbreviation
-                // came from CurrentCulture, so that culture must read this form; a parse failure
-                // lands in the catch and shows the load error.
-                dtReportDate = Convert.ToDateTime(strReportDate, Constants.cultureInfo);
-
                 if (string.IsNullOrEmpty(SPT_ID))
                 {
                     await dialogService.ShowAlertPopup(Dictionary.LABEL_REPORTS_ERROR_SELECT_TYPE_TRANSACTION_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
@@ -287,11 +282,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
         private void CargarRepInicial()
         {
-            string strMesActual = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            string strMesActual = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             // Yesterday's month and year come from AddDays(-1), so on the first day of a month the
             // text rolls back to the previous month, and on the first day of a year to the
             // previous year.
-            string strMesAyer = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).Substring(0, 3).ToString().ToUpper();
+            string strMesAyer = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).Take(3)).ToUpper();
 
             fReportDateToday.Text = string.Format("{0}/{1}/{2}", (DateTime.Now.Day >= 10 ? string.Format("{0}", DateTime.Now.Day) : string.Format("0{0}", DateTime.Now.Day)), strMesActual, DateTime.Now.Year);
             fReportDateYesterday.Text = string.Format("{0}/{1}/{2}", (DateTime.Now.AddDays(-1).Day >= 10 ? string.Format("{0}", DateTime.Now.AddDays(-1).Day) : string.Format("0{0}", DateTime.Now.AddDays(-1).Day)), strMesAyer, DateTime.Now.AddDays(-1).Year);

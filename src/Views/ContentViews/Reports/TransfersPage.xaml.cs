@@ -2,12 +2,12 @@
  * Code-behind for a report page where the user picks a day and the transfers for that day are
  * fetched. The constructor binds the page to itself so that IsBusy shows the busy overlay.
  * OnAppearing writes the today and yesterday date strings into hidden entries. A tap on a segment
- * either passes one of those strings to GenerateReport or opens the hidden DatePicker, whose
- * DateSelected handler builds its own string and does the same. GenerateReport parses the string,
- * fetches on a worker thread and then either navigates or shows the no-records image. The shared
+ * either passes that day to GenerateReport or opens the hidden DatePicker, whose DateSelected
+ * handler builds its own string and passes the picked day. GenerateReport fetches on a worker thread and then either navigates or shows the no-records image. The shared
  * Constants.OPEN_PAGE flag keeps the tap and back handlers from running twice at once.
  */
 using System;
+using System.Linq;
 using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -118,13 +118,13 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                     {
                         lblDate.Text = fReportDateToday.Text;
 
-                        GenerateReport(fReportDateToday.Text);
+                        GenerateReport(DateTime.Today);
                     }
                     else if (((TappedEventArgs)e).Parameter.ToString().Equals("ayer"))
                     {
                         lblDate.Text = fReportDateYesterday.Text;
 
-                        GenerateReport(fReportDateYesterday.Text);
+                        GenerateReport(DateTime.Today.AddDays(-1));
                     }
                     else
                     {
@@ -171,11 +171,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                     // month name (all of a shorter one) in upper case; for example, day 5 of
                     // month 3 in an English culture gives "05/MAR/" followed by the four-digit
                     // year.
-                    fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day), CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper(), date.Date.Year);
+                    fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day), String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Date.Month).Take(3)).ToUpper(), date.Date.Year);
 
                     lblDate.Text = fReportDate.Text;
 
-                    GenerateReport(fReportDate.Text);
+                    GenerateReport(date.Date);
 
                     if (!slReporte.IsVisible)
                     {
@@ -189,16 +189,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             }
         }
 
-        private async void GenerateReport(string strReportDate)
+        private async void GenerateReport(DateTime dtReportDate)
         {
             IsBusy = true;
 
             try
             {
-                // Parses with the current culture; if parsing fails, the catch block shows the
-                // load error.
-                DateTime dtReportDate = Convert.ToDateTime(strReportDate);
-
                 if (dtReportDate != default(DateTime))
                 {
                     // The same date is passed as both start and end, and the call runs on the
@@ -238,10 +234,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
 
         private void CargarRepInicial()
         {
-            string MonthToday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
+            string MonthToday = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             // Yesterday's month and year come from AddDays(-1), so on the first of a month they
             // are those of the previous month, and on January 1 of the previous year.
-            string MonthYesterday = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).PadRight(3).Substring(0, 3).TrimEnd().ToUpper();
+            string MonthYesterday = String.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(DateTime.Now.AddDays(-1).Month).Take(3)).ToUpper();
 
             fReportDateToday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day >= 10 ? string.Format("{0}", DateTime.Now.Day) : string.Format("0{0}", DateTime.Now.Day), MonthToday, DateTime.Now.Year);
             fReportDateYesterday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.AddDays(-1).Day >= 10 ? string.Format("{0}", DateTime.Now.AddDays(-1).Day) : string.Format("0{0}", DateTime.Now.AddDays(-1).Day), MonthYesterday, DateTime.Now.AddDays(-1).Year);

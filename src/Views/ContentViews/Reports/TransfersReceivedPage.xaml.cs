@@ -1,12 +1,13 @@
 /*
  * Drives a report screen where hidden entries hold preformatted today and yesterday dates, and the
- * three segment taps or the date picker choose one of them. GenerateReport turns the chosen date
- * text back into a DateTime, fetches that day's received transfers, and then either navigates to a
+ * three segment taps or the date picker choose one of them. GenerateReport takes the chosen day,
+ * fetches that day's received transfers, and then either navigates to a
  * result page or reveals the empty-state image. The shared Constants.OPEN_PAGE flag keeps a
  * segment tap and the back-button dialog from running together. IsBusy is bound by the XAML to a
  * busy overlay, so setting it shows or hides the progress layer.
  */
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -113,12 +114,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                         lblDate.Text = fReportDateToday.Text;
                         // GenerateReport is async void and not awaited, so this method and its
                         // finally continue while the request runs.
-                        GenerateReport(fReportDateToday.Text);
+                        GenerateReport(DateTime.Today);
                     }
                     else if (((TappedEventArgs)e).Parameter.ToString().Equals("ayer"))
                     {
                         lblDate.Text = fReportDateYesterday.Text;
-                        GenerateReport(fReportDateYesterday.Text);
+                        GenerateReport(DateTime.Today.AddDays(-1));
                     }
                     else
                     {
@@ -167,14 +168,14 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                     var dtfi = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
                     // The month abbreviation is the first three letters of the current culture's
                     // month name, upper-cased, so in an English culture March gives MAR.
-                    var strMonth = dtfi.GetMonthName(date.Date.Month).Substring(0, 3).ToString().ToUpper();
+                    var strMonth = String.Concat(dtfi.GetMonthName(date.Date.Month).Take(3)).ToUpper();
 
                     // Builds the same day/MON/year text as CargarRepInicial, padding single-digit
                     // days: day 7 gives 07, day 12 stays 12.
                     fReportDate.Text = string.Format("{0}/{1}/{2}", date.Date.Day >= 10 ? string.Format("{0}", date.Date.Day) : string.Format("0{0}", date.Date.Day),
                                                                     strMonth, date.Date.Year);
                     lblDate.Text = fReportDate.Text;
-                    GenerateReport(fReportDate.Text);
+                    GenerateReport(date.Date);
 
                     if (!slReporte.IsVisible)
                     {
@@ -188,18 +189,12 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             }
         }
 
-        private async void GenerateReport(string strReportDate)
+        private async void GenerateReport(DateTime dtReportDate)
         {
-            DateTime dtReportDate;
-
             IsBusy = true;
 
             try
             {
-                // Parsing uses the current culture, which must accept the day/MON/year text built
-                // from that same culture's month names.
-                dtReportDate = Convert.ToDateTime(strReportDate);
-
                 if (dtReportDate != default(DateTime))
                 {
                     // The request runs on a pool thread with the chosen day as both start and end.
@@ -240,10 +235,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         private void CargarRepInicial()
         {
             var dtfi = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
-            var strMonth = dtfi.GetMonthName(DateTime.Now.Month).Substring(0, 3).ToString().ToUpper();
+            var strMonth = String.Concat(dtfi.GetMonthName(DateTime.Now.Month).Take(3)).ToUpper();
             // Yesterday comes from AddDays(-1), so on the first day of a month its month rolls
             // back, and on the first day of a year its year does too.
-            var strMonthYesterday = dtfi.GetMonthName(DateTime.Now.AddDays(-1).Month).Substring(0, 3).ToString().ToUpper();
+            var strMonthYesterday = String.Concat(dtfi.GetMonthName(DateTime.Now.AddDays(-1).Month).Take(3)).ToUpper();
 
             fReportDateToday.Text = string.Format("{0}/{1}/{2}", DateTime.Now.Day >= 10 ? string.Format("{0}", DateTime.Now.Day) : string.Format("0{0}", DateTime.Now.Day),
                                                                  strMonth, DateTime.Now.Year);
