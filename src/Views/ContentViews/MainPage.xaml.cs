@@ -189,10 +189,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
-
                     if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE,
                         Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
                     {

@@ -318,9 +318,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
             // is showing. It is cleared once the answer has been handled.
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
                     var result = await dialogService.ShowQuestionPopup(XamarinTordaRioApp.AppCode.Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, XamarinTordaRioApp.AppCode.Dictionary.LABEL_QUESTION_VALUE, XamarinTordaRioApp.AppCode.Dictionary.LABEL_BUTTON_YES_VALUE, XamarinTordaRioApp.AppCode.Dictionary.LABEL_BUTTON_NO_VALUE);
                     // Only a yes answer navigates, using an empty page name.
                     if (result)

@@ -353,9 +353,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             if (ShowBack)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
                     bool answer = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
                     if (answer)
                     {

@@ -214,9 +214,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
             // While the flag is set, Back is swallowed with no question shown.
             if (!Constants.OPEN_PAGE)
             {
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
                     bool response = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
                     if (response)
                     {

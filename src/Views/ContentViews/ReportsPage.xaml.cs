@@ -115,11 +115,10 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                 // The popup is awaited inside a main-thread action because this override must
                 // return its bool at once.
+                //Bandera para controlar la pagina abierta al dar volver.
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    //Bandera para controlar la pagina abierta al dar volver.
-                    Constants.OPEN_PAGE = true;
-
                     // Ir al pop up para desplegar el mensaje de cerrar la aplicacion.
                     bool answer = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE,
                                         Dictionary.LABEL_QUESTION_VALUE,

@@ -82,7 +82,7 @@ namespace XamarinTordaRioApp.Views.Popups
                     // itemValue keeps the raw order, amount and date strings joined by "|"; only
                     // the display fields are formatted, with the date parsed and shown as
                     // dd/MM/yyyy.
-                    ListAccountsOriflames.Add(new Models.ListAccountsOriflame { itemValue = JSON.pedido.ToString() + "|" + JSON.monto.ToString() + "|" + JSON.fecha.ToString(), itemAmount = Convert.ToDouble(JSON.monto).ToString("c", Constants.cultureInfo), itemAccount = "Pedido: " + JSON.pedido, itemDate = "Fecha: " + Convert.ToDateTime(JSON.fecha).ToString("dd/MM/yyyy") });
+                    ListAccountsOriflames.Add(new Models.ListAccountsOriflame { itemValue = JSON.pedido.ToString() + "|" + JSON.monto.ToString() + "|" + JSON.fecha.ToString(), itemAmount = Convert.ToDouble(JSON.monto, Constants.cultureInfo).ToString("c", Constants.cultureInfo), itemAccount = "Pedido: " + JSON.pedido, itemDate = "Fecha: " + Convert.ToDateTime(JSON.fecha).ToString("dd/MM/yyyy") });
                 }
             }
             else if (strPage.Equals("RedesPeajePage"))

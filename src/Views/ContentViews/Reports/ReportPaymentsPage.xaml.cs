@@ -259,8 +259,8 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 				// The override must return at once, so the question popup is queued on the main
 				// thread; returning true always cancels the default back action, and the popup's
 				// answer decides what happens.
+				Constants.OPEN_PAGE = true;
 				Device.BeginInvokeOnMainThread(async () => {
-					Constants.OPEN_PAGE = true;
 					if(await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE)) {
 						await navigationService.Navigate("", null);
 					}

@@ -301,12 +301,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         {
             if (!Constants.OPEN_PAGE)
             {
-                // The flag is set inside the posted action, so it blocks other handlers only from
-                // when that action runs until the question popup closes.
+                // The flag is set before the action is posted, so it blocks a second press and the
+                // other handlers until the question popup closes.
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
-
                     if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
                     {
                         await navigationService.Navigate("", null);

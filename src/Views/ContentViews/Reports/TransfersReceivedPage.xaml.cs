@@ -256,10 +256,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
             {
                 // The override must return at once, so the awaited dialog is posted to the main
                 // thread.
+                Constants.OPEN_PAGE = true;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    Constants.OPEN_PAGE = true;
-
                     if (await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE))
                     {
                         // When the user answers yes, it navigates with an empty page name and no
