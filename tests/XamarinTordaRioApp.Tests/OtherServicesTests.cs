@@ -47,40 +47,31 @@ namespace XamarinTordaRioApp.Tests
             Assert.True(Balance() < before);
         }
 
-        [Fact]
-        public void TollTagTopUpLowersTheBalanceAndShowsTheIaveTicket()
-        {
-            var screen = Open("logo_5_OTHER_SERVICES.png");
-            decimal before = Balance();
-            screen.Tap("logo_PEA_IA100_OTHER_SERVICES.png");
-            screen.Type("etyTag", "IMDM12345678");
-            screen.Tap("stMonto");
-            screen.Tap("#0");
-            screen.Tap("btnSend");
-            screen.Tap("fSuccess");
-            screen.Tap("btnSee");
-            Assert.Contains("Referencia: IMDM12345678", screen.Render());
-            Assert.Equal(before - 105, Balance());
-        }
-
-        [Fact]
-        public void TollTagTotalWithAFractionalFeeIsRightOnADeviceWithADecimalComma()
+        // A fractional fee on a device that writes a decimal comma (es-ES) must give the same total.
+        [Theory]
+        [InlineData("es-MX", "5", "$105.00")]
+        [InlineData("es-ES", "7.5", "$107.50")]
+        public void TollTagTopUpLowersTheBalanceAndShowsTheIaveTicket(string locale, string fee, string total)
         {
             var product = TestApp.Backend.State.Products.First(p => p.Product_Code == "PEA_IA100");
             try
             {
-                product.Transaction_Fee = 7.5m;
+                product.Transaction_Fee = decimal.Parse(fee, System.Globalization.CultureInfo.InvariantCulture);
                 var screen = Open("logo_5_OTHER_SERVICES.png");
-                TestApp.OnDevice("es-ES", () =>
+                decimal before = Balance();
+                TestApp.OnDevice(locale, () =>
                 {
                     screen.Tap("logo_PEA_IA100_OTHER_SERVICES.png");
                     screen.Type("etyTag", "IMDM12345678");
                     screen.Tap("stMonto");
                     screen.Tap("#0");
                     screen.Tap("btnSend");
-                    Assert.Contains("Total: $107.50", screen.Render());
-                    screen.Tap("fCancel");
+                    Assert.Contains("Total: " + total, screen.Render());
+                    screen.Tap("fSuccess");
+                    screen.Tap("btnSee");
                 });
+                Assert.Contains("Referencia: IMDM12345678", screen.Render());
+                Assert.Equal(before - 100 - product.Transaction_Fee, Balance());
             }
             finally
             {

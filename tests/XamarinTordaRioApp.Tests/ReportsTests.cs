@@ -35,28 +35,12 @@ namespace XamarinTordaRioApp.Tests
             Assert.Contains("[lblBalance] " + Demo.Balance.ToString("c", AppCode.Constants.cultureInfo), screen.Render());
         }
 
-        [Fact]
-        public void SalesOverADateRangeListTheBrandsSold()
+        [Theory]
+        [InlineData("es-MX", "20/DIC/2026 - 21/DIC/2026")]
+        [InlineData("fr-FR", "20/DÉC/2026 - 21/DÉC/2026")]
+        public void SalesOverADateRangeListTheBrandsSold(string locale, string shownDates)
         {
-            var screen = Report("btnSales");
-            TordaRioHost.Screen.Answer("2026-12-20");
-            screen.Tap("fReportDateStart");
-            TordaRioHost.Screen.Answer("2026-12-21");
-            screen.Tap("fReportDateEnd");
-            screen.Tap("btnGenerar");
-            string page = screen.Render();
-            Assert.StartsWith("== ReportResultPage", page);
-            Assert.Contains("[lblDate] 20/DIC/2026 - 21/DIC/2026", page);
-            Assert.Contains("Telnova", page);
-            Assert.Contains("Luz Nacional", page);
-            Assert.Contains("[lblTrans] 2", page);
-            Assert.Contains("[lblTotal] $470.00", page);
-        }
-
-        [Fact]
-        public void SalesOverADateRangeAreListedOnADeviceInFrench()
-        {
-            TestApp.OnDevice("fr-FR", () =>
+            TestApp.OnDevice(locale, () =>
             {
                 var screen = Report("btnSales");
                 TordaRioHost.Screen.Answer("2026-12-20");
@@ -66,7 +50,10 @@ namespace XamarinTordaRioApp.Tests
                 screen.Tap("btnGenerar");
                 string page = screen.Render();
                 Assert.StartsWith("== ReportResultPage", page);
-                Assert.Contains("[lblDate] 20/DÉC/2026 - 21/DÉC/2026", page);
+                Assert.Contains("[lblDate] " + shownDates, page);
+                Assert.Contains("Telnova", page);
+                Assert.Contains("Luz Nacional", page);
+                Assert.Contains("[lblTrans] 2", page);
                 Assert.Contains("[lblTotal] $470.00", page);
             });
         }
@@ -186,55 +173,41 @@ namespace XamarinTordaRioApp.Tests
             }
         }
 
-        [Fact]
-        public void AReprintedTicketComesFromTheHistoryAndGoesToTheChosenPrinter()
+        [Theory]
+        [InlineData("es-MX", "20/DIC/2026")]
+        [InlineData("fr-FR", "20/DÉC/2026")]
+        public void AReprintedTicketComesFromTheHistoryAndGoesToTheChosenPrinter(string locale, string shownDate)
         {
             string printer = Path.Combine(Path.GetTempPath(), "tordario-printer-" + Guid.NewGuid().ToString("N") + ".txt");
             Environment.SetEnvironmentVariable("TORDARIO_PRINTER_FILE", printer);
-            var screen = TestApp.LogIn();
-            screen.Menu();
-            screen.Tap("Mi Cuenta");
-            Assert.Contains("[lblUser] Ana Torres [demo]", screen.Render());
-            screen.Tap("Impresora");
-            screen.Tap("etyPrinter");
-            screen.Tap("Printer-2");
-            screen.Tap("btnApply");
-            Assert.Equal("Printer-2", Utils.Settings.PrinterName);
-
-            screen.Menu();
-            screen.Tap("Reimpresión de ticket");
-            screen.Tap("etyProduct");
-            screen.Tap("Tiempo Aire");
-            TordaRioHost.Screen.Answer("2026-12-20");
-            screen.Tap("etyDateText");
-            screen.Type("etyFolio", "100002");
-            screen.Tap("btnSend");
-            Assert.StartsWith("== TicketDetailsDialog", screen.Render());
-            Assert.Contains("Folio: 100002", screen.Render());
-            screen.Tap("btnPrint");
-            string printed = File.ReadAllText(printer);
-            Assert.StartsWith("[Printer-2]", printed);
-            Assert.Contains("Teléfono: 5512340000", printed);
-            Assert.DoesNotContain("*IVA*", printed);
-        }
-
-        [Fact]
-        public void ATicketIsReprintedOnADeviceInFrench()
-        {
-            var screen = TestApp.LogIn();
-            TestApp.OnDevice("fr-FR", () =>
+            TestApp.OnDevice(locale, () =>
             {
+                var screen = TestApp.LogIn();
+                screen.Menu();
+                screen.Tap("Mi Cuenta");
+                Assert.Contains("[lblUser] Ana Torres [demo]", screen.Render());
+                screen.Tap("Impresora");
+                screen.Tap("etyPrinter");
+                screen.Tap("Printer-2");
+                screen.Tap("btnApply");
+                Assert.Equal("Printer-2", Utils.Settings.PrinterName);
+
                 screen.Menu();
                 screen.Tap("Reimpresión de ticket");
                 screen.Tap("etyProduct");
                 screen.Tap("Tiempo Aire");
                 TordaRioHost.Screen.Answer("2026-12-20");
                 screen.Tap("etyDateText");
-                Assert.Contains("[etyDateText] entry \"20/DÉC/2026\"", screen.Render());
+                Assert.Contains("[etyDateText] entry \"" + shownDate + "\"", screen.Render());
                 screen.Type("etyFolio", "100002");
                 screen.Tap("btnSend");
                 Assert.StartsWith("== TicketDetailsDialog", screen.Render());
                 Assert.Contains("Folio: 100002", screen.Render());
+                screen.Tap("btnPrint");
+                string printed = File.ReadAllText(printer);
+                Assert.StartsWith("[Printer-2]", printed);
+                Assert.Contains("Teléfono: 5512340000", printed);
+                Assert.DoesNotContain("*IVA*", printed);
             });
         }
 

@@ -57,8 +57,12 @@ namespace XamarinTordaRioApp.Tests
             Assert.Equal("TicketDialog", screen.Top.GetType().Name);
         }
 
-        [Fact]
-        public void OriflameAccountPaysTheOrderChosenFromItsList()
+        // es-ES writes a decimal comma; the order amount must read the same there. Paying an order
+        // removes it, so each case pays its own.
+        [Theory]
+        [InlineData("es-MX", "4501", "$356.00")]
+        [InlineData("es-ES", "4502", "$134.50")]
+        public void OriflameAccountPaysTheOrderChosenFromItsList(string locale, string order, string total)
         {
             var screen = TestApp.LogIn();
             screen.Tap("Pago de Servicios");
@@ -66,29 +70,15 @@ namespace XamarinTordaRioApp.Tests
             screen.Tap("Oriflame");
             screen.Type("etyReference", "80012345");
             screen.Tap("btnNext");
-            screen.Tap("etyOriflameAccount");
-            screen.Tap("Pedido: 4502");
-            Assert.Contains("[lblTotal] Total: $134.50", screen.Render());
+            TestApp.OnDevice(locale, () =>
+            {
+                screen.Tap("etyOriflameAccount");
+                screen.Tap("Pedido: " + order);
+            });
+            Assert.Contains("[lblTotal] Total: " + total, screen.Render());
             screen.Tap("btnSend");
             screen.Tap("fSuccess");
             Assert.Equal("TicketDialog", screen.Top.GetType().Name);
-        }
-
-        [Fact]
-        public void OriflameOrderAmountIsReadTheSameOnADeviceWithADecimalComma()
-        {
-            var screen = TestApp.LogIn();
-            screen.Tap("Pago de Servicios");
-            screen.Tap("lblMoreServicesPri");
-            screen.Tap("Oriflame");
-            screen.Type("etyReference", "80012345");
-            screen.Tap("btnNext");
-            TestApp.OnDevice("es-ES", () =>
-            {
-                screen.Tap("etyOriflameAccount");
-                screen.Tap("Pedido: 4502");
-            });
-            Assert.Contains("[lblTotal] Total: $134.50", screen.Render());
         }
 
         [Fact]
