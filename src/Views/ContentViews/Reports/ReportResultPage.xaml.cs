@@ -1116,7 +1116,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
         * property of the row's item, wrapped in a stack with vertical padding. The date, folio and value
         * columns have fixed widths, so the product column takes whatever width is left.
         */
-		private sealed partial class ik
+		private sealed partial class PaymentRowTemplate
 		{
 			internal object LoadDataTemplate()
 			{
