@@ -1206,19 +1206,18 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 det.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("53") });
 
 
-                Label date = new Label();
-                // Despite the variable name, this label shows the item's Product value.
-                date.SetBinding(Label.TextProperty, "Product");
-                date.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
+                Label Product = new Label();
+                Product.SetBinding(Label.TextProperty, "Product");
+                Product.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
                 // As a dynamic resource, the font follows the "FontRegular" resource and updates
                 // if that resource is replaced.
-                date.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
-                date.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
-                date.SetValue(Grid.ColumnProperty, 0);
+                Product.SetDynamicResource(Label.FontFamilyProperty, "FontRegular");
+                Product.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("11");
+                Product.SetValue(Grid.ColumnProperty, 0);
                 // Only this first column has left padding of 2, which keeps its text off the row
                 // edge; the other columns pad only on the right.
-                date.SetValue(Label.PaddingProperty, new Thickness(2, 0, 2, 0));
-                det.Children.Add(date);
+                Product.SetValue(Label.PaddingProperty, new Thickness(2, 0, 2, 0));
+                det.Children.Add(Product);
                 Label Folio = new Label();
                 Folio.SetBinding(Label.TextProperty, "Folio");
                 Folio.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start");
