@@ -285,7 +285,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports
                 // int.Parse throws if SPT_ID is not an integer; the listed IDs show the services
                 // layout (reference and product columns), and all other IDs show the phone and
                 // brand layout.
-                if (int.Parse(SPT_ID).Equals(20) || int.Parse(SPT_ID).Equals(2) || int.Parse(SPT_ID).Equals(5) || int.Parse(SPT_ID).Equals(8) || int.Parse(SPT_ID).Equals(24))
+                if (int.Parse(SPT_ID).Equals(SubProductTypes.PagoDeServiciosZentator.ToInt()) || int.Parse(SPT_ID).Equals(SubProductTypes.PagoDeServicios.ToInt()) || int.Parse(SPT_ID).Equals(SubProductTypes.RedesDePeaje.ToInt()) || int.Parse(SPT_ID).Equals(SubProductTypes.Todito.ToInt()) || int.Parse(SPT_ID).Equals(SubProductTypes.PaymentQR.ToInt()))
                 {
                     gTransactionsServices.IsVisible = true;
                 }
