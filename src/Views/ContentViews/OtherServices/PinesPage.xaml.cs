@@ -150,11 +150,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                         // second field is the product code to match. Tiles follow the entry order,
                         // not the name order, and an entry with no comma throws here, which stops
                         // tile building and shows the error popup.
-                        var frameProducts = UserConf.PinesMainProducts.Applicative_Value.Split(';');
+                        var strProductsPriority = UserConf.PinesMainProducts.Applicative_Value.Split(';');
 
-                        for (int i = 0; i < frameProducts.Length; i++)
+                        for (int i = 0; i < strProductsPriority.Length; i++)
                         {
-                            strBrandPriority = frameProducts[i].Split(',');
+                            strBrandPriority = strProductsPriority[i].Split(',');
 
                             // Only the first product with a matching code gets a tile. A code with
                             // no match in the response is skipped without using a grid cell.
@@ -162,7 +162,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
                             if (productsFilter != null)
                             {
-                                var frRojo = new Frame
+                                var frProduct = new Frame
                                 {
                                     CornerRadius = 5,
                                     HasShadow = false,
@@ -171,10 +171,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                                     AutomationId = productsFilter.productName.ToString() + "|" + productsFilter.value + "|" + productsFilter.fee + "|" + productsFilter.product
                                 };
 
-                                frRojo.SetDynamicResource(Frame.BorderColorProperty, "FrameBorderColor");
-                                frRojo.SetDynamicResource(Frame.BackgroundColorProperty, "FrameBackgroundColor");
+                                frProduct.SetDynamicResource(Frame.BorderColorProperty, "FrameBorderColor");
+                                frProduct.SetDynamicResource(Frame.BackgroundColorProperty, "FrameBackgroundColor");
 
-                                var imgRojo = new Image
+                                var imgProduct = new Image
                                 {
                                     HorizontalOptions = LayoutOptions.Center,
                                     Source = "logo_" + productsFilter.product.ToString() + "_OTHER_SERVICES.png",
@@ -186,11 +186,11 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
                                 singleTapG.Tapped += OnButtonBrands;
 
-                                frRojo.GestureRecognizers.Add(singleTapG);
+                                frProduct.GestureRecognizers.Add(singleTapG);
 
-                                frRojo.Content = imgRojo;
+                                frProduct.Content = imgProduct;
 
-                                gdCompanys.Children.Add(frRojo, intPosicionX, intPosicionY);
+                                gdCompanys.Children.Add(frProduct, intPosicionX, intPosicionY);
 
                                 // Tiles fill three columns row by row: positions go (0,0), (1,0),
                                 // (2,0), and the fourth tile wraps to (0,1).
