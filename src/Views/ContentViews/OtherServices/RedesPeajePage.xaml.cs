@@ -135,7 +135,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                         // Each product record is read into an anonymous shape and sorted by
                         // productName. When several records share a product id, the first in that
                         // order supplies the frame.
-                        var strProducts = JsonConvert.DeserializeAnonymousType(strListProducts, new[] { new { product = "", productName = "", fee = 0.0, value = "", code = "", brand = "" } }).ToList().OrderBy(s => s.productName);
+                        var listProducts = JsonConvert.DeserializeAnonymousType(strListProducts, new[] { new { product = "", productName = "", fee = 0.0, value = "", code = "", brand = "" } }).ToList().OrderBy(s => s.productName);
                         // Priority entries are separated by ';' and each is split on ','. Its
                         // second part is matched against product, so the grid order follows this
                         // setting rather than the sort. An entry without a comma throws and ends
@@ -149,7 +149,7 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                         {
                             var strBrandPriority = prio.Split(',');
                             
-                            var serviceBrand = strProducts.Where(w => w.product.Equals(strBrandPriority[1])).FirstOrDefault();
+                            var serviceBrand = listProducts.Where(w => w.product.Equals(strBrandPriority[1])).FirstOrDefault();
 
                             // Networks named in the setting that have no matching product are
                             // skipped and take no grid cell.
@@ -272,8 +272,8 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
 
                 try
                 {
-                    double dbCalculaTotal = 0.0;
-                    double dbAmount = 0.0;
+                    double dbSubTotal = 0.0;
+                    double dbTotal = 0.0;
                     double dbFee = 0.0;
                     object objResultSelect;
 
@@ -295,14 +295,14 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                         etyProductCode.Text = strItemValue[0].ToString();
                         etyFee.Text = strItemValue[1].ToString();
 
-                        // With an amount of 100 and a fee of 7.5, dbAmount becomes 107.5 and the
-                        // totals row is shown. With an empty fee, both dbFee and dbAmount stay 0.
+                        // With an amount of 100 and a fee of 7.5, dbTotal becomes 107.5 and the
+                        // totals row is shown. With an empty fee, both dbFee and dbTotal stay 0.
                         if (!string.IsNullOrEmpty(strItemValue[1]))
                         {
                             // Cálculo de sub-total y fee.
-                            dbCalculaTotal = Convert.ToDouble(etyProduct.Text, Constants.cultureInfo);
+                            dbSubTotal = Convert.ToDouble(etyProduct.Text, Constants.cultureInfo);
                             dbFee = Convert.ToDouble(etyFee.Text, Constants.cultureInfo);
-                            dbAmount = dbCalculaTotal + dbFee;
+                            dbTotal = dbSubTotal + dbFee;
 
                             // A zero fee hides the totals row, since commission and total would
                             // only repeat the amount.
@@ -317,10 +317,10 @@ namespace XamarinTordaRioApp.Views.ContentViews.OtherServices
                         }
 
                         lblComision.Text = Dictionary.LABEL_COMMISSION_VALUE + ": " + dbFee.ToString("c", Constants.cultureInfo);
-                        lblTotal.Text = Dictionary.LABEL_TOTAL_VALUE + ": " + dbAmount.ToString("c", Constants.cultureInfo);
+                        lblTotal.Text = Dictionary.LABEL_TOTAL_VALUE + ": " + dbTotal.ToString("c", Constants.cultureInfo);
                         // The total is kept as text in a hidden entry, written in the culture
                         // btnSend_Clicked parses it back with.
-                        etyTotal.Text = dbAmount.ToString(Constants.cultureInfo);
+                        etyTotal.Text = dbTotal.ToString(Constants.cultureInfo);
                     }
                 }
                 catch (Exception ex)
