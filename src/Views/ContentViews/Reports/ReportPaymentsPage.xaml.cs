@@ -193,9 +193,9 @@ namespace XamarinTordaRioApp.Views.ContentViews.Reports {
 				try {
 					// A null result means the popup closed without a choice, and the page state is
 					// left unchanged.
-					var paymentsPage = await dialogService.ShowListViewPopup("", "PaymentsPage", "");
-					if(paymentsPage != null) {
-						ListProducts lpPayment = (ListProducts)paymentsPage;
+					var objResultSelect = await dialogService.ShowListViewPopup("", "PaymentsPage", "");
+					if(objResultSelect != null) {
+						ListProducts lpPayment = (ListProducts)objResultSelect;
 						etyPaymentsStatus.Text = lpPayment.itemValue;
 						etyPayment.Text = lpPayment.itemText;
 						etyPaymentText.Text = lpPayment.itemText;
