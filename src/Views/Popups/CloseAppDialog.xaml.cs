@@ -36,11 +36,10 @@ namespace XamarinTordaRioApp.Views.Popups
             if(!Constants.RESPONSE)
             {
                 Constants.RESPONSE = true;
-                bool result = true;
 
                 await PopupNavigation.Instance.PopAsync(true);
                 // The result is set only after the pop completes.
-                Constants.TCS.SetResult(result);
+                Constants.TCS.SetResult(true);
             }
         }
     }

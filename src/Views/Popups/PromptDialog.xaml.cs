@@ -72,9 +72,8 @@ namespace XamarinTordaRioApp.Views.Popups
             if (!Constants.RESPONSE)
             {
                 Constants.RESPONSE = true;
-                string dbAmount = string.Empty;
                 await PopupNavigation.Instance.PopAsync(true);
-                Constants.TCSSTRING.SetResult(dbAmount);
+                Constants.TCSSTRING.SetResult(string.Empty);
             }
         }
 

@@ -97,9 +97,8 @@ namespace XamarinTordaRioApp.Views.Popups
             {
                 // Set before popping so a second tap cannot call SetResult again.
                 Constants.RESPONSE = true;
-                String response = string.Empty;
                 PopupNavigation.Instance.PopAsync();
-                Constants.TCSSTRING.SetResult(response);
+                Constants.TCSSTRING.SetResult(string.Empty);
             }
         }
 

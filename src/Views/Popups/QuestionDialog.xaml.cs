@@ -31,11 +31,10 @@ namespace XamarinTordaRioApp.Views.Popups
                 if (Constants.RESPONSE == false)
                 {
                     Constants.RESPONSE = true;
-                    var result = true;
                     // The popup closes before the result is set, so the caller resumes with the
                     // popup already gone.
                     await PopupNavigation.Instance.PopAsync(true);
-                    Constants.TCS.SetResult(result);
+                    Constants.TCS.SetResult(true);
                 }
             };
 
@@ -44,9 +43,8 @@ namespace XamarinTordaRioApp.Views.Popups
                 if (Constants.RESPONSE == false)
                 {
                     Constants.RESPONSE = true;
-                    var result = false;
                     await PopupNavigation.Instance.PopAsync(true);
-                    Constants.TCS.SetResult(result);
+                    Constants.TCS.SetResult(false);
                 }
             };
         }

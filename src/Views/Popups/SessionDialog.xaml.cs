@@ -37,10 +37,9 @@ namespace XamarinTordaRioApp.Views.Popups
             {
                 Constants.RESPONSE = true;
                 await PopupNavigation.Instance.PopAsync(true);
-                bool result = true;
                 // Constants.TCS must already exist. It is completed only after the popup has been
                 // removed.
-                Constants.TCS.SetResult(result);
+                Constants.TCS.SetResult(true);
             }
         }
 

@@ -121,7 +121,6 @@ namespace XamarinTordaRioApp.Views.Popups
 
                         string strFrom = UserConf.Smpt_User.Applicative_Value;
                         string strPassword = UserConf.Smpt_Pass.Applicative_Value;
-                        string strTo = strToEmail;
                         string strSubject = string.Empty;
                       
                         // The subject depends on the hidden ticket type. TAE, SERVICES and VELRATRA
@@ -146,7 +145,7 @@ namespace XamarinTordaRioApp.Views.Popups
 
                         // Sending runs off the UI thread. Success is read afterwards from
                         // Constants.IsMailSent, not from the call's return value.
-                        await Task.Run(() => { return SMTP_MailMessage.sendMessage(strFrom, strPassword, strTo, strSubject, lblMessage.Text, null, null); });
+                        await Task.Run(() => { return SMTP_MailMessage.sendMessage(strFrom, strPassword, strToEmail, strSubject, lblMessage.Text, null, null); });
 
                         // On failure the popup stays open so the user can retry, and the return
                         // still runs finally.
