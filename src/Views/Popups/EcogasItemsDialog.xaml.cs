@@ -163,7 +163,7 @@ namespace XamarinTordaRioApp.Views.Popups
                 Frame obj = (Frame)sender;
                 PopupNavigation.Instance.PopAsync(true);
                 // The result is the tapped tile's packed AutomationId string.
-                Constants.TCSSTRING.SetResult(((Element)obj).AutomationId.ToString());
+                Constants.TCSSTRING.SetResult(obj.AutomationId);
             }
         }
 
