@@ -256,9 +256,7 @@ namespace XamarinTordaRioApp.Views
                     }
                     else
                     {
-                            string Message = ResponseMessage;
-
-                            await dialogService.ShowAlertPopup(Message, Dictionary.LABEL_ERROR_VALUE, "Error");
+                            await dialogService.ShowAlertPopup(ResponseMessage, Dictionary.LABEL_ERROR_VALUE, "Error");
                             etyPass.Text = null;
 
                             await apiService.Logout();

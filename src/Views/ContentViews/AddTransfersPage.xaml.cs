@@ -307,7 +307,6 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
                 foreach (var itemCurrentBalance in lstCurrentBalance)
                 {
-                    var balance_out = Convert.ToDecimal(itemCurrentBalance.Balance_Current, Constants.cultureInfo);
                     fBalance.Text = Convert.ToDecimal(itemCurrentBalance.Balance_Current, Constants.cultureInfo).ToString("c", Constants.cultureInfo);
                     lblSaldo.Text = Dictionary.LABEL_AVAILABLE_BALANCE_VALUE + ": "
                         + Convert.ToDecimal(itemCurrentBalance.Balance_Current, Constants.cultureInfo).ToString("c", Constants.cultureInfo);

@@ -359,7 +359,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
                     bool answer = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
                     if (answer)
                     {
-                        await navigationService.Navigate("", (string)null);
+                        await navigationService.Navigate("", null);
                     }
                     Constants.OPEN_PAGE = false;
                 });

@@ -104,7 +104,6 @@ namespace XamarinTordaRioApp.Views.ContentViews
 			}
 			catch (Exception ex)
 			{
-				var el = ex;
 				await dialogService.ShowAlertPopup(Dictionary.LABEL_ERROR_CURRENT_BALANCE_VALUE, Dictionary.LABEL_ERROR_VALUE, "Error");
 			}
 			return dcmSaldo;
