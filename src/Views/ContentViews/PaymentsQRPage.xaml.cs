@@ -250,7 +250,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             try
             {
-                string strAmountEncrypt = string.Empty;
+                string strAmountDecimal = string.Empty;
                 if (!string.IsNullOrEmpty(strValue))
                 {
                     // Nine digits at most, so the largest amount is 9999999.99; further digits are
@@ -271,15 +271,15 @@ namespace XamarinTordaRioApp.Views.ContentViews
                 {
                     // Inserts the decimal point before the last two digits: "125" becomes "1.25"
                     // and "10" becomes ".10".
-                    strAmountEncrypt = strAmount.Substring(0, strAmount.Length-2)+"."+strAmount.Substring(strAmount.Length-2,2);
+                    strAmountDecimal = strAmount.Substring(0, strAmount.Length-2)+"."+strAmount.Substring(strAmount.Length-2,2);
                 }
                 else
                 {
                     // Zero or one digit becomes ".0" followed by that digit: "5" becomes ".05" and
                     // empty becomes ".0", both parsed below.
-                    strAmountEncrypt = ".0" + strAmount;
+                    strAmountDecimal = ".0" + strAmount;
                 }
-                decimal dbTotal = !String.IsNullOrEmpty(strAmountEncrypt)?Convert.ToDecimal(strAmountEncrypt, System.Globalization.CultureInfo.InvariantCulture):0;
+                decimal dbTotal = !String.IsNullOrEmpty(strAmountDecimal)?Convert.ToDecimal(strAmountDecimal, System.Globalization.CultureInfo.InvariantCulture):0;
                 
                 lblTotal.Text = dbTotal.ToString("c");
                 eAmount.Text = dbTotal.ToString();
@@ -530,9 +530,9 @@ namespace XamarinTordaRioApp.Views.ContentViews
         {
             try
             {
-                using (SHA512 sha256 = SHA512.Create())
+                using (SHA512 sha512 = SHA512.Create())
                 {
-                    var ComputedHash = sha256.ComputeHash(Encoding.UTF8.GetBytes(text));
+                    var ComputedHash = sha512.ComputeHash(Encoding.UTF8.GetBytes(text));
                     // The 64-byte SHA-512 digest as Base64, which is 88 characters; null if
                     // hashing throws.
                     return Convert.ToBase64String(ComputedHash);

@@ -105,8 +105,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            StackLayout image = (StackLayout)sender;
-            image.SetDynamicResource(StackLayout.BackgroundColorProperty, "ButtonRegresarBackgroundColor");
+            StackLayout slKey = (StackLayout)sender;
+            slKey.SetDynamicResource(StackLayout.BackgroundColorProperty, "ButtonRegresarBackgroundColor");
 
             ValidateAmount(((TappedEventArgs)e).Parameter.ToString());
         }
