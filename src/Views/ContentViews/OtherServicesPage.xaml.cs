@@ -155,11 +155,11 @@ namespace XamarinTordaRioApp.Views.ContentViews
                 Frame frame = (Frame)sender;
                 // Ids 22 and 23 share the Toka page. Any other id navigates nowhere, but the
                 // progress popup is still shown and then removed.
-                if (frame.AutomationId.ToString().Equals("22") || frame.AutomationId.ToString().Equals("23"))
+                if (frame.AutomationId.Equals(SubProductTypes.TokaCashIn.ToInt().ToString()) || frame.AutomationId.Equals(SubProductTypes.TokaCashOut.ToInt().ToString()))
                     await navigationService.Navigate("TokaPage", frame.AutomationId);
-                else if (frame.AutomationId.ToString().Equals("14"))
+                else if (frame.AutomationId.Equals(SubProductTypes.Velratra.ToInt().ToString()))
                     await navigationService.Navigate("PinesPage", frame.AutomationId);
-                else if(frame.AutomationId.ToString().Equals("5"))
+                else if(frame.AutomationId.Equals(SubProductTypes.RedesDePeaje.ToInt().ToString()))
                     await navigationService.Navigate("RedesPeajePage", frame.AutomationId);
             }
             catch (Exception ex)
