@@ -105,8 +105,8 @@ namespace XamarinTordaRioApp.Views.ContentViews
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            StackLayout image = (StackLayout)sender;
-            image.SetDynamicResource(StackLayout.BackgroundColorProperty, "ButtonRegresarBackgroundColor");
+            StackLayout slKey = (StackLayout)sender;
+            slKey.SetDynamicResource(StackLayout.BackgroundColorProperty, "ButtonRegresarBackgroundColor");
 
             ValidateAmount(((TappedEventArgs)e).Parameter.ToString());
         }
@@ -359,7 +359,7 @@ namespace XamarinTordaRioApp.Views.ContentViews
                     bool answer = await dialogService.ShowQuestionPopup(Dictionary.LABEL_QUESTION_CLOSE_APP_MESSAGE_VALUE, Dictionary.LABEL_QUESTION_VALUE, Dictionary.LABEL_BUTTON_YES_VALUE, Dictionary.LABEL_BUTTON_NO_VALUE);
                     if (answer)
                     {
-                        await navigationService.Navigate("", (string)null);
+                        await navigationService.Navigate("", null);
                     }
                     Constants.OPEN_PAGE = false;
                 });
