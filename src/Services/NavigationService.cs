@@ -151,8 +151,8 @@ namespace XamarinTordaRioApp.Services
             // Runs even when swExecute was false, so choosing the current page still closes the
             // flyout.
             if (App.Master != null)
-                if (((FlyoutPage)(App.Master)).IsPresented)
-                    ((FlyoutPage)(App.Master)).IsPresented = false;
+                if (App.Master.IsPresented)
+                    App.Master.IsPresented = false;
         }
 
         private static async Task Navigate<T>(T page) where T : Page
