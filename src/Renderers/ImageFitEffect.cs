@@ -48,8 +48,7 @@ namespace XamarinTordaRioApp.Renderers
                 }
             }
 
-            sizeRequest = new SizeRequest(new Size(widthConstraint, heightConstraint));
-            return sizeRequest;
+            return new SizeRequest(new Size(widthConstraint, heightConstraint));
         }
     }
 }

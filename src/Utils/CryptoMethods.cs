@@ -30,8 +30,7 @@ namespace XamarinTordaRioApp.Utils
               ICryptoTransform encryptor = symmetricKey.CreateEncryptor();
               byte[] secretMessageInBytes = encryptor.TransformFinalBlock(plaintextBytes,
                   0, plaintextBytes.Length);
-                string encryptedText = Convert.ToBase64String(secretMessageInBytes);
-                return encryptedText;
+                return Convert.ToBase64String(secretMessageInBytes);
             }
             catch (Exception)
             {
@@ -101,8 +100,7 @@ namespace XamarinTordaRioApp.Utils
                 ICryptoTransform encryptor = symmetricKey.CreateEncryptor();
                 byte[] secretMessageInBytes = encryptor.TransformFinalBlock(plaintextBytes,
                     0, plaintextBytes.Length);
-                string encryptedText = Convert.ToBase64String(secretMessageInBytes);
-                return encryptedText;
+                return Convert.ToBase64String(secretMessageInBytes);
             }
             catch (Exception)
             {
