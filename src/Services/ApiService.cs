@@ -287,11 +287,11 @@ namespace XamarinTordaRioApp.Services
 
             // Parsing the response into a JToken throws if it is not valid JSON, before
             // deserializing into Labels.
-            JObject x = new JObject
+            JObject objLabels = new JObject
             {
                 ["Labels"] = JToken.Parse(strLabels)
             };
-            strLabels = x["Labels"].ToString();
+            strLabels = objLabels["Labels"].ToString();
             UserConf.NewLabels = JsonConvert.DeserializeObject<Labels>(strLabels);
         }
 
@@ -1619,8 +1619,7 @@ namespace XamarinTordaRioApp.Services
                         // The request is wrapped under a "request" property, i.e. {"request":
                         // {...}}.
                         JObject objJson = JObject.FromObject(new { request = TAEData });
-                        var HttpResponse = await M3rcurioWSAsync(objJson, Constants.SEND_TOP_UP_SALE_2);
-                        trResponse = JsonConvert.DeserializeObject<TransactionResponse>(HttpResponse);
+                        trResponse = JsonConvert.DeserializeObject<TransactionResponse>(await M3rcurioWSAsync(objJson, Constants.SEND_TOP_UP_SALE_2));
                         // An empty or "null" reply deserializes to null; it is replaced with code
                         // "99" so callers always receive an object.
                         if (trResponse == null)
